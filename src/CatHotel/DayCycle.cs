@@ -1,0 +1,59 @@
+using System.Collections;
+
+namespace CatHotel
+{
+public static class DayCycle
+{
+	public static void EndDay()
+	{
+        // Don't allow input to happen during the stats dialog sequence
+        if (UIWorldInputHelper.Current)
+            UIWorldInputHelper.Current.Pause();
+        LocalPlayer.Instance.OnDayEnded();
+        CatHotel.MonoBehaviourSingleton<MissionManager>.Instance.OnDayEnded(delegate()
+        {
+
+            // Cleanup the UI.
+            CatHotel.MonoBehaviourSingleton<MenuManager>.Instance.DeactivateMenu("GameView", null);
+
+            // Show the night dialog and process the day end logic.
+            CatHotel.MonoBehaviourSingleton<CatHotel.UI.UINightScreenDialog>.Instance.Show(null, () =>
+            {
+                CustomizableObject.UpdateAllCustomizableObjects();
+                Coroutine.Create(WaitAndShowInterstitial(3f, () =>
+                {
+                    CatHotel.MonoBehaviourSingleton<IsometricCamera>.Instance.DoReset();
+                    CatHotel.MonoBehaviourSingleton<World>.Instance.OnDayEnded();
+                    CatHotel.MonoBehaviourSingleton<CatHotel.UI.UINightScreenDialog>.Instance.Hide(() =>
+                    {
+                        StartDay();
+
+                        if (UIWorldInputHelper.Current)
+                            UIWorldInputHelper.Current.Continue();
+                    });
+                }), true);
+            });
+        });
+	}
+
+    static IEnumerator WaitAndShowInterstitial(float time, System.Action onCompleted)
+    {
+        if (LocalPlayer.Instance.Record.HotelStars > 0) // Only do this if the player has rated the day
+        {
+            Coroutine.Create(CatHotel.MonoBehaviourSingleton<AdManager>.Instance.ShowInterstitial(()=>{onCompleted();}, true, time), true);
+        }
+        else
+        {
+            yield return new UnityEngine.WaitForSeconds(time);
+            onCompleted();
+        }
+    }
+
+	public static void StartDay()
+	{
+		World.Instance.OnDayStarted();
+        LocalPlayer.Instance.OnDayStarted();
+        MissionManager.Instance.OnDayStarted();
+	}
+}
+}
