@@ -50,7 +50,10 @@ public class Coroutine : IPausable
 	/// <param name='coroutine'>
 	/// Coroutine.
 	/// </param>
-	public static Coroutine Create( IEnumerator coroutine, bool shouldStart = true )
+	/// <param name='persistBetweenScenes'>
+	/// Every routine runs on the CoroutineManager, which survives scene loads.
+	/// </param>
+	public static Coroutine Create( IEnumerator coroutine, bool shouldStart = true, bool persistBetweenScenes = false )
 	{
 		return new Coroutine( coroutine, shouldStart );
 	}

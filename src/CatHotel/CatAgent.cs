@@ -87,7 +87,8 @@ namespace CatHotel
 			CatBox3 = 1 << 4,
 			CatBox4 = 1 << 5,
 			CatBox5 = 1 << 6,
-			CatBox6 = 1 << 7
+			CatBox6 = 1 << 7,
+			CameraRoom = 1 << 8
 		}
 		
 		
@@ -1583,6 +1584,10 @@ namespace CatHotel
 			if((mask & WalkableLayer.CatBox6) != 0)
 			{
 				result |= 1 << (NavMesh.GetNavMeshLayerFromName("CatBox6") & 0x1F);
+			}
+			if((mask & WalkableLayer.CameraRoom) != 0)
+			{
+				result |= 1 << (NavMesh.GetNavMeshLayerFromName("CameraRoom") & 0x1F);
 			}
 			NavMeshAgent.walkableMask = result;
 		}

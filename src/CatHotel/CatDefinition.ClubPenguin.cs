@@ -89,6 +89,7 @@ namespace CatHotel
         /// Values are 1, 4, 8 and 16, and 1 &lt;&lt; 1 is unassigned. No member is zero, so 0 has
         /// no error bit set.
         /// </summary>
+        None = 0,
         PlayerDoesNotOwnItem = (1 << 0),
         TargetDecorationNotFound = (1 << 2),
         LevelToLow = (1 << 3),
@@ -184,6 +185,8 @@ namespace CatHotel
         /// <summary>
         /// One bit per breed, 1 to 32, so a mask can list several accepted breeds.
         /// </summary>
+        [System.Runtime.Serialization.EnumMember]
+        None = 0,
         [System.Runtime.Serialization.EnumMember]
         MainCoon = (1 << 0),
         [System.Runtime.Serialization.EnumMember]
@@ -308,6 +311,7 @@ namespace CatHotel
     [Flags]
     public enum PlayerProgressResult
     {
+        None = 0,
         LevelUp = (1 << 0),
     }
 
@@ -516,7 +520,13 @@ namespace CatHotel
     /// </summary>
     public enum TutorialStep
     {
+        /// <summary>
+        /// No tutorial step; Welcome and BeforeStart are the names the code uses for the intro step.
+        /// </summary>
+        None = -1,
         Intro,
+        Welcome = Intro,
+        BeforeStart = Intro,
         Petting,
         CheckIn,
         CatFile,

@@ -215,7 +215,7 @@ namespace CatHotel
 
             if(this.StateMachine.executingStateMachine)
             {
-                this.StateMachine.executingStateMachine.SetParameter("Energy", (float)this.Cat.Record.Energy);
+                this.StateMachine.executingStateMachine.SetParameter("Energy", GameConfiguration.GetNormalizedCatPropertyValue(this.Cat.Record.Energy));
             }
         }
         
@@ -319,6 +319,8 @@ namespace CatHotel
             if(!this.StateMachine.executingStateMachine || !target.name.Equals(this.StateMachine.executingStateMachine.name))
             {
                 this.StateMachine.SetStateMachine(target);
+                if(this.Cat.Record != null)
+                    this.UpdateStateMachineValues();
             }
         }
     }

@@ -107,13 +107,13 @@ namespace CatHotel
         /// <summary>
         /// FindObjectsOfType only returns active objects, so hidden (locked) objects are skipped.
         /// </summary>
-        public static void ToggleAllCustomizableObjects(bool enabled)
+        public static void ToggleAllCustomizableObjects(bool state)
         {
             CustomizableObject[] objects = FindObjectsOfType<CustomizableObject>();
 
             for (int i = 0, count = objects.Length; i < count; i++)
             {
-                objects[i].EnableInteraction = enabled;
+                objects[i].EnableInteraction = state;
             }
         }
 

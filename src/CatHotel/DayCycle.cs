@@ -10,21 +10,21 @@ public static class DayCycle
         if (UIWorldInputHelper.Current)
             UIWorldInputHelper.Current.Pause();
         LocalPlayer.Instance.OnDayEnded();
-        CatHotel.MonoBehaviourSingleton<MissionManager>.Instance.OnDayEnded(delegate()
+        MonoBehaviourSingleton<MissionManager>.Instance.OnDayEnded(delegate()
         {
 
             // Cleanup the UI.
-            CatHotel.MonoBehaviourSingleton<MenuManager>.Instance.DeactivateMenu("GameView", null);
+            MonoBehaviourSingleton<MenuManager>.Instance.DeactivateMenu("GameView", null);
 
             // Show the night dialog and process the day end logic.
-            CatHotel.MonoBehaviourSingleton<CatHotel.UI.UINightScreenDialog>.Instance.Show(null, () =>
+            MonoBehaviourSingleton<CatHotel.UI.UINightScreenDialog>.Instance.Show(null, () =>
             {
                 CustomizableObject.UpdateAllCustomizableObjects();
                 Coroutine.Create(WaitAndShowInterstitial(3f, () =>
                 {
-                    CatHotel.MonoBehaviourSingleton<IsometricCamera>.Instance.DoReset();
-                    CatHotel.MonoBehaviourSingleton<World>.Instance.OnDayEnded();
-                    CatHotel.MonoBehaviourSingleton<CatHotel.UI.UINightScreenDialog>.Instance.Hide(() =>
+                    MonoBehaviourSingleton<IsometricCamera>.Instance.DoReset();
+                    MonoBehaviourSingleton<World>.Instance.OnDayEnded();
+                    MonoBehaviourSingleton<CatHotel.UI.UINightScreenDialog>.Instance.Hide(() =>
                     {
                         StartDay();
 
@@ -40,7 +40,7 @@ public static class DayCycle
     {
         if (LocalPlayer.Instance.Record.HotelStars > 0) // Only do this if the player has rated the day
         {
-            Coroutine.Create(CatHotel.MonoBehaviourSingleton<AdManager>.Instance.ShowInterstitial(()=>{onCompleted();}, true, time), true);
+            Coroutine.Create(MonoBehaviourSingleton<AdManager>.Instance.ShowInterstitial(()=>{onCompleted();}, true, time), true);
         }
         else
         {

@@ -32,7 +32,7 @@ namespace CatHotel
 		{
 			CatHealthType healthType = (CatHealthType)enumValue;
 
-			if (this.specificDisease == CatHealthType.NONE)
+			if (this.specificDisease == CatHealthType.None)
 			{
 				// In any-disease mode each positive change counts as one cure, whatever its size.
 				return valueChange > 0 ? 1 : 0;
@@ -53,7 +53,7 @@ namespace CatHotel
 			string localizedString = string.Empty;
 
 			// The specific-disease goal uses the alternate text with the disease name filled in.
-			if (this.specificDisease != CatHealthType.NONE)
+			if (this.specificDisease != CatHealthType.None)
 			{
 				string baseLocalized = MonoBehaviourSingleton<GlobalQuestManager>.Instance.GetQuestTargetLocalization(this.TargetType, true);
 				localizedString = Localizer.Get(baseLocalized);

@@ -46,7 +46,7 @@ namespace CatHotel
 			string localizedString = string.Empty;
 
 			// either target is specific type or with no type
-			if (this.miniGameType != MiniGameType.NONE)
+			if (this.miniGameType != MiniGameType.None)
 			{
 				string baseLocalized = MonoBehaviourSingleton<GlobalQuestManager>.Instance.GetQuestTargetLocalization(this.TargetType, true);
 				localizedString = Localizer.Get(baseLocalized);

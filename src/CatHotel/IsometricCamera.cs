@@ -643,12 +643,12 @@ namespace CatHotel
 			}));
 		}
 
-		public void ApplyCamera(Camera targetCamera, bool tween = false, System.Action onCompleted = null)
+		public void ApplyCamera(Camera targetCamera, bool animate = false, System.Action onCompleted = null)
 		{
 			Go.killAllTweensWithTarget(cachedTransform);
 			Go.killAllTweensWithTarget(cachedCamera);
 
-			if(tween)
+			if(animate)
 			{
 				IsTweening = true;
 				Go.to( cachedTransform, 1, new GoTweenConfig().setEaseType(GoEaseType.QuadOut).position(targetCamera.transform.position) );

@@ -387,7 +387,7 @@ namespace CatHotel
 		/// Tutorial steps get their own scripted messages; otherwise a global quest may start
 		/// first, and the free boxes are then filled.
 		/// </summary>
-		public void OnDayStarted(Action onCompleted)
+		public void OnDayStarted(Action onCompleted = null)
 		{
 			LocalPlayer.Instance.OnDayStarted();
 

@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
 using System.Runtime.Serialization.Formatters.Binary;
 using CatHotel.MiniGames;
-using CatHotel.Iap;
 
 namespace CatHotel
 {
@@ -217,6 +216,13 @@ namespace CatHotel
 		{
 			this.credits += credits;
 			this.totalCredits += credits;
+			SendEvent(PlayerRecordEvent.RecordChangeType.Credits, animate);
+		}
+		
+		public void SpendCredits(int credits, bool animate = false)
+		{
+			this.credits -= credits;
+			this.totalCreditsSpent += credits;
 			SendEvent(PlayerRecordEvent.RecordChangeType.Credits, animate);
 		}
 		

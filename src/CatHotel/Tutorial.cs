@@ -4,7 +4,6 @@ namespace CatHotel
 	using System.Collections;
 	using System.Collections.Generic;
 	using UnityEngine;
-	using Localization;
 
 	public class Tutorial
 	{

@@ -1,7 +1,6 @@
 namespace StateMachine
 {
     using UnityEngine;
-	using StateMachine.Action;
 
     /// <summary>
     /// When not constant, the referenced parameter is looked up in the state machine, then in the
@@ -85,7 +84,6 @@ namespace StateMachine
     using System;
 
     using UnityEngine;
-    using StateMachine.Action;
 
     [AttributeUsage(AttributeTargets.All)]
     public sealed class TooltipAttribute : Attribute
@@ -158,7 +156,6 @@ namespace StateMachine
     using System;
 
     using UnityEngine;
-    using StateMachine.Action;
 
     /// <summary>
     /// Unlike the other parameters, the reference is looked up on every read and write and is never
@@ -211,7 +208,6 @@ namespace StateMachine
     using System;
 
     using UnityEngine;
-    using StateMachine.Action;
 
     [Serializable]
     public class ObjectParameter : NamedParameter

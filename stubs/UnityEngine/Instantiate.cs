@@ -43,6 +43,11 @@ namespace UnityEngine
 					((Collider)pair.Value).enabled = ((Collider)pair.Key).enabled;
 				} else if (pair.Key is Renderer) {
 					((Renderer)pair.Value).enabled = ((Renderer)pair.Key).enabled;
+				} else if (pair.Key is Rigidbody) {
+					Rigidbody body = (Rigidbody)pair.Key;
+					((Rigidbody)pair.Value).isKinematic = body.isKinematic;
+					((Rigidbody)pair.Value).useGravity = body.useGravity;
+					((Rigidbody)pair.Value).mass = body.mass;
 				}
 			}
 			root.SetActive(go.activeSelf);

@@ -79,6 +79,7 @@ namespace CatHotel.MiniGames
     [Flags]
     public enum MiniGameStartError
     {
+        None = 0,
         /// <summary>
         /// ToTired is 1 and CanNotBeTransit is 2. No member is zero, so a 0 from CheckStart has no
         /// error bit set.
@@ -90,6 +91,7 @@ namespace CatHotel.MiniGames
     [Flags]
     public enum SmasherItemType
     {
+        None = 0,
         Cake = (1 << 0),
         CandyBowl = (1 << 1),
         Cup = (1 << 2),
@@ -114,6 +116,7 @@ namespace CatHotel.MiniGames
     [Flags]
     public enum LaserpointerError
     {
+        None = 0,
         MissingCamera = (1 << 0),
         MissingCat = (1 << 1),
     }
@@ -221,6 +224,7 @@ namespace CatHotel.MiniGames
     /// </summary>
     public enum MiniGameItemType
     {
+        Invalid = 0,
         /// <summary>
         /// Starts at 1, so 0 is not a named item type.
         /// </summary>

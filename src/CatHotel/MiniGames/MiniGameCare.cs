@@ -4,11 +4,8 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using P31.Localization;
 
-using CatHotel.Extensions;
 using CatHotel.UI;
-using HMUtils;
 
 namespace CatHotel.MiniGames
 {

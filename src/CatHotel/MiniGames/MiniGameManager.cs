@@ -328,7 +328,7 @@ namespace CatHotel.MiniGames
 					if (onCompleted != null)
 					{
 						onCompleted(target);
-						target.OnMiniGameCanceled();
+						target.OnMiniGameCanceled(from);
 					}
 				}, true, true);
 				return;

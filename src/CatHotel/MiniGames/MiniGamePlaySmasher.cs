@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using com.F1.Data;
-using CatHotel.Quests;
 using CatHotel.UI;
 
 namespace CatHotel.MiniGames

@@ -1,4 +1,3 @@
-using CatHotel.Quests;
 using CatHotel.UI;
 
 namespace CatHotel.MiniGames

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CatHotel.TimeManager;
 using CatHotel.UI;
 
 namespace CatHotel.MiniGames

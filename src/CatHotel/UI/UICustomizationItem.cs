@@ -4,8 +4,6 @@ using UnityEngine;
 
 namespace CatHotel.UI
 {
-    using BonusValue = IItem.BonusValue;
-
     /// <summary>
     /// One decoration card. It shows the item's icon, whether it is placed on the target, spare
     /// count, "new" banner and bonus markers.

@@ -1,6 +1,5 @@
 namespace CatHotel.UI
 {
-	using Localization;
 	using System.Collections;
 	using System.Collections.Generic;
 	using System.Linq;

@@ -1,5 +1,4 @@
 using CatHotel.UI;
-using CatHotel.LEKeys;
 using UnityEngine;
 
 using System;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using sdScriptDefs;
 using elbeRo.Localization;
 
 namespace CatHotel.UI {

@@ -39,6 +39,24 @@ namespace CatHotel.UI
 			base.Show(onHide, onCompleted);
 		}
 
+		/// <summary>
+		/// The box has one mentor layout, so iconIsRight changes nothing here; onHide runs when
+		/// the message is closed.
+		/// </summary>
+		public void Show(string text, int mentorPose, bool iconIsRight, Action onHide)
+		{
+			Show(text, mentorPose, false, onHide, null, null);
+		}
+
+		/// <summary>
+		/// onEnterClickCallback runs once the player has closed the message; the box has no
+		/// icon variants and always opens with its tween.
+		/// </summary>
+		public void Show(string text, bool animate, MessageBoxIconType iconType, Action onEnterClickCallback)
+		{
+			Show(text, 1, false, onEnterClickCallback, null, null);
+		}
+
 		public override void UpdateData()
 		{
 			if (textLabel)

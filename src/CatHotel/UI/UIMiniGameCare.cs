@@ -483,7 +483,7 @@ namespace CatHotel.UI
 			{
 				// Outside the tutorial the shop opens on a random sub-category, with None passed
 				// to GetRandomEnumValue.
-				ItemCategory category = ELBEROTools.GetRandomEnumValue(ItemCategory.None);
+				ItemCategory category = ELBEROTools.GetRandomEnumValue((ItemCategory)(-1));
 				UIMenuSingleton<UIShopRoomMenu>.Instance.SelectSubCategory(category);
 			}
 			

@@ -1,10 +1,7 @@
 using UnityEngine;
-using Bomb.Referencing;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Com.Priberen.Framework.Core;
-using CatHotel.Graphics;
 using CatHotel.MiniGames;
 using CatHotel.UI;
 using Menu = CatHotel.UI.Menu;
@@ -731,7 +728,7 @@ namespace CatHotel.UI
 				UIMenuSingleton<UIShopRoomMenu>.Instance.SelectSubCategory(ItemCategory.First);
 			else
 			{
-				ItemCategory category = ELBEROTools.GetRandomEnumValue<ItemCategory>((ItemCategory.None));
+				ItemCategory category = ELBEROTools.GetRandomEnumValue<ItemCategory>((ItemCategory)(-1));
 				UIMenuSingleton<UIShopRoomMenu>.Instance.SelectSubCategory(category);
 			}
 				

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Diagnostics.CodeAnalysis;
 
 using UnityEngine;
-using FreedomLib.PoolingSystem;
 using CatHotel.MiniGames;
 
 namespace CatHotel.UI
@@ -305,7 +304,7 @@ namespace CatHotel.UI
 				}
 				else
 				{
-					ItemCategory subCategory = ELBEROTools.GetRandomEnumValue<ItemCategory>(ItemCategory.All);
+					ItemCategory subCategory = ELBEROTools.GetRandomEnumValue<ItemCategory>((ItemCategory)(-1));
 					UIMenuSingleton<UIShopRoomMenu>.Instance.SelectSubCategory(subCategory);
 				}
 			

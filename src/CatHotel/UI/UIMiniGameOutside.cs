@@ -165,7 +165,7 @@ namespace CatHotel.UI
 				// Outside the tutorial the room shop opens on a random subcategory other than
 				// Invalid. During the tutorial it always opens on First, so the guided steps find
 				// a predictable page.
-				ItemCategory subCategory = ELBEROTools.GetRandomEnumValue<ItemCategory>(ItemCategory.Invalid);
+				ItemCategory subCategory = ELBEROTools.GetRandomEnumValue<ItemCategory>((ItemCategory)(-1));
 				UIMenuSingleton<UIShopRoomMenu>.Instance.SelectSubCategory(subCategory);
 			}
 			UIShopOverview.ActivateShopMenu(ShopCategory.CatRoomShop);

@@ -1,8 +1,6 @@
-using DeltaDNA;
 using System;
 using UnityEngine;
 using CatHotel;
-using CatHotel.Social;
 
 namespace CatHotel.UI
 {	

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using sdScriptDefs;
 using elbeRo.Localization;
 using CatHotel.MiniGames;
 

@@ -5,6 +5,18 @@ namespace StateMachine.Action
 
     using UnityEngine;
 
+    /// <summary>
+    /// An action that works on a GameObject, the owner of the state machine unless the parameter
+    /// names another one.
+    /// </summary>
+    [System.Serializable]
+    public class GameObjectAction : StateAction
+    {
+        [RequiredField(DefaultReference.Owner)]
+        [Tooltip("The GameObject the action works on.")]
+        public ObjectParameter gameObject;
+    }
+
     [System.Serializable]
     [Info(url = "", category = "", description = "")]
     public class WorldAgentAction : GameObjectAction

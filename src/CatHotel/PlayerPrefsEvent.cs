@@ -1,0 +1,9 @@
+namespace CatHotel
+{
+	/// <summary>
+	/// Pooled event for a change of the stored preferences; it carries nothing.
+	/// </summary>
+	public class PlayerPrefsEvent : GameEvent
+	{
+	}
+}

@@ -1,0 +1,11 @@
+namespace CatHotel.UI
+{
+	/// <summary>
+	/// How a message box shows its icon.
+	/// </summary>
+	public enum MessageBoxIconType
+	{
+		Info,
+		InfoWithoutBorder,
+	}
+}

@@ -1,0 +1,2 @@
+global using elbeRo.Localization;
+global using CatHotel.UI;

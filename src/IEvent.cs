@@ -1,0 +1,6 @@
+/// <summary>
+/// An event sent through the game's EventSystem.
+/// </summary>
+public interface IEvent
+{
+}

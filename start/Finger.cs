@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace GameStart
+{
+	/// <summary>
+	/// The player's finger: touches set on the engine's Input frame by frame, as a finger on the
+	/// screen would make them; the UI library's camera and the game read them from there.
+	/// </summary>
+	public static class Finger
+	{
+		private const int FingerId = 0;
+
+		/// <summary>
+		/// The screen point of an object: UI objects through the UI camera that draws their layer,
+		/// world objects through the main camera. False when it is not on the screen.
+		/// </summary>
+		public static bool ScreenPoint(GameObject go, out Vector2 point)
+		{
+			point = Vector2.zero;
+			Camera cam = null;
+			if (go.layer == SceneKit.UILayer)
+			{
+				UICamera ui = UICamera.FindCameraForLayer(go.layer);
+				cam = ui != null ? ui.cachedCamera : null;
+			}
+			else
+			{
+				cam = Camera.main;
+			}
+			if (cam == null)
+			{
+				return false;
+			}
+			Collider c = go.GetComponent<Collider>();
+			Vector3 world = c != null ? c.bounds.center : go.transform.position;
+			Vector3 screen = cam.WorldToScreenPoint(world);
+			point = new Vector2(screen.x, screen.y);
+			return screen.z > 0f && screen.x >= 0f && screen.y >= 0f && screen.x <= Screen.width && screen.y <= Screen.height;
+		}
+
+		/// <summary>
+		/// A tap: down in one frame, up in the next, at the same point.
+		/// </summary>
+		public static void Tap(Vector2 point)
+		{
+			Touch(point, Vector2.zero, TouchPhase.Began);
+			Touch(point, Vector2.zero, TouchPhase.Ended);
+		}
+
+		/// <summary>
+		/// Down at from, moving to to in steps (one a frame), resting there, then up.
+		/// </summary>
+		public static void Drag(Vector2 from, Vector2 to, int steps)
+		{
+			Touch(from, Vector2.zero, TouchPhase.Began);
+			Vector2 last = from;
+			for (int i = 1; i <= steps; i++)
+			{
+				Vector2 p = Vector2.Lerp(from, to, i / (float)steps);
+				Touch(p, p - last, TouchPhase.Moved);
+				last = p;
+			}
+			Touch(to, Vector2.zero, TouchPhase.Stationary);
+			Touch(to, Vector2.zero, TouchPhase.Ended);
+		}
+
+		/// <summary>
+		/// Strokes back and forth over the point for the given seconds of game time.
+		/// </summary>
+		public static void Stroke(Vector2 point, float seconds)
+		{
+			Touch(point, Vector2.zero, TouchPhase.Began);
+			float start = Time.time;
+			Vector2 last = point;
+			int frame = 0;
+			while (Time.time - start < seconds && !Engine.HasQuit)
+			{
+				// Sixty pixels to either side, a full sweep every twelve frames.
+				float x = 60f * Mathf.Sin(frame++ * Mathf.PI / 6f);
+				Vector2 p = point + new Vector2(x, 0f);
+				Touch(p, p - last, TouchPhase.Moved);
+				last = p;
+			}
+			Touch(last, Vector2.zero, TouchPhase.Ended);
+		}
+
+		/// <summary>
+		/// A quick swipe across the middle of the screen.
+		/// </summary>
+		public static void Swipe(Vector2 direction)
+		{
+			Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+			Vector2 from = centre - direction * 200f;
+			Drag(from, centre + direction * 200f, 4);
+		}
+
+		// One frame with the finger in this phase.
+		private static void Touch(Vector2 position, Vector2 delta, TouchPhase phase)
+		{
+			UnityEngine.Touch t = new UnityEngine.Touch();
+			t.fingerId = FingerId;
+			t.position = position;
+			t.deltaPosition = delta;
+			t.deltaTime = Engine.FrameTime;
+			t.tapCount = 1;
+			t.phase = phase;
+			Input.SetTouches(t);
+			Engine.Step();
+		}
+	}
+}

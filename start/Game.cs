@@ -1,0 +1,144 @@
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+namespace GameStart
+{
+	/// <summary>
+	/// The player's commands, one a line (see README): each runs frames of the engine with the
+	/// finger's touches, or prints the screen.
+	/// </summary>
+	public class Game
+	{
+		private readonly TextWriter output;
+
+		public Game(TextWriter output)
+		{
+			this.output = output;
+		}
+
+		/// <summary>
+		/// Runs one command line; false once the application has quit.
+		/// </summary>
+		public bool Run(string line)
+		{
+			string[] words = line.Trim().Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#"))
+			{
+				return !Engine.HasQuit;
+			}
+			try
+			{
+				Execute(words);
+			}
+			catch (FormatException)
+			{
+				output.WriteLine("? " + line.Trim() + ": a number was expected");
+			}
+			output.Flush();
+			return !Engine.HasQuit;
+		}
+
+		private void Execute(string[] w)
+		{
+			switch (w[0])
+			{
+				case "wait":
+					Need(w, 2);
+					Engine.Run(Seconds(w[1]));
+					break;
+				case "click":
+				case "tap":
+				{
+					Need(w, 2);
+					Vector2 p;
+					if (Point(w[1], out p))
+					{
+						Finger.Tap(p);
+					}
+					break;
+				}
+				case "drag":
+				{
+					Need(w, 3);
+					Vector2 from, to;
+					if (Point(w[1], out from) && Point(w[2], out to))
+					{
+						Finger.Drag(from, to, 8);
+					}
+					break;
+				}
+				case "stroke":
+				{
+					Need(w, 3);
+					Vector2 p;
+					if (Point(w[1], out p))
+					{
+						Finger.Stroke(p, Seconds(w[2]));
+					}
+					break;
+				}
+				case "swipe":
+					Need(w, 2);
+					switch (w[1])
+					{
+						case "left": Finger.Swipe(Vector2.left); break;
+						case "right": Finger.Swipe(Vector2.right); break;
+						case "up": Finger.Swipe(Vector2.up); break;
+						case "down": Finger.Swipe(Vector2.down); break;
+						default: output.WriteLine("? swipe left|right|up|down"); break;
+					}
+					break;
+				case "screen":
+					output.Write(ScreenText.Describe());
+					break;
+				case "dbg":
+					Dbg.Print(output);
+					break;
+				case "quit":
+					Engine.Quit();
+					break;
+				default:
+					output.WriteLine("? commands: wait S, click PATH, tap PATH, drag PATH TARGET, stroke PATH S, swipe left|right|up|down, screen, quit");
+					break;
+			}
+		}
+
+		private static void Need(string[] w, int count)
+		{
+			if (w.Length < count)
+			{
+				throw new FormatException();
+			}
+		}
+
+		private static float Seconds(string s)
+		{
+			return float.Parse(s, CultureInfo.InvariantCulture);
+		}
+
+		// The screen point of the object at the path; says why when there is none.
+		private bool Point(string path, out Vector2 point)
+		{
+			point = Vector2.zero;
+			GameObject go = SceneKit.Find(path);
+			if (!go)
+			{
+				output.WriteLine("? nothing at " + path);
+				return false;
+			}
+			if (!go.activeInHierarchy)
+			{
+				output.WriteLine("? " + path + " is not shown");
+				return false;
+			}
+			if (!Finger.ScreenPoint(go, out point))
+			{
+				output.WriteLine("? " + path + " is not on the screen");
+				return false;
+			}
+			return true;
+		}
+	}
+}

@@ -1,0 +1,345 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace GameStart
+{
+	/// <summary>
+	/// What the scene builders share: new objects, the data of a component from a JSON file under
+	/// Resources, and the one generic helper that fills the null serialized references of the
+	/// built objects (a child object named after the field, or the scene's own object where the
+	/// type is a singleton).
+	/// </summary>
+	public static class SceneKit
+	{
+		public const int UILayer = 5;
+
+		// Components of the UI library and touch library stand-ins: their own fields are not wired.
+		private static readonly HashSet<string> libraryTypes = new HashSet<string> {
+			"UIWidget", "UISprite", "UILabel", "UITexture", "UI2DSprite", "UIPanel", "UIRoot", "UICamera", "UIGrid",
+			"UITable", "UIScrollView", "UICenterOnChild", "UIWrapContent", "UIDragDropItem", "UIEventListener",
+			"SpringPosition", "UIAtlas"
+		};
+
+		// Types of which the builder put exactly one into the scene; fields of these types point at it.
+		private static readonly Dictionary<Type, Component> sceneObjects = new Dictionary<Type, Component>();
+
+		public static void Clear()
+		{
+			sceneObjects.Clear();
+			roots.Clear();
+		}
+
+		// The roots the builders made, so paths reach inactive objects too.
+		private static readonly List<GameObject> roots = new List<GameObject>();
+
+		public static GameObject Root(string name)
+		{
+			GameObject go = new GameObject(name);
+			roots.Add(go);
+			return go;
+		}
+
+		/// <summary>
+		/// The live roots: those the builders made and every other active one.
+		/// </summary>
+		public static List<GameObject> Roots()
+		{
+			roots.RemoveAll(r => r == null);
+			List<GameObject> all = new List<GameObject>(roots);
+			foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
+			{
+				if (go.transform.parent == null && !all.Contains(go))
+				{
+					all.Add(go);
+				}
+			}
+			return all;
+		}
+
+		public static GameObject Child(GameObject parent, string name)
+		{
+			GameObject go = new GameObject(name);
+			go.layer = parent.layer;
+			go.transform.parent = parent.transform;
+			go.transform.localPosition = Vector3.zero;
+			go.transform.localRotation = Quaternion.identity;
+			go.transform.localScale = Vector3.one;
+			return go;
+		}
+
+		public static GameObject Child(GameObject parent, string name, Vector3 localPosition)
+		{
+			GameObject go = Child(parent, name);
+			go.transform.localPosition = localPosition;
+			return go;
+		}
+
+		/// <summary>
+		/// The component's field values from Resources/Scene/NAME.json (JsonUtility.FromJsonOverwrite;
+		/// asset fields take Resources paths).
+		/// </summary>
+		public static T Data<T>(T component, string name, bool required = true) where T : Object
+		{
+			TextAsset text = Resources.Load<TextAsset>("Scene/" + name);
+			if (text == null)
+			{
+				if (required)
+				{
+					Debug.LogError("Start: no scene data Resources/Scene/" + name);
+				}
+				return component;
+			}
+			JsonUtility.FromJsonOverwrite(text.text, component);
+			return component;
+		}
+
+		/// <summary>
+		/// A scene fact of one object (its id, its place in the world), given as JSON.
+		/// </summary>
+		public static T Set<T>(T component, string json) where T : Object
+		{
+			JsonUtility.FromJsonOverwrite(json.Replace('\'', '"'), component);
+			return component;
+		}
+
+		/// <summary>
+		/// The one object of its type in the scene: fields of this type point at it.
+		/// </summary>
+		public static T Single<T>(T component) where T : Component
+		{
+			sceneObjects[component.GetType()] = component;
+			return component;
+		}
+
+		/// <summary>
+		/// Gives every null serialized reference field (a component or GameObject type) of every
+		/// component below the roots a child object of that type named after the field, or the
+		/// scene's object where the type is a singleton. New children are wired in turn.
+		/// </summary>
+		public static void Wire(params GameObject[] roots)
+		{
+			foreach (GameObject root in roots)
+			{
+				foreach (Component c in root.GetComponentsInChildren<Component>(true))
+				{
+					Wire(c, 0);
+				}
+			}
+		}
+
+		private static void Wire(Component c, int depth)
+		{
+			Type type = c.GetType();
+			if (!IsGameType(type))
+			{
+				return;
+			}
+			GameObject parent = c.gameObject;
+			List<FieldInfo> fields = SerializedFields(type);
+			// A dialog's visible part comes first, so the rest of its widgets go below it.
+			fields.Sort((a, b) => (b.Name == "root" ? 1 : 0) - (a.Name == "root" ? 1 : 0));
+			foreach (FieldInfo f in fields)
+			{
+				Type ft = f.FieldType;
+				bool isGameObject = ft == typeof(GameObject);
+				if (!isGameObject && !typeof(Component).IsAssignableFrom(ft))
+				{
+					continue;
+				}
+				Object current = f.GetValue(c) as Object;
+				if (current != null)
+				{
+					continue;
+				}
+				Component existing = Existing(ft);
+				if (existing != null)
+				{
+					f.SetValue(c, existing);
+					continue;
+				}
+				if (IsSingleton(ft) || ft.IsAbstract || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour))
+				{
+					continue;
+				}
+				GameObject child = Child(parent, f.Name);
+				object value;
+				if (isGameObject)
+				{
+					value = child;
+				}
+				else if (ft == typeof(Transform))
+				{
+					value = child.transform;
+				}
+				else
+				{
+					value = child.AddComponent(ft);
+				}
+				f.SetValue(c, value);
+				if (f.Name == "root" && ft == typeof(Transform))
+				{
+					parent = child;
+				}
+				if (depth < 3)
+				{
+					foreach (Component added in child.GetComponents<Component>())
+					{
+						Wire(added, depth + 1);
+					}
+				}
+			}
+		}
+
+		private static Component Existing(Type t)
+		{
+			Component c;
+			if (sceneObjects.TryGetValue(t, out c) && c != null)
+			{
+				return c;
+			}
+			if (IsSingleton(t))
+			{
+				foreach (Object o in Object.FindObjectsOfType(t))
+				{
+					return (Component)o;
+				}
+			}
+			return null;
+		}
+
+		private static bool IsSingleton(Type t)
+		{
+			for (Type b = t; b != null; b = b.BaseType)
+			{
+				if (b.IsGenericType)
+				{
+					Type g = b.GetGenericTypeDefinition();
+					if (g == typeof(MonoBehaviourSingleton<>) || g == typeof(WeakMonoBehaviourSingleton<>) || g == typeof(UIMenuSingleton<>))
+					{
+						return true;
+					}
+				}
+			}
+			return false;
+		}
+
+		private static bool IsGameType(Type t)
+		{
+			return t.Assembly == typeof(MenuManager).Assembly && !libraryTypes.Contains(t.Name) && !t.Name.StartsWith("TK");
+		}
+
+		/// <summary>
+		/// Fields the engine serializes: public or [SerializeField], not static or [NonSerialized],
+		/// of the type and its game base classes.
+		/// </summary>
+		public static List<FieldInfo> SerializedFields(Type type)
+		{
+			List<FieldInfo> fields = new List<FieldInfo>();
+			for (Type t = type; t != null && IsGameType(t); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)))
+					{
+						continue;
+					}
+					fields.Add(f);
+				}
+			}
+			return fields;
+		}
+
+		public static FieldInfo Field(Type type, string name)
+		{
+			foreach (FieldInfo f in SerializedFields(type))
+			{
+				if (f.Name == name)
+				{
+					return f;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// An array field filled with count new children named NAME0, NAME1...
+		/// </summary>
+		public static T[] Array<T>(Component c, string field, int count) where T : Component
+		{
+			FieldInfo f = Field(c.GetType(), field);
+			T[] items = new T[count];
+			for (int i = 0; i < count; i++)
+			{
+				GameObject child = Child(c.gameObject, field + i);
+				items[i] = typeof(T) == typeof(Transform) ? (T)(Component)child.transform : child.AddComponent<T>();
+			}
+			f.SetValue(c, items);
+			return items;
+		}
+
+		public static GameObject[] Objects(Component c, string field, int count)
+		{
+			FieldInfo f = Field(c.GetType(), field);
+			GameObject[] items = new GameObject[count];
+			for (int i = 0; i < count; i++)
+			{
+				items[i] = Child(c.gameObject, field + i);
+			}
+			f.SetValue(c, items);
+			return items;
+		}
+
+		/// <summary>
+		/// The hierarchy path of an object: its names from the root down, joined by '/'.
+		/// </summary>
+		public static string PathOf(Transform t)
+		{
+			string path = t.name;
+			for (Transform p = t.parent; p != null; p = p.parent)
+			{
+				path = p.name + "/" + path;
+			}
+			return path;
+		}
+
+		/// <summary>
+		/// The live object at a hierarchy path, inactive ones included.
+		/// </summary>
+		public static GameObject Find(string path)
+		{
+			string[] names = path.Split('/');
+			foreach (GameObject go in Roots())
+			{
+				if (go.transform.parent == null && go.name == names[0])
+				{
+					Transform t = go.transform;
+					for (int i = 1; i < names.Length && t != null; i++)
+					{
+						t = FindChild(t, names[i]);
+					}
+					if (t != null)
+					{
+						return t.gameObject;
+					}
+				}
+			}
+			return null;
+		}
+
+		private static Transform FindChild(Transform t, string name)
+		{
+			for (int i = 0; i < t.childCount; i++)
+			{
+				Transform c = t.GetChild(i);
+				if (c.name == name)
+				{
+					return c;
+				}
+			}
+			return null;
+		}
+	}
+}

@@ -1,0 +1,408 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using CatHotel;
+using CatHotel.MiniGames;
+using CatHotel.UI;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace GameStart
+{
+	/// <summary>
+	/// The game's two scenes, built in code: "Loader" (the texture loader, which loads "Main" after
+	/// a second) and "Main" (managers, the World with its rooms and cat boxes, the camera, the
+	/// world input object, the cat prefab and the UI root with every menu and dialog).
+	/// </summary>
+	public static class Scenes
+	{
+		// Where the UI lives, far from the world, so world rays never meet a widget.
+		public static readonly Vector3 UIOrigin = new Vector3(0f, 5000f, 0f);
+
+		public static void Register()
+		{
+			Engine.RegisterScene("Loader", BuildLoader);
+			Engine.RegisterScene("Main", BuildMain);
+		}
+
+		/// <summary>
+		/// A fresh engine (saved data in dataPath, the default folder when null) with the Loader
+		/// scene loaded; Main follows a second of game time later.
+		/// </summary>
+		public static void Boot(string dataPath = null)
+		{
+			Engine.Reset(dataPath);
+			SceneKit.Clear();
+			Register();
+			Engine.LoadScene("Loader");
+		}
+
+		public static void BuildLoader()
+		{
+			GameObject loader = SceneKit.Root("TextureLoader");
+			SceneKit.Data(loader.AddComponent<TextureLoader>(), "TextureLoader");
+		}
+
+		public static void BuildMain()
+		{
+			List<GameObject> roots = new List<GameObject>();
+			roots.Add(Manager<TextureLoader>("TextureLoader"));
+			roots.Add(Manager<MissionManager>("MissionManager"));
+			roots.Add(Manager<MiniGameManager>("MiniGameManager"));
+			roots.Add(Manager<ItemSystem>("ItemSystem"));
+			roots.Add(Manager<PostcardManager>(null));
+			roots.Add(Manager<PushNotificationManager>(null));
+			roots.Add(Manager<DailyLoginBonus>(null));
+			roots.Add(Manager<AdManager>(null));
+			roots.Add(Manager<UIResourceManager>(null));
+			roots.Add(Manager<TutorialManager>("TutorialManager"));
+			roots.Add(Manager<GlobalQuestManager>("GlobalQuestManager"));
+			roots.Add(Manager<MiniGameItemManager>("MiniGameItemManager"));
+			roots.Add(Manager<OwnerManager>("OwnerManager"));
+			roots.Add(Manager<SeasonalSpecialManager>(null));
+			roots.Add(Manager<CatHotelAchievementsManager>(null));
+			roots.Add(Manager<IAPItemManager>("IAPItemManager"));
+
+			GameObject catPrefab = BuildCat();
+			roots.Add(catPrefab);
+
+			GameObject player = SceneKit.Root("LocalPlayer");
+			LocalPlayer localPlayer = player.AddComponent<LocalPlayer>();
+			SceneKit.Field(typeof(Player), "catPrefab").SetValue(localPlayer, catPrefab);
+			roots.Add(player);
+
+			GameObject world = BuildWorld();
+			roots.Add(world);
+			GameObject camera = BuildCamera();
+			roots.Add(camera);
+			GameObject ui = BuildUI();
+			roots.Add(ui);
+			SceneKit.Field(typeof(World), "uiRoot").SetValue(world.GetComponent<World>(), SceneKit.Child(world, "uiRoot").transform);
+
+			SceneKit.Wire(roots.ToArray());
+			// The options button opens the game view's navigation menu.
+			GameObject options = SceneKit.Find("UI Root/GameView/optionsButton");
+			if (options && !options.GetComponent<UINavigationButton>())
+			{
+				options.AddComponent<UINavigationButton>();
+				SceneKit.Wire(options);
+			}
+			LayOutWorld(world);
+			LayOutUI(ui);
+			catPrefab.SetActive(false);
+		}
+
+		private static GameObject Manager<T>(string data) where T : Component
+		{
+			GameObject go = SceneKit.Root(typeof(T).Name);
+			T c = go.AddComponent<T>();
+			if (data != null)
+			{
+				SceneKit.Data(c, data);
+			}
+			return go;
+		}
+
+		#region World
+		private static GameObject BuildWorld()
+		{
+			GameObject go = SceneKit.Root("World");
+			SceneKit.Single(SceneKit.Set(go.AddComponent<World>(), "{'bounds':{'x':-40,'y':-40,'width':80,'height':80}}"));
+
+			GameObject catRoom = SceneKit.Child(go, "CatRoom", new Vector3(0f, 0f, 20f));
+			SceneKit.Single(Room(catRoom.AddComponent<CatRoom>(), "CatRoom"));
+
+			GameObject careroom = SceneKit.Child(go, "Careroom", new Vector3(30f, 0f, 0f));
+			Careroom care = SceneKit.Single(Room(careroom.AddComponent<Careroom>(), "Careroom"));
+			SceneKit.Array<Transform>(care, "catTutorialNodes", 3);
+
+			GameObject medicalroom = SceneKit.Child(go, "Medicalroom", new Vector3(-30f, 0f, 0f));
+			Medicalroom medical = SceneKit.Single(Room(medicalroom.AddComponent<Medicalroom>(), "Medicalroom"));
+			SceneKit.Array<Transform>(medical, "catTutorialNodes", 3);
+
+			GameObject playroom = SceneKit.Child(go, "Playroom", new Vector3(0f, 0f, -30f));
+			Playroom play = SceneKit.Single(Room(playroom.AddComponent<Playroom>(), "Playroom"));
+			SmasherTarget[] slots = SceneKit.Array<SmasherTarget>(play, "smasherPositions", 4);
+			for (int i = 0; i < slots.Length; i++)
+			{
+				slots[i].gameObject.name = "SmasherTarget" + (i + 1);
+				slots[i].transform.localPosition = new Vector3(-3f + 2f * i, 1f, 3f);
+				slots[i].gameObject.AddComponent<Collider>();
+				SceneKit.Set(slots[i], "{'location':" + i + "}");
+			}
+
+			for (int id = 1; id <= 6; id++)
+			{
+				BuildCatBox(go, id);
+			}
+			return go;
+		}
+
+		private static T Room<T>(T room, string data) where T : CustomizableObject
+		{
+			SceneKit.Data(room, data);
+			Variations(room);
+			return room;
+		}
+
+		// A cat box: its collider, its place for the cat, and its decorations with the bowls, the
+		// basket and the litter box in their variations.
+		private static void BuildCatBox(GameObject world, int id)
+		{
+			GameObject go = SceneKit.Child(world, "CatBox" + id, new Vector3(-15f + 6f * (id - 1), 0f, 0f));
+			go.AddComponent<Collider>();
+			CatBox box = go.AddComponent<CatBox>();
+			SceneKit.Data(box, "CatBox");
+			SceneKit.Set(box, "{'id':" + id + ",'leaveCatBoxTarget':{'x':" + (-15f + 6f * (id - 1)) + ",'y':0,'z':-4}}");
+			SceneKit.Field(typeof(CatBox), "defaultCatPosition").SetValue(box, SceneKit.Child(go, "defaultCatPosition", new Vector3(0f, 0f, -2f)).transform);
+			Variations(box);
+		}
+
+		/// <summary>
+		/// Each decoration's variations get their object (named after the item type and id), with
+		/// the bowl, basket or litter-box component the variation's type stands for.
+		/// </summary>
+		private static void Variations(CustomizableObject target)
+		{
+			FieldInfo variationsField = typeof(Decoration).GetField("variations", BindingFlags.Instance | BindingFlags.NonPublic);
+			int slot = 0;
+			foreach (FieldInfo f in SceneKit.SerializedFields(target.GetType()))
+			{
+				if (f.FieldType != typeof(Decoration))
+				{
+					continue;
+				}
+				Decoration decoration = (Decoration)f.GetValue(target);
+				Decoration.Variation[] variations = decoration == null ? null : (Decoration.Variation[])variationsField.GetValue(decoration);
+				if (variations == null)
+				{
+					continue;
+				}
+				foreach (Decoration.Variation v in variations)
+				{
+					if (v == null || v.gameObject || !v.item)
+					{
+						continue;
+					}
+					v.gameObject = SceneKit.Child(target.gameObject, v.item.ItemType.ToString() + v.item.Id, Slot(decoration.ItemType, slot++));
+					switch (decoration.ItemType)
+					{
+						case ItemType.FeedingBowl:
+							v.gameObject.AddComponent<Collider>();
+							v.gameObject.AddComponent<FeedingBowl>();
+							break;
+						case ItemType.DrinkingBowl:
+							v.gameObject.AddComponent<Collider>();
+							v.gameObject.AddComponent<DrinkingBowl>();
+							break;
+						case ItemType.LitterBox:
+							v.gameObject.AddComponent<Collider>();
+							v.gameObject.AddComponent<LitterBox>();
+							break;
+						case ItemType.CatBasket:
+							v.gameObject.AddComponent<CatBasket>();
+							break;
+					}
+				}
+			}
+		}
+
+		// Where a variation stands in its room or box: the bowls at the front corners, the litter
+		// box and basket at the back, the rest along the back wall.
+		private static Vector3 Slot(ItemType type, int slot)
+		{
+			switch (type)
+			{
+				case ItemType.FeedingBowl: return new Vector3(-1.5f, 0f, -1.2f);
+				case ItemType.DrinkingBowl: return new Vector3(1.5f, 0f, -1.2f);
+				case ItemType.LitterBox: return new Vector3(1.5f, 0f, 1.5f);
+				case ItemType.CatBasket: return new Vector3(-1.5f, 0f, 1.5f);
+			}
+			return new Vector3(-8f + slot, 0f, 5f);
+		}
+
+		// Every static world object gets its own id and is saved; the rooms' and boxes' cameras
+		// look at their room from above the front.
+		private static void LayOutWorld(GameObject world)
+		{
+			int staticId = 1;
+			foreach (WorldObject o in world.GetComponentsInChildren<WorldObject>(true))
+			{
+				SceneKit.Set(o, "{'staticID':" + staticId++ + ",'shouldSave':true}");
+			}
+			foreach (Camera cam in world.GetComponentsInChildren<Camera>(true))
+			{
+				Transform t = cam.transform;
+				t.localPosition = new Vector3(0f, 5f, -8f);
+				t.LookAt(t.parent.position);
+				cam.cullingMask = ~(1 << SceneKit.UILayer);
+			}
+		}
+		#endregion
+
+		#region Camera and cat
+		private static GameObject BuildCamera()
+		{
+			GameObject go = SceneKit.Root("Main Camera");
+			go.tag = "MainCamera";
+			go.transform.position = new Vector3(0f, 18f, -22f);
+			go.transform.LookAt(Vector3.zero);
+			Camera cam = go.AddComponent<Camera>();
+			cam.fieldOfView = 45f;
+			cam.nearClipPlane = 0.3f;
+			cam.farClipPlane = 500f;
+			cam.depth = 0f;
+			cam.cullingMask = ~(1 << SceneKit.UILayer);
+			SceneKit.Single(go.AddComponent<IsometricCamera>());
+			// Drops onto world objects (a cat, a bowl) reach them through this camera.
+			UICamera events = go.AddComponent<UICamera>();
+			events.eventReceiverMask = ~(1 << SceneKit.UILayer);
+			return go;
+		}
+
+		private static GameObject BuildCat()
+		{
+			GameObject go = SceneKit.Root("Cat");
+			go.layer = LayerMask.NameToLayer("Cat");
+			go.tag = "Cat";
+			go.AddComponent<NavMeshAgent>();
+			go.AddComponent<Animator>();
+			go.AddComponent<Rigidbody>().isKinematic = true;
+			// The body, which the cat switches off outside the wander and outside states, and the
+			// one that takes touches and drops in every state.
+			go.AddComponent<Collider>();
+			go.AddComponent<Collider>();
+			go.AddComponent<CatEffects>();
+			go.AddComponent<CatUI>();
+			go.AddComponent<CatAnimation>();
+			go.AddComponent<CatAudio>();
+			go.AddComponent<CatShadowController>();
+			SceneKit.Data(go.AddComponent<CatStatemachine>(), "CatStatemachine");
+			go.AddComponent<StateMachine.StateMachineBehaviour>();
+			go.AddComponent<CatAgent>();
+			SceneKit.Child(go, "Fur").AddComponent<Fur>();
+			SceneKit.Child(go, "Mesh").AddComponent<SkinnedMeshRenderer>();
+			return go;
+		}
+		#endregion
+
+		#region UI
+		private static GameObject BuildUI()
+		{
+			GameObject ui = SceneKit.Root("UI Root");
+			ui.layer = SceneKit.UILayer;
+			ui.transform.position = UIOrigin;
+			ui.AddComponent<UIRoot>();
+			ui.AddComponent<MenuManager>();
+
+			GameObject camObject = SceneKit.Child(ui, "Camera", new Vector3(0f, 0f, -100f));
+			Camera cam = camObject.AddComponent<Camera>();
+			cam.orthographic = true;
+			cam.orthographicSize = Screen.height / 2f;
+			cam.nearClipPlane = 1f;
+			cam.farClipPlane = 300f;
+			cam.depth = 10f;
+			cam.cullingMask = 1 << SceneKit.UILayer;
+			camObject.AddComponent<UICamera>().eventReceiverMask = 1 << SceneKit.UILayer;
+
+			// Behind every widget and as big as the screen: touches that hit no widget go to the world.
+			GameObject input = SceneKit.Child(ui, "WorldInput", new Vector3(0f, 0f, 50f));
+			input.transform.localScale = new Vector3(Screen.width, Screen.height, 1f);
+			input.AddComponent<Collider>();
+			SceneKit.Single(SceneKit.Set(input.AddComponent<UIWorldInputHelper>(), "{'layerMask':" + ~(1 << SceneKit.UILayer) + "}"));
+			SceneKit.Single(input.AddComponent<UICameraInputHelper>());
+
+			Menu<UIGameView>(ui, "GameView");
+			Menu<UIMiniGameCatBox>(ui, "MiniGameCatBox");
+			Menu<UIMiniGameOutside>(ui, "MiniGameOutside");
+			Menu<UIMiniGamePet>(ui, "MiniGamePet");
+			Menu<UIMiniGameCare>(ui, "MiniGameCare");
+			Menu<UIMiniGameMedical>(ui, "MiniGameMedical");
+			Menu<UIMiniGamePlay>(ui, "MiniGamePlay");
+			Menu<UIMiniGamePlayLaserpointer>(ui, "MiniGamePlayLaserpointer");
+			Menu<UIMiniGamePlaySmasher>(ui, "MiniGamePlaySmasher");
+			Menu<UIToolSelection>(ui, "ToolSelection");
+			Menu<UITutorialView>(ui, "TutorialView");
+			Menu<UICustomizationMenu>(ui, "CustomizationMenu");
+			Menu<UIShopOverview>(ui, "ShopOverview");
+			Menu<UIShopRoomMenu>(ui, "ShopRoomMenu");
+			Menu<UIShopHotelStarMenu>(ui, "ShopHotelStars");
+			Menu<UIIAPShopMenu>(ui, "ShopIAP");
+
+			Dialog<UIMissionStartDialog>(ui);
+			Dialog<UIMissionResultDialog>(ui);
+			Dialog<UILevelUpDialog>(ui);
+			Dialog<UIGlobalQuestDialog>(ui);
+			Dialog<UICatFileDialog>(ui);
+			Dialog<UIMentorMessageBox>(ui);
+			Dialog<UIMessageBox>(ui);
+			Dialog<UIMessageBoxYesNo>(ui);
+			Dialog<UINoMoneyDialog>(ui);
+			Dialog<UINewStarDialog>(ui);
+			Dialog<UIPostcardDialog>(ui);
+			Dialog<UIDailyLoginBonusDialog>(ui);
+			Dialog<UINightScreenDialog>(ui);
+			Dialog<UIProgressDialog>(ui);
+			Dialog<UISeasonalRewardDialog>(ui);
+			Dialog<UIShutterMask>(ui);
+			SceneKit.Child(ui, "UI3DBlocker").AddComponent<UI3DBlocker>();
+			GameObject tutorialFinger = SceneKit.Child(ui, "TutorialFinger");
+			TutorialFinger fingerAnimation = tutorialFinger.AddComponent<TutorialFinger>();
+			GameObject finger = SceneKit.Child(tutorialFinger, "finger");
+			finger.AddComponent<UISprite>();
+			finger.AddComponent<UIAnimatedSpriteSheet>();
+			SceneKit.Field(typeof(TutorialFinger), "finger").SetValue(fingerAnimation, finger);
+			return ui;
+		}
+
+		// A menu under the UI root, named as MenuManager looks it up; off until it is activated.
+		private static T Menu<T>(GameObject ui, string name) where T : Menu
+		{
+			GameObject go = SceneKit.Child(ui, name);
+			T menu = go.AddComponent<T>();
+			SceneKit.Data(menu, "Menus/" + name, false);
+			// The top bar's star row: one object for each count of stars, none to five.
+			if (SceneKit.Field(typeof(T), "hotelStars") != null)
+			{
+				SceneKit.Objects(menu, "hotelStars", 6);
+			}
+			go.SetActive(false);
+			return menu;
+		}
+
+		private static T Dialog<T>(GameObject ui) where T : Component
+		{
+			GameObject go = SceneKit.Child(ui, typeof(T).Name);
+			T dialog = go.AddComponent<T>();
+			SceneKit.Data(dialog, "Dialogs/" + typeof(T).Name, false);
+			return dialog;
+		}
+
+		/// <summary>
+		/// Every UI object gets a collider and a place of its own on the screen (a grid of 8-pixel
+		/// cells), so a touch at an object's place reaches that object and no other.
+		/// </summary>
+		private static void LayOutUI(GameObject ui)
+		{
+			int cell = 0;
+			int columns = Screen.width / 8 - 1;
+			int rows = Screen.height / 8 - 1;
+			foreach (Transform t in ui.GetComponentsInChildren<Transform>(true))
+			{
+				if (t == ui.transform || t.name == "WorldInput" || t.GetComponent<Camera>())
+				{
+					continue;
+				}
+				if (!t.GetComponent<Collider>())
+				{
+					t.gameObject.AddComponent<Collider>();
+				}
+				int column = cell % columns;
+				int row = (cell / columns) % rows;
+				cell++;
+				t.position = UIOrigin + new Vector3(8f + 8f * column - Screen.width / 2f, Screen.height / 2f - 8f - 8f * row, 0f);
+			}
+		}
+		#endregion
+	}
+}
