@@ -67,23 +67,21 @@ namespace GameStart
 		}
 
 		/// <summary>
-		/// Strokes back and forth over the point for the given seconds of game time.
+		/// Strokes over the point for the given seconds of game time: the finger goes down left of
+		/// it, moves across it six pixels a frame and is lifted, then strokes back the other way.
 		/// </summary>
 		public static void Stroke(Vector2 point, float seconds)
 		{
-			Touch(point, Vector2.zero, TouchPhase.Began);
 			float start = Time.time;
-			Vector2 last = point;
-			int frame = 0;
+			float direction = 1f;
 			while (Time.time - start < seconds && !Engine.HasQuit)
 			{
-				// Sixty pixels to either side, a full sweep every twelve frames.
-				float x = 60f * Mathf.Sin(frame++ * Mathf.PI / 6f);
-				Vector2 p = point + new Vector2(x, 0f);
-				Touch(p, p - last, TouchPhase.Moved);
-				last = p;
+				Vector2 from = point - new Vector2(48f * direction, 0f);
+				Vector2 to = point + new Vector2(48f * direction, 0f);
+				Drag(from, to, 16);
+				Lift();
+				direction = -direction;
 			}
-			Touch(last, Vector2.zero, TouchPhase.Ended);
 		}
 
 		/// <summary>
@@ -94,6 +92,13 @@ namespace GameStart
 			Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
 			Vector2 from = centre - direction * 200f;
 			Drag(from, centre + direction * 200f, 4);
+		}
+
+		// One frame with no finger on the screen.
+		private static void Lift()
+		{
+			Input.SetTouches();
+			Engine.Step();
 		}
 
 		// One frame with the finger in this phase.

@@ -90,6 +90,8 @@ namespace GameStart
 			LayOutWorld(world);
 			LayOutUI(ui);
 			catPrefab.SetActive(false);
+			// Woken last, once every menu has woken.
+			ui.AddComponent<MenusOff>();
 		}
 
 		private static GameObject Manager<T>(string data) where T : Component
@@ -303,7 +305,9 @@ namespace GameStart
 			cam.farClipPlane = 300f;
 			cam.depth = 10f;
 			cam.cullingMask = 1 << SceneKit.UILayer;
-			camObject.AddComponent<UICamera>().eventReceiverMask = 1 << SceneKit.UILayer;
+			UICamera uiEvents = camObject.AddComponent<UICamera>();
+			uiEvents.eventReceiverMask = 1 << SceneKit.UILayer;
+			uiEvents.touchDragThreshold = 10f;
 
 			// Behind every widget and as big as the screen: touches that hit no widget go to the world.
 			GameObject input = SceneKit.Child(ui, "WorldInput", new Vector3(0f, 0f, 50f));
@@ -355,18 +359,19 @@ namespace GameStart
 			return ui;
 		}
 
-		// A menu under the UI root, named as MenuManager looks it up; off until it is activated.
+		// A menu under the UI root, named as MenuManager looks it up.
 		private static T Menu<T>(GameObject ui, string name) where T : Menu
 		{
 			GameObject go = SceneKit.Child(ui, name);
 			T menu = go.AddComponent<T>();
+			// Wakes with the scene but is not enabled: MenusOff puts it away until it is shown.
+			menu.enabled = false;
 			SceneKit.Data(menu, "Menus/" + name, false);
 			// The top bar's star row: one object for each count of stars, none to five.
 			if (SceneKit.Field(typeof(T), "hotelStars") != null)
 			{
 				SceneKit.Objects(menu, "hotelStars", 6);
 			}
-			go.SetActive(false);
 			return menu;
 		}
 
@@ -389,7 +394,8 @@ namespace GameStart
 			int rows = Screen.height / 8 - 1;
 			foreach (Transform t in ui.GetComponentsInChildren<Transform>(true))
 			{
-				if (t == ui.transform || t.name == "WorldInput" || t.GetComponent<Camera>())
+				// The tutorial's finger only points; touches go through it.
+				if (t == ui.transform || t.name == "WorldInput" || t.GetComponent<Camera>() || t.GetComponentInParent<TutorialFinger>())
 				{
 					continue;
 				}

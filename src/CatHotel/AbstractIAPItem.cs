@@ -5,8 +5,7 @@ namespace CatHotel
 	/// <summary>
 	/// An item sold through the store (in-app purchase), identified by its store SKU. The shop shows
 	/// its image, price and banner flags; the store's prices are compared with the reference price
-	/// (BaseValue) to show a sale. The reference price is kept in the player prefs, so it survives
-	/// restarts.
+	/// (BaseValue) to show a sale. Whether the player has seen a new item is kept in the player prefs.
 	/// </summary>
 	public abstract class AbstractIAPItem : ScriptableObject
 	{
@@ -25,6 +24,15 @@ namespace CatHotel
 		[SerializeField]
 		private bool bestValue;
 
+		[SerializeField]
+		private bool isNew;
+
+		[SerializeField]
+		private float baseValue;
+
+		[SerializeField]
+		private string baseValueString = "0";
+
 		/// <summary>Store id of the item.</summary>
 		public string SKU { get { return sku; } }
 
@@ -40,11 +48,11 @@ namespace CatHotel
 		public bool IsBestValue { get { return bestValue; } }
 
 		/// <summary>
-		/// True until the player has seen the item in the shop once.
+		/// True for an item marked new until the player has seen it in the shop once.
 		/// </summary>
 		public bool IsNew
 		{
-			get { return PlayerPrefs.GetInt("IAPItem.Seen." + sku, 0) == 0; }
+			get { return isNew && PlayerPrefs.GetInt("IAPItem.Seen." + sku, 0) == 0; }
 			set { PlayerPrefs.SetInt("IAPItem.Seen." + sku, value ? 0 : 1); }
 		}
 
@@ -53,8 +61,8 @@ namespace CatHotel
 		/// </summary>
 		public float BaseValue
 		{
-			get { return PlayerPrefs.GetFloat("IAPItem.BaseValue." + sku, 0f); }
-			set { PlayerPrefs.SetFloat("IAPItem.BaseValue." + sku, value); }
+			get { return baseValue; }
+			set { baseValue = value; }
 		}
 
 		/// <summary>
@@ -62,8 +70,8 @@ namespace CatHotel
 		/// </summary>
 		public string BaseValueString
 		{
-			get { return PlayerPrefs.GetString("IAPItem.BaseValueString." + sku, "0"); }
-			set { PlayerPrefs.SetString("IAPItem.BaseValueString." + sku, value); }
+			get { return baseValueString; }
+			set { baseValueString = value; }
 		}
 
 		/// <summary>
