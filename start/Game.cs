@@ -40,8 +40,11 @@ namespace GameStart
 			return !Engine.HasQuit;
 		}
 
+		// Paths may hold spaces ("UI Root/GameView"): a path is the rest of the line, a number
+		// after it is the last word, and two paths split where both name an object.
 		private void Execute(string[] w)
 		{
+			string rest = string.Join(" ", w, 1, w.Length - 1);
 			switch (w[0])
 			{
 				case "wait":
@@ -53,7 +56,7 @@ namespace GameStart
 				{
 					Need(w, 2);
 					Vector2 p;
-					if (Point(w[1], out p))
+					if (Point(rest, out p))
 					{
 						Finger.Tap(p);
 					}
@@ -62,20 +65,32 @@ namespace GameStart
 				case "drag":
 				{
 					Need(w, 3);
-					Vector2 from, to;
-					if (Point(w[1], out from) && Point(w[2], out to))
+					string from = w[1], to = string.Join(" ", w, 2, w.Length - 2);
+					for (int i = 2; i < w.Length; i++)
 					{
-						Finger.Drag(from, to, 8);
+						string a = string.Join(" ", w, 1, i - 1), b = string.Join(" ", w, i, w.Length - i);
+						if (SceneKit.Find(a) && SceneKit.Find(b))
+						{
+							from = a;
+							to = b;
+							break;
+						}
+					}
+					Vector2 fromPoint, toPoint;
+					if (Point(from, out fromPoint) && Point(to, out toPoint))
+					{
+						Finger.Drag(fromPoint, toPoint, 8);
 					}
 					break;
 				}
 				case "stroke":
 				{
 					Need(w, 3);
+					float seconds = Seconds(w[w.Length - 1]);
 					Vector2 p;
-					if (Point(w[1], out p))
+					if (Point(string.Join(" ", w, 1, w.Length - 2), out p))
 					{
-						Finger.Stroke(p, Seconds(w[2]));
+						Finger.Stroke(p, seconds);
 					}
 					break;
 				}

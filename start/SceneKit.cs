@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Text.Json;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -97,6 +98,50 @@ namespace GameStart
 		}
 
 		/// <summary>
+		/// Objects by hierarchy path from Resources/Scene/NAME.json: each path's object (made
+		/// under its parent when missing) gets the component named by "$type" when it has none of
+		/// that type, and the rest of the entry is written into each of its game components.
+		/// </summary>
+		public static void Objects(string name)
+		{
+			TextAsset text = Resources.Load<TextAsset>("Scene/" + name);
+			using (JsonDocument doc = JsonDocument.Parse(text.text, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
+			{
+				foreach (JsonProperty entry in doc.RootElement.EnumerateObject())
+				{
+					GameObject go = Find(entry.Name);
+					if (!go)
+					{
+						int slash = entry.Name.LastIndexOf('/');
+						GameObject parent = slash > 0 ? Find(entry.Name.Substring(0, slash)) : null;
+						if (!parent)
+						{
+							Debug.LogError("Start: no object for " + entry.Name);
+							continue;
+						}
+						go = Child(parent, entry.Name.Substring(slash + 1));
+					}
+					JsonElement typeName;
+					if (entry.Value.TryGetProperty("$type", out typeName))
+					{
+						Type type = typeof(MenuManager).Assembly.GetType(typeName.GetString());
+						if (!go.GetComponent(type))
+						{
+							go.AddComponent(type);
+						}
+					}
+					foreach (Component c in go.GetComponents<Component>())
+					{
+						if (IsGameType(c.GetType()))
+						{
+							JsonUtility.FromJsonOverwrite(entry.Value.GetRawText(), c);
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
 		/// A scene fact of one object (its id, its place in the world), given as JSON.
 		/// </summary>
 		public static T Set<T>(T component, string json) where T : Object
@@ -160,11 +205,14 @@ namespace GameStart
 					f.SetValue(c, existing);
 					continue;
 				}
-				if (IsSingleton(ft) || ft.IsAbstract || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour))
+				Type made = isGameObject ? ft : Concrete(ft);
+				if (IsSingleton(ft) || made == null)
 				{
 					continue;
 				}
-				GameObject child = Child(parent, f.Name);
+				// An object the scene data already made under this name is taken as it is.
+				Transform named = FindChild(parent.transform, f.Name);
+				GameObject child = named ? named.gameObject : Child(parent, f.Name);
 				object value;
 				if (isGameObject)
 				{
@@ -176,7 +224,7 @@ namespace GameStart
 				}
 				else
 				{
-					value = child.AddComponent(ft);
+					value = child.GetComponent(ft) ?? child.AddComponent(made);
 				}
 				f.SetValue(c, value);
 				if (f.Name == "root" && ft == typeof(Transform))
@@ -191,6 +239,43 @@ namespace GameStart
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// The type that stands for an abstract one in the scene (a transition is a move).
+		/// </summary>
+		public static readonly Dictionary<Type, Type> StandsFor = new Dictionary<Type, Type>();
+
+		// The type a new child gets for a field of type t: t itself, or for an abstract type the
+		// one standing for it, else its only concrete game subclass; null when there is none.
+		private static Type Concrete(Type t)
+		{
+			if (t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour))
+			{
+				return null;
+			}
+			if (!t.IsAbstract)
+			{
+				return t;
+			}
+			Type stand;
+			if (StandsFor.TryGetValue(t, out stand))
+			{
+				return stand;
+			}
+			Type found = null;
+			foreach (Type candidate in t.Assembly.GetTypes())
+			{
+				if (!candidate.IsAbstract && !candidate.ContainsGenericParameters && t.IsAssignableFrom(candidate))
+				{
+					if (found != null)
+					{
+						return null;
+					}
+					found = candidate;
+				}
+			}
+			return found;
 		}
 
 		private static Component Existing(Type t)

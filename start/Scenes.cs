@@ -45,6 +45,8 @@ namespace GameStart
 
 		public static void BuildMain()
 		{
+			SceneKit.StandsFor[typeof(AbstractTransition)] = typeof(UIMenuTweenTransitionMoveIn);
+			SceneKit.StandsFor[typeof(AbstractMenuTransition)] = typeof(UIMenuTweenTransitionMoveIn);
 			List<GameObject> roots = new List<GameObject>();
 			roots.Add(Manager<TextureLoader>("TextureLoader"));
 			roots.Add(Manager<MissionManager>("MissionManager"));
@@ -80,6 +82,17 @@ namespace GameStart
 			SceneKit.Field(typeof(World), "uiRoot").SetValue(world.GetComponent<World>(), SceneKit.Child(world, "uiRoot").transform);
 
 			SceneKit.Wire(roots.ToArray());
+			// The drag items' drop messages and the objects only the scene knows of.
+			SceneKit.Objects("UI");
+			SceneKit.Wire(ui);
+			// A mini game's back button is tweened out by the menu (a move without offset).
+			foreach (Transform t in ui.GetComponentsInChildren<Transform>(true))
+			{
+				if (t.name == "backButton" && t.parent.GetComponent<Menu>() && !t.GetComponent<AbstractTransition>())
+				{
+					t.gameObject.AddComponent<UIMenuTweenTransitionMoveIn>();
+				}
+			}
 			// The options button opens the game view's navigation menu.
 			GameObject options = SceneKit.Find("UI Root/GameView/optionsButton");
 			if (options && !options.GetComponent<UINavigationButton>())
@@ -269,6 +282,7 @@ namespace GameStart
 			go.tag = "Cat";
 			go.AddComponent<NavMeshAgent>();
 			go.AddComponent<Animator>();
+			go.AddComponent<CatMotion>();
 			go.AddComponent<Rigidbody>().isKinematic = true;
 			// The body, which the cat switches off outside the wander and outside states, and the
 			// one that takes touches and drops in every state.
