@@ -108,9 +108,6 @@ namespace GameStart
 				case "screen":
 					output.Write(ScreenText.Describe());
 					break;
-				case "dbg":
-					Dbg.Print(output);
-					break;
 				case "quit":
 					Engine.Quit();
 					break;

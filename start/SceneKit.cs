@@ -125,7 +125,11 @@ namespace GameStart
 					if (entry.Value.TryGetProperty("$type", out typeName))
 					{
 						Type type = typeof(MenuManager).Assembly.GetType(typeName.GetString());
-						if (!go.GetComponent(type))
+						if (type == null)
+						{
+							Debug.LogError("Start: unknown type " + typeName.GetString() + " for " + entry.Name);
+						}
+						else if (!go.GetComponent(type))
 						{
 							go.AddComponent(type);
 						}
@@ -217,6 +221,11 @@ namespace GameStart
 				if (isGameObject)
 				{
 					value = child;
+					// An effect (a field named ...Effect or ...FX) is a particle system.
+					if ((f.Name.EndsWith("Effect") || f.Name.EndsWith("FX")) && !child.GetComponent<ParticleSystem>())
+					{
+						child.AddComponent<ParticleSystem>();
+					}
 				}
 				else if (ft == typeof(Transform))
 				{
@@ -327,7 +336,7 @@ namespace GameStart
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)))
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)))
 					{
 						continue;
 					}
@@ -382,12 +391,35 @@ namespace GameStart
 		/// </summary>
 		public static string PathOf(Transform t)
 		{
-			string path = t.name;
+			string path = NameOf(t);
 			for (Transform p = t.parent; p != null; p = p.parent)
 			{
-				path = p.name + "/" + path;
+				path = NameOf(p) + "/" + path;
 			}
 			return path;
+		}
+
+		// The name, with "#2", "#3"... for the second, third... child of that name (two cats).
+		private static string NameOf(Transform t)
+		{
+			if (t.parent == null)
+			{
+				return t.name;
+			}
+			int same = 0;
+			for (int i = 0; i < t.parent.childCount; i++)
+			{
+				Transform c = t.parent.GetChild(i);
+				if (c.name == t.name)
+				{
+					same++;
+				}
+				if (c == t)
+				{
+					break;
+				}
+			}
+			return same > 1 ? t.name + "#" + same : t.name;
 		}
 
 		/// <summary>
@@ -416,10 +448,20 @@ namespace GameStart
 
 		private static Transform FindChild(Transform t, string name)
 		{
+			int wanted = 1;
+			int hash = name.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out wanted))
+			{
+				name = name.Substring(0, hash);
+			}
+			else
+			{
+				wanted = 1;
+			}
 			for (int i = 0; i < t.childCount; i++)
 			{
 				Transform c = t.GetChild(i);
-				if (c.name == name)
+				if (c.name == name && --wanted == 0)
 				{
 					return c;
 				}

@@ -31,10 +31,36 @@ namespace GameStart
 		/// </summary>
 		public static void Boot(string dataPath = null)
 		{
+			// A game still running in this process ends first, as the OS would end it, so its
+			// singletons let go before the new scenes wake.
+			Engine.Quit();
+			ForgetSingletons();
 			Engine.Reset(dataPath);
 			SceneKit.Clear();
 			Register();
 			Engine.LoadScene("Loader");
+		}
+
+		// Singletons of an earlier game in this process that went without messages (Engine.Reset)
+		// are forgotten, so the new ones set themselves up as in a fresh process.
+		private static void ForgetSingletons()
+		{
+			foreach (Type t in typeof(MenuManager).Assembly.GetTypes())
+			{
+				if (t.ContainsGenericParameters)
+				{
+					continue;
+				}
+				for (Type b = t.BaseType; b != null; b = b.BaseType)
+				{
+					if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(MonoBehaviourSingleton<>))
+					{
+						b.GetProperty("IsInitialized", BindingFlags.Public | BindingFlags.Static).SetValue(null, false);
+						b.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+						break;
+					}
+				}
+			}
 		}
 
 		public static void BuildLoader()
@@ -54,7 +80,6 @@ namespace GameStart
 			roots.Add(Manager<ItemSystem>("ItemSystem"));
 			roots.Add(Manager<PostcardManager>(null));
 			roots.Add(Manager<PushNotificationManager>(null));
-			roots.Add(Manager<DailyLoginBonus>(null));
 			roots.Add(Manager<AdManager>(null));
 			roots.Add(Manager<UIResourceManager>(null));
 			roots.Add(Manager<TutorialManager>("TutorialManager"));
@@ -68,12 +93,7 @@ namespace GameStart
 			GameObject catPrefab = BuildCat();
 			roots.Add(catPrefab);
 
-			GameObject player = SceneKit.Root("LocalPlayer");
-			LocalPlayer localPlayer = player.AddComponent<LocalPlayer>();
-			SceneKit.Field(typeof(Player), "catPrefab").SetValue(localPlayer, catPrefab);
-			roots.Add(player);
-
-			GameObject world = BuildWorld();
+			GameObject world = BuildWorld(catPrefab);
 			roots.Add(world);
 			GameObject camera = BuildCamera();
 			roots.Add(camera);
@@ -82,29 +102,16 @@ namespace GameStart
 			SceneKit.Field(typeof(World), "uiRoot").SetValue(world.GetComponent<World>(), SceneKit.Child(world, "uiRoot").transform);
 
 			SceneKit.Wire(roots.ToArray());
-			// The drag items' drop messages and the objects only the scene knows of.
+			// The drag items' drop messages, and the components and objects only the scene knows of.
 			SceneKit.Objects("UI");
 			SceneKit.Wire(ui);
-			// A mini game's back button is tweened out by the menu (a move without offset).
-			foreach (Transform t in ui.GetComponentsInChildren<Transform>(true))
-			{
-				if (t.name == "backButton" && t.parent.GetComponent<Menu>() && !t.GetComponent<AbstractTransition>())
-				{
-					t.gameObject.AddComponent<UIMenuTweenTransitionMoveIn>();
-				}
-			}
-			// The options button opens the game view's navigation menu.
-			GameObject options = SceneKit.Find("UI Root/GameView/optionsButton");
-			if (options && !options.GetComponent<UINavigationButton>())
-			{
-				options.AddComponent<UINavigationButton>();
-				SceneKit.Wire(options);
-			}
 			LayOutWorld(world);
 			LayOutUI(ui);
 			catPrefab.SetActive(false);
 			// Woken last, once every menu has woken.
 			ui.AddComponent<MenusOff>();
+			// Checks the login at its wake-up: after the player (its record) and the bonus dialog.
+			Manager<DailyLoginBonus>(null);
 		}
 
 		private static GameObject Manager<T>(string data) where T : Component
@@ -119,9 +126,13 @@ namespace GameStart
 		}
 
 		#region World
-		private static GameObject BuildWorld()
+		private static GameObject BuildWorld(GameObject catPrefab)
 		{
 			GameObject go = SceneKit.Root("World");
+			// The player lives with the world: it wakes first (the world's objects read its
+			// record) and goes with it, so the guests' last changes are saved on the way out.
+			LocalPlayer localPlayer = SceneKit.Child(go, "LocalPlayer").AddComponent<LocalPlayer>();
+			SceneKit.Field(typeof(Player), "catPrefab").SetValue(localPlayer, catPrefab);
 			SceneKit.Single(SceneKit.Set(go.AddComponent<World>(), "{'bounds':{'x':-40,'y':-40,'width':80,'height':80}}"));
 
 			GameObject catRoom = SceneKit.Child(go, "CatRoom", new Vector3(0f, 0f, 20f));
@@ -164,11 +175,13 @@ namespace GameStart
 		// basket and the litter box in their variations.
 		private static void BuildCatBox(GameObject world, int id)
 		{
-			GameObject go = SceneKit.Child(world, "CatBox" + id, new Vector3(-15f + 6f * (id - 1), 0f, 0f));
+			// Two rows of three in front of the camera's first view.
+			Vector3 place = new Vector3(-4f + 4f * ((id - 1) % 3), 0f, 5f * ((id - 1) / 3));
+			GameObject go = SceneKit.Child(world, "CatBox" + id, place);
 			go.AddComponent<Collider>();
 			CatBox box = go.AddComponent<CatBox>();
 			SceneKit.Data(box, "CatBox");
-			SceneKit.Set(box, "{'id':" + id + ",'leaveCatBoxTarget':{'x':" + (-15f + 6f * (id - 1)) + ",'y':0,'z':-4}}");
+			SceneKit.Set(box, "{'id':" + id + ",'leaveCatBoxTarget':{'x':" + place.x + ",'y':0,'z':" + (place.z - 3.5f) + "}}");
 			SceneKit.Field(typeof(CatBox), "defaultCatPosition").SetValue(box, SceneKit.Child(go, "defaultCatPosition", new Vector3(0f, 0f, -2f)).transform);
 			Variations(box);
 		}
@@ -260,7 +273,7 @@ namespace GameStart
 		{
 			GameObject go = SceneKit.Root("Main Camera");
 			go.tag = "MainCamera";
-			go.transform.position = new Vector3(0f, 18f, -22f);
+			go.transform.position = new Vector3(0f, 7f, -7f);
 			go.transform.LookAt(Vector3.zero);
 			Camera cam = go.AddComponent<Camera>();
 			cam.fieldOfView = 45f;
@@ -330,7 +343,10 @@ namespace GameStart
 			SceneKit.Single(SceneKit.Set(input.AddComponent<UIWorldInputHelper>(), "{'layerMask':" + ~(1 << SceneKit.UILayer) + "}"));
 			SceneKit.Single(input.AddComponent<UICameraInputHelper>());
 
-			Menu<UIGameView>(ui, "GameView");
+			UIGameView gameView = Menu<UIGameView>(ui, "GameView");
+			SubMenu<UIPlayerInfoSubMenu>(gameView, "playerInfoSubMenu");
+			SceneKit.Array<UILabel>(SubMenu<UICatFilesSubMenu>(gameView, "catFilesSubMenu"), "catNameLabels", 6);
+			SubMenu<UIDecorationSubMenu>(gameView, "decorationSubMenu");
 			Menu<UIMiniGameCatBox>(ui, "MiniGameCatBox");
 			Menu<UIMiniGameOutside>(ui, "MiniGameOutside");
 			Menu<UIMiniGamePet>(ui, "MiniGamePet");
@@ -387,6 +403,14 @@ namespace GameStart
 				SceneKit.Objects(menu, "hotelStars", 6);
 			}
 			return menu;
+		}
+
+		// A sub menu of the game view, below it and named after its field there.
+		private static T SubMenu<T>(UIGameView gameView, string field) where T : AbstractGameViewSubMenu
+		{
+			T subMenu = SceneKit.Child(gameView.gameObject, field).AddComponent<T>();
+			SceneKit.Field(typeof(UIGameView), field).SetValue(gameView, subMenu);
+			return subMenu;
 		}
 
 		private static T Dialog<T>(GameObject ui) where T : Component

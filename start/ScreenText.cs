@@ -23,8 +23,44 @@ namespace GameStart
 					Walk(root.transform, sb);
 				}
 			}
+			string pointed = FingerTarget();
+			if (pointed != null)
+			{
+				sb.Append("finger: points at ").Append(pointed).Append('\n');
+			}
 			sb.Append("camera: ").Append(CameraTarget()).Append('\n');
 			return sb.ToString();
+		}
+
+		// The tutorial's hand, when shown: what lies under it, a widget or a world object.
+		private static string FingerTarget()
+		{
+			GameObject finger = SceneKit.Find("UI Root/TutorialFinger/finger");
+			if (!finger || !finger.activeInHierarchy)
+			{
+				return null;
+			}
+			UICamera ui = UICamera.FindCameraForLayer(finger.layer);
+			if (ui == null)
+			{
+				return null;
+			}
+			Vector3 screen = ui.cachedCamera.WorldToScreenPoint(finger.transform.position);
+			RaycastHit hit;
+			Camera uiCam = ui.cachedCamera;
+			foreach (RaycastHit h in Physics.RaycastAll(uiCam.ScreenPointToRay(screen), uiCam.farClipPlane, 1 << SceneKit.UILayer))
+			{
+				if (h.collider.name != "WorldInput")
+				{
+					return SceneKit.PathOf(h.collider.transform);
+				}
+			}
+			Camera cam = Camera.main;
+			if (cam && Physics.Raycast(cam.ScreenPointToRay(screen), out hit, cam.farClipPlane, cam.cullingMask))
+			{
+				return SceneKit.PathOf(hit.collider.transform);
+			}
+			return "(" + Mathf.RoundToInt(screen.x) + ", " + Mathf.RoundToInt(screen.y) + ") on the screen";
 		}
 
 		private static void Walk(Transform t, StringBuilder sb)

@@ -40,14 +40,14 @@ namespace CatHotel
 		}
 
 		/// <summary>
-		/// An empty record exists from the start, so menus that show the record before the saved
-		/// one is loaded find one.
+		/// The saved record (or an empty one) exists from the start, so what wakes with the scene
+		/// (menus, the daily login bonus) finds the player's record before the game loads it.
 		/// </summary>
 		protected override void Awake()
 		{
 			base.Awake();
 			Instance = this;
-			SetRecord(new PlayerRecord());
+			LoadRecord(null);
 		}
 
 		protected virtual void OnDestroy()
