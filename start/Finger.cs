@@ -68,7 +68,8 @@ namespace GameStart
 
 		/// <summary>
 		/// Strokes over the point for the given seconds of game time: the finger goes down left of
-		/// it, moves across it six pixels a frame and is lifted, then strokes back the other way.
+		/// it, moves 40 pixels across it in six frames (too short for a swipe) and is lifted, then
+		/// strokes back the other way.
 		/// </summary>
 		public static void Stroke(Vector2 point, float seconds)
 		{
@@ -76,12 +77,63 @@ namespace GameStart
 			float direction = 1f;
 			while (Time.time - start < seconds && !Engine.HasQuit)
 			{
-				Vector2 from = point - new Vector2(48f * direction, 0f);
-				Vector2 to = point + new Vector2(48f * direction, 0f);
-				Drag(from, to, 16);
+				Vector2 from = point - new Vector2(20f * direction, 0f);
+				Vector2 to = point + new Vector2(20f * direction, 0f);
+				Drag(from, to, 6);
 				Lift();
 				direction = -direction;
 			}
+		}
+
+		/// <summary>
+		/// Grooming: down on the tool at from, carried onto the point, rubbed 40 pixels back and
+		/// forth over it (six frames each way) for the given seconds of game time, let go there.
+		/// </summary>
+		public static void Groom(Vector2 from, Vector2 point, float seconds)
+		{
+			Touch(from, Vector2.zero, TouchPhase.Began);
+			Vector2 last = from;
+			for (int i = 1; i <= 8; i++)
+			{
+				Vector2 p = Vector2.Lerp(from, point, i / 8f);
+				Touch(p, p - last, TouchPhase.Moved);
+				last = p;
+			}
+			float start = Time.time;
+			float direction = 1f;
+			while (Time.time - start < seconds && !Engine.HasQuit)
+			{
+				Vector2 to = point + new Vector2(20f * direction, 0f);
+				Vector2 begin = last;
+				for (int i = 1; i <= 6; i++)
+				{
+					Vector2 p = Vector2.Lerp(begin, to, i / 6f);
+					Touch(p, p - last, TouchPhase.Moved);
+					last = p;
+				}
+				direction = -direction;
+			}
+			Touch(last, Vector2.zero, TouchPhase.Ended);
+		}
+
+		/// <summary>
+		/// A drawn line: down at the first point, through each next one in four frames, then up.
+		/// </summary>
+		public static void Draw(Vector2[] points)
+		{
+			Touch(points[0], Vector2.zero, TouchPhase.Began);
+			Vector2 last = points[0];
+			for (int n = 1; n < points.Length; n++)
+			{
+				Vector2 begin = last;
+				for (int i = 1; i <= 4; i++)
+				{
+					Vector2 p = Vector2.Lerp(begin, points[n], i / 4f);
+					Touch(p, p - last, TouchPhase.Moved);
+					last = p;
+				}
+			}
+			Touch(last, Vector2.zero, TouchPhase.Ended);
 		}
 
 		/// <summary>

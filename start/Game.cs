@@ -83,6 +83,26 @@ namespace GameStart
 					}
 					break;
 				}
+				case "groom":
+				{
+					// groom TOOL TARGET S: the two paths split where both name an object.
+					Need(w, 4);
+					float seconds = Seconds(w[w.Length - 1]);
+					for (int i = 2; i < w.Length - 1; i++)
+					{
+						string tool = string.Join(" ", w, 1, i - 1), target = string.Join(" ", w, i, w.Length - 1 - i);
+						Vector2 toolPoint, targetPoint;
+						if (SceneKit.Find(tool) && SceneKit.Find(target))
+						{
+							if (Point(tool, out toolPoint) && Point(target, out targetPoint))
+							{
+								Finger.Groom(toolPoint, targetPoint, seconds);
+							}
+							break;
+						}
+					}
+					break;
+				}
 				case "stroke":
 				{
 					Need(w, 3);
@@ -105,14 +125,31 @@ namespace GameStart
 						default: output.WriteLine("? swipe left|right|up|down"); break;
 					}
 					break;
+				case "draw":
+				{
+					// draw X1 Y1 X2 Y2 ...: a line through screen points (a teaser trick's gesture).
+					Need(w, 5);
+					Vector2[] points = new Vector2[(w.Length - 1) / 2];
+					for (int i = 0; i < points.Length; i++)
+					{
+						points[i] = new Vector2(Seconds(w[1 + 2 * i]), Seconds(w[2 + 2 * i]));
+					}
+					Finger.Draw(points);
+					break;
+				}
 				case "screen":
 					output.Write(ScreenText.Describe());
+					break;
+				case "back":
+					// The phone's back button: the escape key, for one frame.
+					Input.PressKey(KeyCode.Escape);
+					Engine.Step();
 					break;
 				case "quit":
 					Engine.Quit();
 					break;
 				default:
-					output.WriteLine("? commands: wait S, click PATH, tap PATH, drag PATH TARGET, stroke PATH S, swipe left|right|up|down, screen, quit");
+					output.WriteLine("? commands: wait S, click PATH, tap PATH, drag PATH TARGET, stroke PATH S, groom TOOL TARGET S, swipe left|right|up|down, draw X1 Y1 X2 Y2..., back, screen, quit");
 					break;
 			}
 		}

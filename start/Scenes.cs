@@ -85,6 +85,7 @@ namespace GameStart
 			roots.Add(Manager<TutorialManager>("TutorialManager"));
 			roots.Add(Manager<GlobalQuestManager>("GlobalQuestManager"));
 			roots.Add(Manager<MiniGameItemManager>("MiniGameItemManager"));
+			Toys.Build(roots[roots.Count - 1].GetComponent<MiniGameItemManager>());
 			roots.Add(Manager<OwnerManager>("OwnerManager"));
 			roots.Add(Manager<SeasonalSpecialManager>(null));
 			roots.Add(Manager<CatHotelAchievementsManager>(null));
@@ -105,6 +106,9 @@ namespace GameStart
 			// The drag items' drop messages, and the components and objects only the scene knows of.
 			SceneKit.Objects("UI");
 			SceneKit.Wire(ui);
+			// The level-up dialog's one label for the new level, on its visible part.
+			GameObject levelUpRoot = SceneKit.Find("UI Root/UILevelUpDialog/root");
+			SceneKit.Field(typeof(UILevelUpDialog), "levelLabel").SetValue(ui.GetComponentInChildren<UILevelUpDialog>(true), new UILabel[] { SceneKit.Child(levelUpRoot, "levelLabel").AddComponent<UILabel>() });
 			LayOutWorld(world);
 			LayOutUI(ui);
 			catPrefab.SetActive(false);
@@ -294,8 +298,9 @@ namespace GameStart
 			go.layer = LayerMask.NameToLayer("Cat");
 			go.tag = "Cat";
 			go.AddComponent<NavMeshAgent>();
-			go.AddComponent<Animator>();
+			// Before the Animator, so it sees the triggers set earlier in a frame before they are consumed.
 			go.AddComponent<CatMotion>();
+			go.AddComponent<Animator>();
 			go.AddComponent<Rigidbody>().isKinematic = true;
 			// The body, which the cat switches off outside the wander and outside states, and the
 			// one that takes touches and drops in every state.
@@ -311,6 +316,8 @@ namespace GameStart
 			go.AddComponent<CatAgent>();
 			SceneKit.Child(go, "Fur").AddComponent<Fur>();
 			SceneKit.Child(go, "Mesh").AddComponent<SkinnedMeshRenderer>();
+			// The bone the care game's goodie effect sits on.
+			SceneKit.Child(go, "tongue_tip", new Vector3(0f, 0.3f, 0.4f));
 			return go;
 		}
 		#endregion
@@ -437,7 +444,8 @@ namespace GameStart
 				{
 					continue;
 				}
-				if (!t.GetComponent<Collider>())
+				// A grid only lays out its cards, which take the touches at its place.
+				if (!t.GetComponent<Collider>() && !t.GetComponent<UIGrid>())
 				{
 					t.gameObject.AddComponent<Collider>();
 				}

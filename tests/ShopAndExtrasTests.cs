@@ -4,6 +4,7 @@ using System.IO;
 using System.Text;
 using CatHotel;
 using CatHotel.UI;
+using elbeRo.Localization;
 using GameStart;
 using UnityEngine;
 using Xunit;
@@ -54,6 +55,8 @@ public class ShopAndExtrasTests : IDisposable
 		}
 	}
 
+	// A shop card by its item. Pooled cards and grid items are clicked with the click the UI
+	// library sends (OnClick): the start gives screen places only to the scene's own widgets.
 	private static UIShopCard Card(int itemId)
 	{
 		foreach (UIShopCard card in SceneKit.Find("UI Root/ShopRoomMenu/shopGrid").GetComponentsInChildren<UIShopCard>())
@@ -102,9 +105,180 @@ public class ShopAndExtrasTests : IDisposable
 
 		Assert.True(SceneKit.Find("World/CatRoom/Carpet21302").activeSelf);
 		Assert.False(SceneKit.Find("World/CatRoom/Carpet21301").activeSelf);
-		int catRoomId = SceneKit.Find("World/CatRoom").GetComponent<CatRoom>().InstanceID;
+		int catRoomId = SceneKit.Find("World/CatRoom").GetComponent<CatRoom>().StaticID;
 		WorldObjectData saved = Array.Find(SavedRecord().WorldData.staticWorldObjects, o => o.instanceId == catRoomId);
 		Assert.Equal(21302, saved.userData.GetData<int>("carpetDecoration", 0));
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A one-star player back a day after the last login, on the third day in a row: the bonus
+	// dialog comes up at the start, and closing it pays that day's bonus.
+	[Fact]
+	public void LoginADayLaterPaysTheStreakBonusWhenTheDialogCloses()
+	{
+		PlayerRecord record = new PlayerRecord();
+		record.HotelStars = HotelStars.OneStar;
+		Boot(new Dictionary<string, object> {
+			{ LocalPlayer.RecordKey, Convert.ToBase64String(record.ToByteArray()) },
+			{ "DialyLoginBonus.LastLogin", DateTime.Now.AddHours(-30).ToString() },
+			{ "DialyLoginBonus.NumberOfLoginsInRow", 2 } });
+
+		Assert.True(SceneKit.Find("UI Root/UIDailyLoginBonusDialog/root").activeInHierarchy);
+		Assert.Equal(0, LocalPlayer.Instance.Record.Credits);
+		Run("click UI Root/UIDailyLoginBonusDialog/root/closeButton", "wait 2");
+
+		Assert.Equal(75, LocalPlayer.Instance.Record.Credits);
+		Assert.Equal(3, PlayerPrefsManager.GetInt("DialyLoginBonus.NumberOfLoginsInRow"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A one-star player is asked for a review; yes opens the store page and the question is not
+	// asked again.
+	[Fact]
+	public void ReviewRequestIsAskedUntilAnswered()
+	{
+		Boot();
+		LocalPlayer.Instance.Record.HotelStars = HotelStars.OneStar;
+		int completed = 0;
+		PushNotificationManager.CheckForReviewRequest(() => completed++);
+		Run("wait 2");
+		GameObject yes = null;
+		foreach (UILabel label in SceneKit.Find("UI Root/UIMessageBox/root/buttonGrid").GetComponentsInChildren<UILabel>())
+		{
+			if (label.text == Localizer.Get("ReviewWindow.Yes"))
+			{
+				yes = label.transform.parent.gameObject;
+			}
+		}
+		yes.SendMessage("OnClick");
+		Run("wait 2");
+
+		Assert.Equal(1, completed);
+		Assert.True(PlayerPrefsManager.GetBool("Review.Done"));
+		Assert.False(SceneKit.Find("UI Root/UIMessageBox/root").activeInHierarchy);
+		PushNotificationManager.CheckForReviewRequest(() => completed++);
+		Run("wait 2");
+		Assert.Equal(2, completed);
+		Assert.False(SceneKit.Find("UI Root/UIMessageBox/root").activeInHierarchy);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The music button mutes the music (kept in the prefs) and shows it off; a second tap turns
+	// it back on.
+	[Fact]
+	public void MusicButtonTogglesTheMusic()
+	{
+		Boot();
+
+		Run("click UI Root/GameView/musicButton", "wait 1");
+		Assert.True(AudioManager.GetIsMuted(AudioManager.musicCategoryId));
+		Assert.False(AudioManager.GetIsMuted(AudioManager.sfxCategoryId));
+		Assert.True(SceneKit.Find("UI Root/GameView/musicOff").activeSelf);
+		Assert.False(SceneKit.Find("UI Root/GameView/musicOn").activeSelf);
+
+		Run("click UI Root/GameView/musicButton", "wait 1");
+		Assert.False(AudioManager.GetIsMuted(AudioManager.musicCategoryId));
+		Assert.True(SceneKit.Find("UI Root/GameView/musicOn").activeSelf);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Back leads from a shop back to the overview, and from the game view out of the game.
+	[Fact]
+	public void BackLeavesTheShopThenTheGame()
+	{
+		Boot();
+		Run("click UI Root/GameView/shopButton", "wait 2", "click UI Root/ShopOverview/catRoomButton", "wait 2");
+
+		Run("back", "wait 2");
+		Assert.Same(UIShopOverview.Instance, MenuManager.Instance.currentMenu);
+		Assert.False(Engine.HasQuit);
+		Run("back", "wait 2");
+		Assert.Same(UIGameView.Instance, MenuManager.Instance.currentMenu);
+		Assert.False(Engine.HasQuit);
+		Run("back");
+		Assert.True(Engine.HasQuit);
+	}
+
+	// With a star the night waits for an interstitial; no ad comes, and the next day starts.
+	[Fact]
+	public void NightGoesOnToTheNextDayWithoutAnAd()
+	{
+		Boot();
+		LocalPlayer.Instance.Record.HotelStars = HotelStars.OneStar;
+		int day = LocalPlayer.Instance.Record.DaysPlayed;
+
+		Run("click UI Root/GameView/endDayButton", "wait 10");
+
+		Assert.Equal(day + 1, LocalPlayer.Instance.Record.DaysPlayed);
+		Assert.False(SceneKit.Find("UI Root/UINightScreenDialog/root").activeInHierarchy);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The free-coins item opens the offerwall; none is shown here, and the coin shop stays as it
+	// was, with nothing credited.
+	[Fact]
+	public void FreeCoinsWithoutAnOfferwallLeaveTheCoinShopAsItWas()
+	{
+		Boot();
+		Run("click UI Root/GameView/creditsButton", "wait 2");
+		Assert.Same(UIIAPShopMenu.Instance, MenuManager.Instance.currentMenu);
+
+		SceneKit.Find("UI Root/ShopIAP/freeCoinsItem").SendMessage("OnClick");
+		Run("wait 2");
+
+		Assert.Same(UIIAPShopMenu.Instance, MenuManager.Instance.currentMenu);
+		Assert.Equal(0, LocalPlayer.Instance.Record.Credits);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Too few credits for a card: the no-money dialog offers the coin shop, and the coin shop's
+	// back button returns to the same room shop.
+	[Fact]
+	public void NoMoneyForACardLeadsToTheCoinShopAndBack()
+	{
+		Boot();
+		Run("click UI Root/GameView/shopButton", "wait 2", "click UI Root/ShopOverview/catRoomButton", "wait 2",
+			"click UI Root/ShopRoomMenu/secondCategoryButton", "wait 2");
+		Card(21302).SendMessage("OnClick");
+		Run("wait 2", "click UI Root/UINoMoneyDialog/root/acceptButton", "wait 3");
+
+		Assert.Same(UIIAPShopMenu.Instance, MenuManager.Instance.currentMenu);
+		Run("click UI Root/ShopIAP/backButton", "wait 3");
+		Assert.Same(UIShopRoomMenu.Instance, MenuManager.Instance.currentMenu);
+		Assert.Equal(ShopCategory.CatRoomShop, UIShopRoomMenu.Instance.Category);
+		Assert.Equal(0, LocalPlayer.Instance.Record.Credits);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Each app start re-arms the daily reminder: the platform's id for it is kept under its
+	// title, and the next start replaces it with a new one.
+	[Fact]
+	public void EveryStartSchedulesTheReminderAgain()
+	{
+		Engine.Reset(Path.Combine(Path.GetTempPath(), "ShopAndExtrasTests-" + Guid.NewGuid().ToString("N")));
+		PushNotification reminder = ScriptableObject.CreateInstance<PushNotification>();
+		JsonUtility.FromJsonOverwrite("{\"day\":1,\"titleLoca\":{\"locaID\":\"PushNotification.Title.1Day\"},\"messageLoca\":{\"locaID\":\"PushNotification.Content.1Day\"}}", reminder);
+
+		int first = StartPushNotifications(reminder);
+		int second = StartPushNotifications(reminder);
+
+		Assert.True(first > 0);
+		Assert.True(second > first);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A fresh app start's notification manager (its singleton forgotten); the stored id after it.
+	private static int StartPushNotifications(PushNotification notification)
+	{
+		Type singleton = typeof(MonoBehaviourSingleton<PushNotificationManager>);
+		singleton.GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+		singleton.GetProperty("IsInitialized").SetValue(null, false);
+		GameObject go = new GameObject("PushNotificationManager");
+		go.SetActive(false);
+		PushNotificationManager manager = go.AddComponent<PushNotificationManager>();
+		typeof(PushNotificationManager).GetField("pushNotifications", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(manager, new[] { notification });
+		go.SetActive(true);
+		UnityEngine.Object.DestroyImmediate(go);
+		return PlayerPrefsManager.GetInt(notification.Title, -1);
 	}
 }

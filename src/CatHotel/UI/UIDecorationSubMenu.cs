@@ -31,11 +31,8 @@ namespace CatHotel.UI
 
 		private void Decorate(CustomizableObject target)
 		{
-			if (target != null && target.IsUnlocked)
-			{
-				UIGameView.Instance.ResetSubMenu();
-				target.DecorateObject();
-			}
+			UIGameView.Instance.ResetSubMenu();
+			target.DecorateObject();
 		}
 	}
 }

@@ -67,11 +67,11 @@ namespace CatHotel.UI
 		/// <param name="onCompleted">ダイアログを表示し終わったときのオプションのコールバック。</param>
 		public void Show(Player player, Action onHide = null, Action onCompleted = null)
 		{
+			// 現在のプレイヤーフィールドを代入します（表示の際に UpdateData が読みます）。
+			this.currentPlayer = player;
+
 			// ダイアログを表示する。
 			base.Show(onHide, onCompleted);
-
-			// 現在のプレイヤーフィールドを代入します。
-			this.currentPlayer = player;
 
 			// サウンドが設定されている場合は、再生します。
 			if (this.levelUpSound)
