@@ -90,9 +90,9 @@ public static class ELBEROTools
             // An enum value outside the int range makes Convert.ToInt32 throw.
             int val = Convert.ToInt32(values.GetValue(i));
             // A mask of -1 takes every value. Otherwise a value qualifies when all its bits are in
-            // the mask: mask 5 takes defined values 0, 1, 4 and 5. A value of 0 always qualifies.
+            // the mask: mask 5 takes defined values 1, 4 and 5. A value of 0 (no flag) is no pick.
             if(Convert.ToInt32(enumMask) == -1 ||
-               (Convert.ToInt32(enumMask) & val) == val)
+               (val != 0 && (Convert.ToInt32(enumMask) & val) == val))
             {
                 validValues.Add((T)values.GetValue(i));
             }

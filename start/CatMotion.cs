@@ -55,7 +55,8 @@ namespace GameStart
 			}
 			if (triggers.Remove(failHash))
 			{
-				SendMessage("OnTeaserAnimationFinished", 0);
+				// Boxed: a bare 0 would be taken for SendMessageOptions.
+				SendMessage("OnTeaserAnimationFinished", (object)0);
 			}
 			foreach (TrickType trick in tricks)
 			{

@@ -45,6 +45,8 @@ namespace GameStart
 		private void Execute(string[] w)
 		{
 			string rest = string.Join(" ", w, 1, w.Length - 1);
+			// Widgets the game copied or moved since get places of their own on the screen.
+			Scenes.GiveCells();
 			switch (w[0])
 			{
 				case "wait":

@@ -434,13 +434,11 @@ namespace GameStart
 		/// </summary>
 		private static void LayOutUI(GameObject ui)
 		{
-			int cell = 0;
-			int columns = Screen.width / 8 - 1;
-			int rows = Screen.height / 8 - 1;
+			cells.Clear();
+			nextCell = 0;
 			foreach (Transform t in ui.GetComponentsInChildren<Transform>(true))
 			{
-				// The tutorial's finger only points; touches go through it.
-				if (t == ui.transform || t.name == "WorldInput" || t.GetComponent<Camera>() || t.GetComponentInParent<TutorialFinger>())
+				if (!Widget(t, ui))
 				{
 					continue;
 				}
@@ -449,11 +447,84 @@ namespace GameStart
 				{
 					t.gameObject.AddComponent<Collider>();
 				}
-				int column = cell % columns;
-				int row = (cell / columns) % rows;
-				cell++;
-				t.position = UIOrigin + new Vector3(8f + 8f * column - Screen.width / 2f, Screen.height / 2f - 8f - 8f * row, 0f);
+				NewCell(t);
 			}
+		}
+
+		// The place each UI object was given, and the next cell to give.
+		private static readonly Dictionary<Transform, Vector3> cells = new Dictionary<Transform, Vector3>();
+		private static int nextCell;
+
+		// The tutorial's finger only points; touches go through it.
+		private static bool Widget(Transform t, GameObject ui)
+		{
+			return t != ui.transform && t.name != "WorldInput" && !t.GetComponent<Camera>() && !t.GetComponentInParent<TutorialFinger>();
+		}
+
+		private static void NewCell(Transform t)
+		{
+			int columns = Screen.width / 8 - 1;
+			int rows = Screen.height / 8 - 1;
+			int column = nextCell % columns;
+			int row = (nextCell / columns) % rows;
+			nextCell++;
+			t.position = UIOrigin + new Vector3(8f + 8f * column - Screen.width / 2f, Screen.height / 2f - 8f - 8f * row, 0f);
+			cells[t] = t.position;
+		}
+
+		/// <summary>
+		/// Before each command: a shown UI object that takes touches and has no place of its own
+		/// on the screen (a copy the game made of a template, or one a grid moved onto another's
+		/// place or off the screen) gets a new cell, so a touch at its place reaches it. Objects in
+		/// their cells keep them first.
+		/// </summary>
+		public static void GiveCells()
+		{
+			GameObject ui = SceneKit.Find("UI Root");
+			if (!ui)
+			{
+				return;
+			}
+			List<Transform> others = new List<Transform>();
+			HashSet<string> taken = new HashSet<string>();
+			foreach (Transform t in ui.GetComponentsInChildren<Transform>())
+			{
+				Collider c = t.GetComponent<Collider>();
+				Vector3 cell;
+				if (!c || !c.enabled || !Widget(t, ui))
+				{
+					continue;
+				}
+				if (cells.TryGetValue(t, out cell) && Spot(cell) == Spot(t.position))
+				{
+					taken.Add(Spot(cell));
+				}
+				else
+				{
+					others.Add(t);
+				}
+			}
+			// Parents come first: a copy's children move with it before their turn.
+			foreach (Transform t in others)
+			{
+				while (taken.Contains(Spot(t.position)) || !OnScreen(t.position))
+				{
+					NewCell(t);
+				}
+				taken.Add(Spot(t.position));
+			}
+		}
+
+		// Whether a place is in the UI camera's view.
+		private static bool OnScreen(Vector3 p)
+		{
+			return Mathf.Abs(p.x - UIOrigin.x) <= Screen.width / 2f && Mathf.Abs(p.y - UIOrigin.y) <= Screen.height / 2f;
+		}
+
+		// The screen pixel of a place.
+		private static string Spot(Vector3 p)
+		{
+			return Mathf.RoundToInt(p.x) + "," + Mathf.RoundToInt(p.y);
 		}
 		#endregion
 	}

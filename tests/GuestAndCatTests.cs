@@ -55,6 +55,16 @@ public class GuestAndCatTests : IDisposable
 		return go && go.activeInHierarchy;
 	}
 
+	// On the screen, and the first thing a touch at its point meets in the world.
+	private static bool InView(GameObject go)
+	{
+		Vector2 point;
+		RaycastHit hit;
+		return Finger.ScreenPoint(go, out point)
+			&& Physics.Raycast(Camera.main.ScreenPointToRay(point), out hit, 1000f, ~(1 << SceneKit.UILayer))
+			&& hit.collider.gameObject == go;
+	}
+
 	private void Until(Func<bool> done, float seconds)
 	{
 		for (float waited = 0f; waited < seconds && !done(); waited += 0.2f)
@@ -166,10 +176,10 @@ public class GuestAndCatTests : IDisposable
 	public void TappingAWanderingCat_OpensTheOutsideView_WhoseBoxButtonLeadsToItsHub()
 	{
 		CatAgent cat = CheckedInGuest();
-		// Leaving the hub sends the cat out of its box; the player waits for it to come into view.
+		// Leaving the hub sends the cat out of its box; the player waits for it to come into view,
+		// free, with nothing in front of it.
 		Do("tap World/CatBox2", "wait 3", "click UI Root/MiniGameCatBox/backButton", "wait 3");
-		Vector2 point;
-		Until(() => cat.CurrentCatState == CatState.Wander && Finger.ScreenPoint(cat.gameObject, out point), 60f);
+		Until(() => cat.CurrentCatState == CatState.Wander && !cat.IsEating && !cat.IsDrinking && InView(cat.gameObject), 60f);
 
 		Do("tap " + NewCat, "wait 3");
 

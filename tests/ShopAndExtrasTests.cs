@@ -55,15 +55,14 @@ public class ShopAndExtrasTests : IDisposable
 		}
 	}
 
-	// A shop card by its item. Pooled cards and grid items are clicked with the click the UI
-	// library sends (OnClick): the start gives screen places only to the scene's own widgets.
-	private static UIShopCard Card(int itemId)
+	// The path of the shop card of an item.
+	private static string Card(int itemId)
 	{
 		foreach (UIShopCard card in SceneKit.Find("UI Root/ShopRoomMenu/shopGrid").GetComponentsInChildren<UIShopCard>())
 		{
 			if (card.GetItemID() == itemId)
 			{
-				return card;
+				return SceneKit.PathOf(card.transform);
 			}
 		}
 		return null;
@@ -83,8 +82,7 @@ public class ShopAndExtrasTests : IDisposable
 
 		Run("click UI Root/GameView/shopButton", "wait 2", "click UI Root/ShopOverview/catRoomButton", "wait 2",
 			"click UI Root/ShopRoomMenu/secondCategoryButton", "wait 2");
-		Card(21302).SendMessage("OnClick");
-		Run("wait 1");
+		Run("click " + Card(21302), "wait 1");
 
 		Assert.Equal(250, LocalPlayer.Instance.Record.Credits);
 		Assert.True(LocalPlayer.Instance.OwnsItem(carpet));
@@ -100,8 +98,7 @@ public class ShopAndExtrasTests : IDisposable
 
 		Run("click UI Root/GameView/shopButton", "wait 2", "click UI Root/ShopOverview/catRoomButton", "wait 2",
 			"click UI Root/ShopRoomMenu/decorateButton", "wait 3", "click UI Root/CustomizationMenu/nextItemCategoryButton", "wait 2");
-		SceneKit.Find("UI Root/CustomizationMenu/itemGrid/21302").SendMessage("OnClick");
-		Run("wait 1");
+		Run("click UI Root/CustomizationMenu/itemGrid/21302", "wait 1");
 
 		Assert.True(SceneKit.Find("World/CatRoom/Carpet21302").activeSelf);
 		Assert.False(SceneKit.Find("World/CatRoom/Carpet21301").activeSelf);
@@ -150,8 +147,7 @@ public class ShopAndExtrasTests : IDisposable
 				yes = label.transform.parent.gameObject;
 			}
 		}
-		yes.SendMessage("OnClick");
-		Run("wait 2");
+		Run("click " + SceneKit.PathOf(yes.transform), "wait 2");
 
 		Assert.Equal(1, completed);
 		Assert.True(PlayerPrefsManager.GetBool("Review.Done"));
@@ -223,8 +219,7 @@ public class ShopAndExtrasTests : IDisposable
 		Run("click UI Root/GameView/creditsButton", "wait 2");
 		Assert.Same(UIIAPShopMenu.Instance, MenuManager.Instance.currentMenu);
 
-		SceneKit.Find("UI Root/ShopIAP/freeCoinsItem").SendMessage("OnClick");
-		Run("wait 2");
+		Run("click UI Root/ShopIAP/freeCoinsItem", "wait 2");
 
 		Assert.Same(UIIAPShopMenu.Instance, MenuManager.Instance.currentMenu);
 		Assert.Equal(0, LocalPlayer.Instance.Record.Credits);
@@ -239,8 +234,7 @@ public class ShopAndExtrasTests : IDisposable
 		Boot();
 		Run("click UI Root/GameView/shopButton", "wait 2", "click UI Root/ShopOverview/catRoomButton", "wait 2",
 			"click UI Root/ShopRoomMenu/secondCategoryButton", "wait 2");
-		Card(21302).SendMessage("OnClick");
-		Run("wait 2", "click UI Root/UINoMoneyDialog/root/acceptButton", "wait 3");
+		Run("click " + Card(21302), "wait 2", "click UI Root/UINoMoneyDialog/root/acceptButton", "wait 3");
 
 		Assert.Same(UIIAPShopMenu.Instance, MenuManager.Instance.currentMenu);
 		Run("click UI Root/ShopIAP/backButton", "wait 3");

@@ -41,8 +41,10 @@ namespace UnityEngine
 					((Behaviour)pair.Value).enabled = ((Behaviour)pair.Key).enabled;
 				} else if (pair.Key is Collider) {
 					((Collider)pair.Value).enabled = ((Collider)pair.Key).enabled;
+					((Collider)pair.Value).isTrigger = ((Collider)pair.Key).isTrigger;
 				} else if (pair.Key is Renderer) {
 					((Renderer)pair.Value).enabled = ((Renderer)pair.Key).enabled;
+					((Renderer)pair.Value).sharedMaterial = ((Renderer)pair.Key).sharedMaterial;
 				} else if (pair.Key is Rigidbody) {
 					Rigidbody body = (Rigidbody)pair.Key;
 					((Rigidbody)pair.Value).isKinematic = body.isKinematic;

@@ -49,6 +49,10 @@ namespace UnityEngine
 						Stop();
 						return;
 					}
+					// Stopped from within its own step (its object switched off, StopCoroutine).
+					if (Done) {
+						return;
+					}
 					if (!more) {
 						m_Stack.Pop();
 						if (m_Stack.Count == 0) {
