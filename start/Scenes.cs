@@ -137,6 +137,7 @@ namespace GameStart
 			// record) and goes with it, so the guests' last changes are saved on the way out.
 			LocalPlayer localPlayer = SceneKit.Child(go, "LocalPlayer").AddComponent<LocalPlayer>();
 			SceneKit.Field(typeof(Player), "catPrefab").SetValue(localPlayer, catPrefab);
+			SceneKit.Set(localPlayer, "{'startItems':['MiniGameItems/201','MiniGameItems/101']}");
 			SceneKit.Single(SceneKit.Set(go.AddComponent<World>(), "{'bounds':{'x':-40,'y':-40,'width':80,'height':80}}"));
 
 			GameObject catRoom = SceneKit.Child(go, "CatRoom", new Vector3(0f, 0f, 20f));
@@ -359,7 +360,14 @@ namespace GameStart
 			Menu<UIMiniGamePet>(ui, "MiniGamePet");
 			Menu<UIMiniGameCare>(ui, "MiniGameCare");
 			Menu<UIMiniGameMedical>(ui, "MiniGameMedical");
-			Menu<UIMiniGamePlay>(ui, "MiniGamePlay");
+			UIMiniGamePlay play = Menu<UIMiniGamePlay>(ui, "MiniGamePlay");
+			// The toys sit in the play room's selection, which hides them while a toy game runs.
+			GameObject selection = SceneKit.Child(play.gameObject, "selectionRoot");
+			SceneKit.Field(typeof(UIMiniGamePlay), "selectionRoot").SetValue(play, selection);
+			foreach (string toy in new string[] { "teaserDragAndDrop", "laserpointerDragAndDrop", "smasherDragAndDrop" })
+			{
+				SceneKit.Field(typeof(UIMiniGamePlay), toy).SetValue(play, SceneKit.Child(selection, toy));
+			}
 			Menu<UIMiniGamePlayLaserpointer>(ui, "MiniGamePlayLaserpointer");
 			Menu<UIMiniGamePlaySmasher>(ui, "MiniGamePlaySmasher");
 			Menu<UIToolSelection>(ui, "ToolSelection");

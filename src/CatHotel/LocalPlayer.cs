@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using CatHotel.MiniGames;
 using UnityEngine;
 
 namespace CatHotel
@@ -19,6 +20,13 @@ namespace CatHotel
 		/// </summary>
 		[SerializeField]
 		private int[] starPrices = new int[] { 1000, 2500, 5000, 10000, 20000 };
+
+		/// <summary>
+		/// The toys a new hotel starts with: the tutorial's first play games use them before any
+		/// shop visit.
+		/// </summary>
+		[SerializeField]
+		private MiniGameItem[] startItems = new MiniGameItem[0];
 
 		private bool isWorldLoaded;
 
@@ -71,7 +79,7 @@ namespace CatHotel
 			{
 				loaded = PlayerRecord.FromByteArray(Convert.FromBase64String(saved));
 			}
-			SetRecord(loaded ?? new PlayerRecord());
+			SetRecord(loaded ?? NewRecord());
 			startedDay = Record.DaysPlayed;
 			isWorldLoaded = false;
 
@@ -124,8 +132,18 @@ namespace CatHotel
 		public void DoReset()
 		{
 			ClearWorld();
-			SetRecord(new PlayerRecord());
+			SetRecord(NewRecord());
 			startedDay = Record.DaysPlayed;
+		}
+
+		private PlayerRecord NewRecord()
+		{
+			PlayerRecord record = new PlayerRecord();
+			for (int i = 0; i < startItems.Length; i++)
+			{
+				record.AddItems(startItems[i], 1, false);
+			}
+			return record;
 		}
 
 		/// <summary>

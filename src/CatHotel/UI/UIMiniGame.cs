@@ -23,7 +23,7 @@ namespace CatHotel.UI
 		protected GameObject globalQuestButton;
 
 		[SerializeField]
-		private GameObject catFileButton;
+		protected GameObject catFileButton;
 
 		[SerializeField]
 		private GameObject topRoot;

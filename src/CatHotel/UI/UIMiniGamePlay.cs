@@ -1,5 +1,7 @@
 namespace CatHotel.UI
 {
+	using System;
+	using System.Collections;
 	using CatHotel.MiniGames;
 	using UnityEngine;
 
@@ -12,6 +14,101 @@ namespace CatHotel.UI
 	{
 		[SerializeField]
 		private GameObject selectionRoot;
+
+		[SerializeField]
+		private GameObject teaserDragAndDrop;
+
+		[SerializeField]
+		private GameObject laserpointerDragAndDrop;
+
+		[SerializeField]
+		private GameObject smasherDragAndDrop;
+
+		/// <summary>
+		/// Replays the current tutorial step once the menu is shown: the play steps point at the
+		/// toy to drop on the cat, and after a toy game at the cat file or the way back.
+		/// </summary>
+		public override void ActivationComplete(Action<Menu> onComplete)
+		{
+			base.ActivationComplete(onComplete);
+
+			switch (MonoBehaviourSingleton<TutorialManager>.Instance.CurrentTutorialStep)
+			{
+				case TutorialStep.Fun:
+					EnableToys(laserpointerDragAndDrop);
+					MonoBehaviourSingleton<UIMentorMessageBox>.Instance.Show(Localizer.Get("Tutorial.Message.Fun.3"), 1, false, () =>
+					{
+						MonoBehaviourSingleton<UIMentorMessageBox>.Instance.Show(Localizer.Get("Tutorial.Message.Fun.4").Substitute("{CATNAME}", Localizer.Get("Cat.Name.Female.25")), 1, false, () =>
+						{
+							MonoBehaviourSingleton<TutorialManager>.Instance.CurrentTutorialStep = TutorialStep.Laserpointer;
+							Coroutine.Create(ShowDragDropTutorial(laserpointerDragAndDrop), true);
+						});
+					});
+					break;
+				case TutorialStep.Laserpointer:
+					EnableToys(laserpointerDragAndDrop);
+					Coroutine.Create(ShowDragDropTutorial(laserpointerDragAndDrop), true);
+					break;
+				case TutorialStep.TeaserGame:
+					EnableToys(teaserDragAndDrop);
+					Coroutine.Create(ShowDragDropTutorial(teaserDragAndDrop), true);
+					break;
+				case TutorialStep.SmasherGame:
+					EnableToys(smasherDragAndDrop);
+					Coroutine.Create(ShowDragDropTutorial(smasherDragAndDrop), true);
+					break;
+				case TutorialStep.PlayFinished:
+					// The cat file shows what the game did for the cat; it moves on to the care shop.
+					EnableToys();
+					MonoBehaviourSingleton<UIMentorMessageBox>.Instance.Show(Localizer.Get("Tutorial.Message.Fun.7"), 1, false, () =>
+					{
+						TutorialManager.ShowTutorialTap(catFileButton.transform.position);
+					});
+					break;
+				case TutorialStep.CareShop:
+				case TutorialStep.CheckOut:
+					// Back to the cat box, which goes on with the step.
+					EnableToys();
+					TutorialManager.ShowTutorialTap(backButton.transform.position);
+					break;
+				default:
+					EnableToys(teaserDragAndDrop, laserpointerDragAndDrop, smasherDragAndDrop);
+					break;
+			}
+		}
+
+		/// <summary>
+		/// Only the given toys can be dragged.
+		/// </summary>
+		private void EnableToys(params GameObject[] enabledToys)
+		{
+			GameObject[] toys = { teaserDragAndDrop, laserpointerDragAndDrop, smasherDragAndDrop };
+			for (int i = 0; i < toys.Length; i++)
+			{
+				if (toys[i] && toys[i].collider)
+				{
+					toys[i].collider.enabled = Array.IndexOf(enabledToys, toys[i]) >= 0;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Swipes the tutorial finger from the toy to the cat until the toy is dropped.
+		/// </summary>
+		private IEnumerator ShowDragDropTutorial(GameObject toy)
+		{
+			CatAgent cat = MiniGameManager.GetCurrentTarget<CatAgent>();
+			if (!toy || !cat)
+			{
+				yield break;
+			}
+			Vector3[] path = { toy.transform.position, TutorialManager.TransformWorldObjectPosition(cat.transform) };
+			while (!TutorialManager.ShowTutorialSwipe(path, true, 0.5f, -1, 0.5f))
+			{
+				yield return null;
+			}
+			MonoBehaviourSingleton<TutorialManager>.Instance.ShowIndicator(HighlightType.Medium, false, toy);
+		}
 
 		public void OnMiniGamePlayStateChanged(MiniGamePlayState playState)
 		{

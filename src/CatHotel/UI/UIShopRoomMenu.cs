@@ -240,6 +240,7 @@ namespace CatHotel.UI
                 // Scrolling is frozen so the tap indicator stays over the card's buy button;
                 // HandleTutorialBuyButtonClicked turns it back on.
                 scrollView.enabled = false;
+                SetActiveControls(false, true, cardInstance.gameObject);
                 TutorialManager.ShowTutorialTap(cardInstance.GetBuyButton().transform.position);
 
                 UIEventListener.Get(cardInstance.gameObject).onClick += HandleTutorialBuyButtonClicked;
@@ -255,6 +256,7 @@ namespace CatHotel.UI
             var cardInstance = shopCardInstances.Find(sc => sc.GetItemID() == teaser.Id);
 
             scrollView.enabled = false;
+            SetActiveControls(false, true, cardInstance.gameObject);
             TutorialManager.ShowTutorialTap(cardInstance.GetBuyButton().transform.position);
 
             UIEventListener.Get(cardInstance.gameObject).onClick += HandleTutorialBuyButtonClicked;
