@@ -57,6 +57,11 @@ namespace CatHotel.UI
 					EnableToys(smasherDragAndDrop);
 					Coroutine.Create(ShowDragDropTutorial(smasherDragAndDrop), true);
 					break;
+				case TutorialStep.TeaserShop:
+					// The teaser is bought in the play room's shop.
+					EnableToys();
+					TutorialManager.ShowTutorialTap(shopButton.transform.position);
+					break;
 				case TutorialStep.PlayFinished:
 					// The cat file shows what the game did for the cat; it moves on to the care shop.
 					EnableToys();
@@ -118,6 +123,20 @@ namespace CatHotel.UI
 				NGUITools.SetActive(selectionRoot, selecting);
 			}
 			SetBackButtonEnabled(selecting, false);
+		}
+
+		/// <summary>
+		/// Opens the play room's shop, which comes back here when it is closed.
+		/// </summary>
+		protected override void HandleShopButtonClickEvent(GameObject go)
+		{
+			base.HandleShopButtonClickEvent(go);
+
+			UIMenuSingleton<UIShopRoomMenu>.Instance.PreviousCategory = ShopCategory.PreviousMenu;
+			UIMenuSingleton<UIShopRoomMenu>.Instance.PreviousMenuName = "MiniGamePlay";
+			UIMenuSingleton<UIShopRoomMenu>.Instance.Category = ShopCategory.PlayRoomShop;
+			UIMenuSingleton<UIShopRoomMenu>.Instance.SelectSubCategory(ItemCategory.First);
+			UIShopOverview.ActivateShopMenu(ShopCategory.PlayRoomShop);
 		}
 
 		protected override void HandleBackButtonClickEvent(GameObject go)

@@ -50,6 +50,19 @@ namespace CatHotel.UI
 			base.Show(onHide, onCompleted);
 		}
 
+		/// <summary>
+		/// Closing the first guest's result in the tutorial's check-out step leads on to the next
+		/// day's start, which brings the tutorial's second guest.
+		/// </summary>
+		protected override void PerformDefaultAction()
+		{
+			if (MonoBehaviourSingleton<TutorialManager>.Instance.CurrentTutorialStep == TutorialStep.CheckOut)
+			{
+				MonoBehaviourSingleton<TutorialManager>.Instance.CurrentTutorialStep = TutorialStep.StartDay;
+			}
+			base.PerformDefaultAction();
+		}
+
 		public override void UpdateData()
 		{
 			if (catNameLabel)

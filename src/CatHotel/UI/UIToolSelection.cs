@@ -273,6 +273,7 @@ namespace CatHotel.UI
 
 				// Assumes at least one owned card exists; with none this index throws.
 				UIToolSelectionCard card = toolCardInstances[0];
+				SetActiveControls(false, true, card.gameObject);
 				TutorialManager.ShowTutorialTap(card.transform.position);
 			});
 		}
@@ -282,6 +283,7 @@ namespace CatHotel.UI
 			SetActiveControls(false, true);
 
 			UIToolSelectionCard card = toolCardInstances[0];
+			SetActiveControls(false, true, card.gameObject);
 			TutorialManager.ShowTutorialTap(card.transform.position);
 		}
 
