@@ -30,6 +30,7 @@ public class DayAndProgressTests : IDisposable
 	/// </summary>
 	public static Game StartAfterTutorial(TextWriter output)
 	{
+		UnityEngine.Random.InitState(1);
 		Scenes.Boot(Path.Combine(Path.GetTempPath(), "DayAndProgressTests-" + Guid.NewGuid().ToString("N")));
 		PlayerPrefs.SetInt("Tutorial.Step", (int)TutorialStep.Finished);
 		Game game = new Game(output);

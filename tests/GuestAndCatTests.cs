@@ -23,6 +23,8 @@ public class GuestAndCatTests : IDisposable
 		string path = Path.Combine(Path.GetTempPath(), "GuestAndCatTests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(path);
 		File.WriteAllText(Path.Combine(path, "PlayerPrefs.json"), "{\"int\":{\"FirstAppStart\":0},\"float\":{},\"string\":{}}");
+		// The same guests and walks each run.
+		UnityEngine.Random.InitState(1);
 		Scenes.Boot(path);
 		game = new Game(output);
 		Until(() => Shown("UI Root/UIMessageBoxYesNo/root/acceptButton"), 10f);

@@ -42,6 +42,7 @@ public class ShopAndExtrasTests : IDisposable
 			}
 		}
 		File.WriteAllText(Path.Combine(path, "PlayerPrefs.json"), "{\"int\":{" + ints + "},\"float\":{},\"string\":{" + strings + "}}");
+		UnityEngine.Random.InitState(1);
 		Scenes.Boot(path);
 		game = new Game(output);
 		Run("wait 3");

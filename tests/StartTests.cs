@@ -13,6 +13,7 @@ public class StartTests
 	[Fact]
 	public void NewPlayerGetsTheFirstGuestInBoxOneAndTheCheckIn()
 	{
+		UnityEngine.Random.InitState(1);
 		Scenes.Boot(Path.Combine(Path.GetTempPath(), "StartTests-" + Guid.NewGuid().ToString("N")));
 		StringWriter output = new StringWriter();
 		Game game = new Game(output);

@@ -19,6 +19,7 @@ public class TutorialTests
 	[Fact]
 	public void NewPlayerIsLedFromTheCheckInThroughTheFirstDay()
 	{
+		UnityEngine.Random.InitState(1);
 		Scenes.Boot(Path.Combine(Path.GetTempPath(), "TutorialTests-" + Guid.NewGuid().ToString("N")));
 		game = new Game(new StringWriter());
 		List<TutorialStep> steps = new List<TutorialStep>();
