@@ -186,7 +186,7 @@ namespace GameStart
 			go.AddComponent<Collider>();
 			CatBox box = go.AddComponent<CatBox>();
 			SceneKit.Data(box, "CatBox");
-			SceneKit.Set(box, "{'id':" + id + ",'leaveCatBoxTarget':{'x':" + place.x + ",'y':0,'z':" + (place.z - 3.5f) + "}}");
+			SceneKit.Set(box, "{'id':" + id + ",'leaveCatBoxTarget':{'x':0,'y':0,'z':-3.5}}");
 			SceneKit.Field(typeof(CatBox), "defaultCatPosition").SetValue(box, SceneKit.Child(go, "defaultCatPosition", new Vector3(0f, 0f, -2f)).transform);
 			Variations(box);
 		}

@@ -204,6 +204,28 @@ public class StateMachineTests
 	}
 
 	[Fact]
+	public void WanderGraphWithFleeSet_CatRunsAwayFromThePositionThenWandersAgain()
+	{
+		CatScene scene = CatScene.Build();
+		StateMachine.StateMachineBehaviour runner = scene.Cat.GetComponent<StateMachine.StateMachineBehaviour>();
+		runner.SetStateMachine(Resources.Load<StateMachine.StateMachine>("StateMachines/Wander"));
+		CatScene.Run(1f);
+
+		Vector3 scarer = scene.Cat.transform.position + Vector3.left;
+		scene.Cat.Flee(scarer);
+		CatScene.Run(0.1f);
+		Assert.Equal("Flee", runner.executingStateMachine.CurrentState.name);
+
+		CatScene.Run(10f, () => runner.executingStateMachine.CurrentState.name != "Flee");
+		Assert.Equal("Wander", runner.executingStateMachine.CurrentState.name);
+		Assert.True(Vector3.Distance(scene.Cat.transform.position, scarer) > 3.5f);
+		bool flee;
+		Assert.True(scene.Cat.Statemachine.TryGetBool("Flee", out flee));
+		Assert.False(flee);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void ConditionThatDoesNotHold_KeepsTheGraphInItsState()
 	{
 		CatScene scene = CatScene.Build();
