@@ -1,6 +1,9 @@
 using CatHotel;
 using elbeRo.Localization;
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -17,6 +20,30 @@ public class LocalizationAndInputTests
 		string text = Localizer.Get("Tutorial.Message.Intro.11").Substitute("{CATNAME}", Localizer.Get("Cat.Name.Female.25"));
 
 		Assert.Equal("Luna is healthy. Let's take her to her cat box.", text);
+	}
+
+	// Every mentor message that a tutorial step shows, as the code names it, has its text.
+	[Fact]
+	public void EveryTutorialMessageInTheCodeHasItsText()
+	{
+		string root = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(root, "src", "Game.csproj")))
+		{
+			root = Path.GetDirectoryName(root);
+		}
+		List<string> missing = new List<string>();
+		foreach (string file in Directory.GetFiles(Path.Combine(root, "src"), "*.cs", SearchOption.AllDirectories))
+		{
+			foreach (Match key in Regex.Matches(File.ReadAllText(file), "\"(Tutorial\\.Message\\.[\\w.]+)\""))
+			{
+				if (Localizer.Get(key.Groups[1].Value) == key.Groups[1].Value)
+				{
+					missing.Add(key.Groups[1].Value);
+				}
+			}
+		}
+
+		Assert.Empty(missing);
 	}
 
 	private class TouchTarget : InteractibleWorldObject
