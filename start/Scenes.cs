@@ -79,7 +79,7 @@ namespace GameStart
 			roots.Add(Manager<MiniGameManager>("MiniGameManager"));
 			roots.Add(Manager<ItemSystem>("ItemSystem"));
 			roots.Add(Manager<PostcardManager>(null));
-			roots.Add(Manager<PushNotificationManager>(null));
+			roots.Add(Manager<PushNotificationManager>("PushNotificationManager"));
 			roots.Add(Manager<AdManager>(null));
 			roots.Add(Manager<UIResourceManager>(null));
 			roots.Add(Manager<TutorialManager>("TutorialManager"));
@@ -88,7 +88,7 @@ namespace GameStart
 			Toys.Build(roots[roots.Count - 1].GetComponent<MiniGameItemManager>());
 			roots.Add(Manager<OwnerManager>("OwnerManager"));
 			roots.Add(Manager<SeasonalSpecialManager>(null));
-			roots.Add(Manager<CatHotelAchievementsManager>(null));
+			roots.Add(Manager<CatHotelAchievementsManager>("CatHotelAchievementsManager"));
 			roots.Add(Manager<IAPItemManager>("IAPItemManager"));
 
 			GameObject catPrefab = BuildCat();

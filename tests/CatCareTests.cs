@@ -55,6 +55,29 @@ public class CatCareTests
 		Assert.Equal(before + 10, scene.Record.WellBeing);
 	}
 
+	// In the started game the player fills the first guest's feeding bowl, item 15101 of the
+	// game's data: the guest's well-being rises by the bowl's bonus.
+	[Fact]
+	public void FillingTheFeedingBowlInPlay_RaisesWellBeingByTheBowlItemsBonus()
+	{
+		GameStart.Game game = DayAndProgressTests.StartAfterTutorial(new System.IO.StringWriter());
+		foreach (string command in DayAndProgressTests.FirstGuest)
+		{
+			game.Run(command);
+		}
+		CatRecord cat = CatBox.FindCatBoxWithId(1).Cat.Record;
+		int before = cat.WellBeing;
+
+		game.Run("tap World/CatBox1");
+		game.Run("wait 3");
+		game.Run("drag UI Root/MiniGameCatBox/foodDragAndDrop World/CatBox1/FeedingBowl15101");
+		game.Run("wait 2");
+
+		Assert.Equal(before + 10, cat.WellBeing);
+		Assert.Empty(Engine.Exceptions);
+		Engine.Quit();
+	}
+
 	[Fact]
 	public void CleaningTheDirtyLitterBox_GivesItsBonus()
 	{
