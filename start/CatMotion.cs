@@ -11,6 +11,7 @@ namespace GameStart
 	/// positive to the right), which the cat reads back as root motion. And the events at the end of
 	/// its one-shot clips: a smash swipe calls SmashItem(the slot), a teaser trick (a trigger named
 	/// after the trick) OnTeaserAnimationFinished(1), the failed trick ("Fail") the same with 0.
+	/// The sleep clip ("Sleep") moves the cat nowhere, whatever her agent steers towards.
 	/// </summary>
 	public class CatMotion : MonoBehaviour
 	{
@@ -18,21 +19,25 @@ namespace GameStart
 		private static readonly int smashHash = Animator.StringToHash("Smash");
 		private static readonly int smashTargetHash = Animator.StringToHash("SmashTarget");
 		private static readonly int failHash = Animator.StringToHash("Fail");
+		private static readonly int sleepHash = Animator.StringToHash("Sleep");
 		private static readonly TrickType[] tricks = { TrickType.Floor01, TrickType.Floor02, TrickType.Floor03, TrickType.Air01, TrickType.Air02 };
 
 		// The stand-in's Animator keeps the triggers set this frame, until its next frame.
 		private static readonly FieldInfo triggersField = typeof(Animator).GetField("triggers", BindingFlags.Instance | BindingFlags.NonPublic);
 
 		private Animator animator;
+		private NavMeshAgent agent;
 
 		private void Start()
 		{
 			animator = GetComponent<Animator>();
+			agent = GetComponent<NavMeshAgent>();
 		}
 
 		private void Update()
 		{
 			PlayClips();
+			agent.updatePosition = agent.updateRotation = !animator.GetBool(sleepHash);
 			float turn = animator.GetFloat(angleHash) * Time.deltaTime * Mathf.Rad2Deg;
 			if (turn != 0f)
 			{

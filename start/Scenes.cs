@@ -370,6 +370,17 @@ namespace GameStart
 			}
 			Menu<UIMiniGamePlayLaserpointer>(ui, "MiniGamePlayLaserpointer");
 			Menu<UIMiniGamePlaySmasher>(ui, "MiniGamePlaySmasher");
+			// A trick target for each of the teaser round's three tricks, with its marks; the
+			// mark of the trick asked for is an effect, copied while the target is active.
+			foreach (UITeaserTrickTarget target in SceneKit.Array<UITeaserTrickTarget>(Menu<UIMiniGamePlayTeaser>(ui, "MiniGamePlayTeaser"), "trickTargets", 3))
+			{
+				target.gameObject.AddComponent<UISprite>().spriteName = "TeaserTarget";
+				SceneKit.Child(target.gameObject, "hookIcon").AddComponent<UISprite>().spriteName = "TeaserHook";
+				SceneKit.Child(target.gameObject, "failIcon").AddComponent<UISprite>().spriteName = "TeaserFail";
+				GameObject active = SceneKit.Child(target.gameObject, "activeEffect");
+				active.AddComponent<UISprite>().spriteName = "TeaserTrick";
+				active.SetActive(false);
+			}
 			Menu<UIToolSelection>(ui, "ToolSelection");
 			Menu<UITutorialView>(ui, "TutorialView");
 			Menu<UICustomizationMenu>(ui, "CustomizationMenu");

@@ -85,8 +85,13 @@ public class DayAndProgressTests : IDisposable
 		PlayerRecord record = LocalPlayer.Instance.Record;
 		int credits = record.Credits;
 
-		// The guest stays one day: the result comes at the end of its last day.
-		Play("click UI Root/GameView/endDayButton", "wait 8", "click UI Root/GameView/endDayButton", "wait 2");
+		// The guest leaves at the end of her last day, not before.
+		for (int day = 1; day < box.Cat.Record.MissionRecord.missionDays; day++)
+		{
+			Play("click UI Root/GameView/endDayButton", "wait 8");
+			Assert.DoesNotContain("UIMissionResultDialog", Screen());
+		}
+		Play("click UI Root/GameView/endDayButton", "wait 2");
 		string result = Screen();
 		Play("click UI Root/UIMissionResultDialog/root/closeButton", "wait 3");
 		Assert.True(record.Credits > credits);

@@ -216,6 +216,21 @@ public class GuestAndCatTests : IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	[Fact]
+	public void BackInThePauseAfterTheLastPettingPose_ReturnsToTheHub()
+	{
+		CheckedInGuest();
+		Do("tap World/CatBox2", "wait 3", "stroke " + NewCat + " 2", "wait 5");
+		for (int pose = 1; pose < 3; pose++)
+		{
+			Do("stroke " + NewCat + " 2", "wait 5");
+		}
+		Do("stroke " + NewCat + " 2", "back", "wait 3");
+
+		Assert.IsType<MiniGameCatBox>(Current);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// The player owns the default care set (bought, as after the skipped tutorial's care shop).
 	[Fact]
 	public void Grooming_BrushPowderCombAndGoodie_RaiseHygieneAndTakeEnergy()

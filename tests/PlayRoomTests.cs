@@ -62,6 +62,29 @@ public class PlayRoomTests : IDisposable
 	}
 
 	[Fact]
+	public void TeaserRound_MarksEachTrickOnItsTarget_AndBackEndsItWithNoChangeToTheCat()
+	{
+		OpenPlayRoom();
+		Play("drag UI Root/MiniGamePlay/selectionRoot/teaserDragAndDrop World/Cat", "wait 2",
+			"click UI Root/ToolSelection/grid/toolSelectionCard", "wait 3",
+			"draw 500 500 600 300 700 500", "wait 1", "draw 500 300 700 300", "wait 1");
+		output.GetStringBuilder().Clear();
+		Play("screen");
+		string screen = output.ToString();
+
+		Assert.Contains("menu: MiniGamePlayTeaser", screen);
+		Assert.Contains("MiniGamePlayTeaser/trickTargets0/hookIcon: sprite TeaserHook", screen);
+		Assert.Contains("MiniGamePlayTeaser/trickTargets1/failIcon: sprite TeaserFail", screen);
+		Assert.Contains("MiniGamePlayTeaser/trickTargets2/activeEffect#2: sprite TeaserTrick", screen);
+
+		Play("back", "wait 3");
+		Assert.Equal(MiniGamePlayState.Selection, MiniGameManager.GetMiniGame<MiniGamePlay>().CurrentPlayState);
+		Assert.Equal(50, cat.Fun);
+		Assert.Equal(100, cat.Energy);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void Smasher_TheCatKnocksEveryRightlyPlacedItemOffTheShelf()
 	{
 		OpenPlayRoom();

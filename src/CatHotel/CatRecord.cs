@@ -233,7 +233,7 @@ namespace CatHotel
 		/// </summary>
 		public bool HasCompletedMission()
 		{
-			return missionRecord != null && currentDay > missionRecord.missionDays;
+			return missionRecord != null && currentDay >= missionRecord.missionDays;
 		}
 
 		private int GetPropertyValue(CatPropertyType property)

@@ -66,6 +66,14 @@ namespace CatHotel
 			}
 		}
 
+		/// <summary>
+		/// Counts the time played.
+		/// </summary>
+		protected virtual void Update()
+		{
+			Record.TimeTotal += TimeSpan.FromSeconds(Time.unscaledDeltaTime);
+		}
+
 		#region Saving
 		/// <summary>
 		/// Loads the saved record, or starts a new one when nothing (or nothing readable) is saved,
@@ -99,6 +107,7 @@ namespace CatHotel
 				Record.WorldData.staticWorldObjects = World.Instance.GenerateWorldData().staticWorldObjects;
 			}
 			PlayerPrefsManager.SetString(RecordKey, Convert.ToBase64String(Record.ToByteArray()));
+			PlayerPrefs.Save();
 		}
 
 		/// <summary>

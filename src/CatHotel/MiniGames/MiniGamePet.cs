@@ -200,7 +200,7 @@ namespace CatHotel.MiniGames
 
 						UIMenuSingleton<UIMiniGamePet>.Instance.PlayFinishEffect();
 
-						Coroutine.Create(IdleTransition(() => {
+						idleCoroutine = Coroutine.Create(IdleTransition(() => {
 							cachedTarget.Animation.PettingFinished();
 							Complete((miniGame) => {
 								PlaySuccessAudio();

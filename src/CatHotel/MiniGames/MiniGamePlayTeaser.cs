@@ -116,6 +116,8 @@ namespace CatHotel.MiniGames
 		{
 			yield return null;
 
+			MonoBehaviourSingleton<MenuManager>.Instance.ActivateMenu("MiniGamePlayTeaser", null, MenuDeactivationType.Deactivate);
+
 			if (onCompleted != null)
 				onCompleted();
 		}
@@ -170,6 +172,7 @@ namespace CatHotel.MiniGames
 				return;
 
 			waitingForAnimation = false;
+			UIMenuSingleton<UIMiniGamePlayTeaser>.Instance.AnswerTrick(tricksDone, succeeded);
 			if (succeeded)
 				tricksSucceeded++;
 			tricksDone++;
@@ -212,6 +215,7 @@ namespace CatHotel.MiniGames
 			currentTrick = tricks[UnityEngine.Random.Range(0, tricks.Length)];
 			currentTrick.IsTutorialEnabled = MonoBehaviourSingleton<TutorialManager>.Instance.CurrentTutorialStep == TutorialStep.TeaserGame;
 			currentTrick.Activate(cachedTarget);
+			UIMenuSingleton<UIMiniGamePlayTeaser>.Instance.ActivateTrick(tricksDone);
 		}
 
 		private void SpawnTeaser()
@@ -240,6 +244,7 @@ namespace CatHotel.MiniGames
 
 		private void CleanUp()
 		{
+			MonoBehaviourSingleton<MenuManager>.Instance.DeactivateMenu("MiniGamePlayTeaser");
 			if (currentTrick != null)
 			{
 				currentTrick.Deactivate();

@@ -93,6 +93,15 @@ namespace CatHotel.UI
 			base.OnDisable();
 		}
 
+		/// <summary>
+		/// Filled when shown: the mini game may have changed its state before the menu followed it.
+		/// </summary>
+		protected override void OnActivate()
+		{
+			base.OnActivate();
+			UpdateData();
+		}
+
 		protected virtual void Update()
 		{
 			// Escape works like the back button once the tutorial is over.

@@ -4,8 +4,8 @@ namespace CatHotel.UI
 	using UnityEngine;
 
 	/// <summary>
-	/// Screen of the smasher game: the countdown and the items to drag onto the shelf; back
-	/// cancels the round.
+	/// Screen of the smasher game: the countdown and the items in play to drag onto the shelf;
+	/// back cancels the round.
 	/// </summary>
 	[AddComponentMenu("CatHotel/UI/MiniGame/Play Smasher")]
 	public class UIMiniGamePlaySmasher : UISubMiniGame<UIMiniGamePlaySmasher>
@@ -19,7 +19,10 @@ namespace CatHotel.UI
 			if (smasherGame != null)
 			{
 				smasherGame.OnCountDown += HandleCountdownEvent;
+				smasherGame.OnSpawnItem += HandleSpawnItemEvent;
+				smasherGame.OnClearItems += HandleClearItemsEvent;
 			}
+			HandleClearItemsEvent();
 		}
 
 		protected override void OnDisable()
@@ -27,8 +30,32 @@ namespace CatHotel.UI
 			if (smasherGame != null)
 			{
 				smasherGame.OnCountDown -= HandleCountdownEvent;
+				smasherGame.OnSpawnItem -= HandleSpawnItemEvent;
+				smasherGame.OnClearItems -= HandleClearItemsEvent;
 			}
 			base.OnDisable();
+		}
+
+		/// <summary>
+		/// Only the items in play are offered: none until the game spawns them.
+		/// </summary>
+		private void HandleSpawnItemEvent(SmasherItemType itemType)
+		{
+			foreach (UIDragAndDropSmasherItem item in GetComponentsInChildren<UIDragAndDropSmasherItem>(true))
+			{
+				if (item.ItemType == itemType)
+				{
+					NGUITools.SetActive(item.gameObject, true);
+				}
+			}
+		}
+
+		private void HandleClearItemsEvent()
+		{
+			foreach (UIDragAndDropSmasherItem item in GetComponentsInChildren<UIDragAndDropSmasherItem>(true))
+			{
+				NGUITools.SetActive(item.gameObject, false);
+			}
 		}
 
 		protected override void HandleBackButtonClickEvent(GameObject go)
