@@ -98,11 +98,11 @@ namespace CatHotel
 		}
 
 		/// <summary>
-		/// Stores the record, with the World's current state when a World is there.
+		/// Stores the record, with the World's current state once the record's world is loaded into it.
 		/// </summary>
 		public void SavePlayer()
 		{
-			if (World.Instance)
+			if (World.Instance && isWorldLoaded)
 			{
 				Record.WorldData.staticWorldObjects = World.Instance.GenerateWorldData().staticWorldObjects;
 			}

@@ -62,6 +62,11 @@ namespace CatHotel
 			LocalPlayer.Instance.LoadRecord(() =>
 			{
 				PlayerRecord cloudRecord = CloudSave.GetPlayerRecord("PlayerRecord");
+				if (cloudRecord != null)
+				{
+					LocalPlayer.Instance.Record.MergeRecord(cloudRecord);
+					LocalPlayer.Instance.SavePlayer();
+				}
 				loadingCloud = false;
 			});
 			// Spins one frame at a time until the load callback clears the flag; a callback that
