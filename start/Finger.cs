@@ -146,6 +146,27 @@ namespace GameStart
 			Drag(from, centre + direction * 200f, 4);
 		}
 
+		/// <summary>
+		/// A pinch: two fingers down either side of the middle of the screen, 100 pixels from it
+		/// (out: spreading to 500) or 500 pixels from it (in: closing to 100), moving over eight
+		/// frames, then up.
+		/// </summary>
+		public static void Pinch(bool spread)
+		{
+			Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+			Vector2 from = new Vector2(spread ? 100f : 500f, 0f);
+			Vector2 to = new Vector2(spread ? 500f : 100f, 0f);
+			Touches(centre, from, Vector2.zero, TouchPhase.Began);
+			Vector2 last = from;
+			for (int i = 1; i <= 8; i++)
+			{
+				Vector2 p = Vector2.Lerp(from, to, i / 8f);
+				Touches(centre, p, p - last, TouchPhase.Moved);
+				last = p;
+			}
+			Touches(centre, to, Vector2.zero, TouchPhase.Ended);
+		}
+
 		// One frame with no finger on the screen.
 		private static void Lift()
 		{
@@ -156,15 +177,27 @@ namespace GameStart
 		// One frame with the finger in this phase.
 		private static void Touch(Vector2 position, Vector2 delta, TouchPhase phase)
 		{
+			Input.SetTouches(NewTouch(FingerId, position, delta, phase));
+			Engine.Step();
+		}
+
+		// One frame with two fingers in this phase, at the offset either side of the centre.
+		private static void Touches(Vector2 centre, Vector2 offset, Vector2 delta, TouchPhase phase)
+		{
+			Input.SetTouches(NewTouch(FingerId, centre - offset, -delta, phase), NewTouch(FingerId + 1, centre + offset, delta, phase));
+			Engine.Step();
+		}
+
+		private static UnityEngine.Touch NewTouch(int fingerId, Vector2 position, Vector2 delta, TouchPhase phase)
+		{
 			UnityEngine.Touch t = new UnityEngine.Touch();
-			t.fingerId = FingerId;
+			t.fingerId = fingerId;
 			t.position = position;
 			t.deltaPosition = delta;
 			t.deltaTime = Engine.FrameTime;
 			t.tapCount = 1;
 			t.phase = phase;
-			Input.SetTouches(t);
-			Engine.Step();
+			return t;
 		}
 	}
 }

@@ -127,6 +127,15 @@ namespace GameStart
 						default: output.WriteLine("? swipe left|right|up|down"); break;
 					}
 					break;
+				case "pinch":
+					Need(w, 2);
+					switch (w[1])
+					{
+						case "in": Finger.Pinch(false); break;
+						case "out": Finger.Pinch(true); break;
+						default: output.WriteLine("? pinch in|out"); break;
+					}
+					break;
 				case "draw":
 				{
 					// draw X1 Y1 X2 Y2 ...: a line through screen points (a teaser trick's gesture).
@@ -151,7 +160,7 @@ namespace GameStart
 					Engine.Quit();
 					break;
 				default:
-					output.WriteLine("? commands: wait S, click PATH, tap PATH, drag PATH TARGET, stroke PATH S, groom TOOL TARGET S, swipe left|right|up|down, draw X1 Y1 X2 Y2..., back, screen, quit");
+					output.WriteLine("? commands: wait S, click PATH, tap PATH, drag PATH TARGET, stroke PATH S, groom TOOL TARGET S, swipe left|right|up|down, pinch in|out, draw X1 Y1 X2 Y2..., back, screen, quit");
 					break;
 			}
 		}

@@ -36,6 +36,12 @@ namespace GameStart
 			Engine.Quit();
 			ForgetSingletons();
 			Engine.Reset(dataPath);
+			// As in a fresh process, new saved data is the app's first start (which the static
+			// constructor of PlayerPrefsManager marks only once a process).
+			if (!PlayerPrefs.HasKey("FirstAppStart"))
+			{
+				PlayerPrefsManager.SetBool("FirstAppStart", true);
+			}
 			SceneKit.Clear();
 			Register();
 			Engine.LoadScene("Loader");
@@ -81,7 +87,7 @@ namespace GameStart
 			roots.Add(Manager<PostcardManager>(null));
 			roots.Add(Manager<PushNotificationManager>(null));
 			roots.Add(Manager<AdManager>(null));
-			roots.Add(Manager<UIResourceManager>(null));
+			roots.Add(Manager<UIResourceManager>("UIResourceManager"));
 			roots.Add(Manager<TutorialManager>("TutorialManager"));
 			roots.Add(Manager<GlobalQuestManager>("GlobalQuestManager"));
 			roots.Add(Manager<MiniGameItemManager>("MiniGameItemManager"));
@@ -109,8 +115,22 @@ namespace GameStart
 			// The level-up dialog's one label for the new level, on its visible part.
 			GameObject levelUpRoot = SceneKit.Find("UI Root/UILevelUpDialog/root");
 			SceneKit.Field(typeof(UILevelUpDialog), "levelLabel").SetValue(ui.GetComponentInChildren<UILevelUpDialog>(true), new UILabel[] { SceneKit.Child(levelUpRoot, "levelLabel").AddComponent<UILabel>() });
+			// The mission result's five stars, on its visible part.
+			GameObject resultRoot = SceneKit.Find("UI Root/UIMissionResultDialog/root");
+			GameObject[] stars = new GameObject[5];
+			for (int i = 0; i < stars.Length; i++)
+			{
+				stars[i] = SceneKit.Child(resultRoot, "star" + i);
+				stars[i].AddComponent<UISprite>().spriteName = "Star";
+			}
+			SceneKit.Field(typeof(UIMissionResultDialog), "stars").SetValue(ui.GetComponentInChildren<UIMissionResultDialog>(true), stars);
 			LayOutWorld(world);
 			LayOutUI(ui);
+			// Decoration mode's swipes count anywhere on the screen: the frame is the screen, in
+			// the menu's own space.
+			UICustomizationMenu customization = ui.GetComponentInChildren<UICustomizationMenu>(true);
+			Vector3 corner = customization.transform.InverseTransformPoint(UIOrigin - new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+			SceneKit.Field(typeof(UICustomizationMenu), "gestureBoundaryFrame").SetValue(customization, new Rect(corner.x, corner.y, Screen.width, Screen.height));
 			catPrefab.SetActive(false);
 			// Woken last, once every menu has woken.
 			ui.AddComponent<MenusOff>();
@@ -376,7 +396,8 @@ namespace GameStart
 			Menu<UIShopOverview>(ui, "ShopOverview");
 			Menu<UIShopRoomMenu>(ui, "ShopRoomMenu");
 			Menu<UIShopHotelStarMenu>(ui, "ShopHotelStars");
-			Menu<UIIAPShopMenu>(ui, "ShopIAP");
+			UIIAPShopMenu coinShop = Menu<UIIAPShopMenu>(ui, "ShopIAP");
+			UIEventListener.Get(SceneKit.Child(coinShop.gameObject, "restoreButton")).onClick = coinShop.HandleRestoreButtonClickEvent;
 
 			Dialog<UIMissionStartDialog>(ui);
 			Dialog<UIMissionResultDialog>(ui);
@@ -438,14 +459,41 @@ namespace GameStart
 
 		/// <summary>
 		/// Every UI object gets a collider and a place of its own on the screen (a grid of 8-pixel
-		/// cells), so a touch at an object's place reaches that object and no other.
+		/// cells), so a touch at an object's place reaches that object and no other. Each dialog
+		/// lies in front of the menus and of the dialogs built before it; a blocker covers the
+		/// screen right behind its dialog's widgets (a sub menu's behind its menu's), so it takes
+		/// every other touch.
 		/// </summary>
 		private static void LayOutUI(GameObject ui)
 		{
 			cells.Clear();
 			nextCell = 0;
+			layers.Clear();
+			blockers.Clear();
+			foreach (MonoBehaviour owner in ui.GetComponentsInChildren<MonoBehaviour>(true))
+			{
+				FieldInfo f = SceneKit.Field(owner.GetType(), "blocker");
+				Object blocker = f == null ? null : (Object)f.GetValue(owner);
+				if (!blocker)
+				{
+					continue;
+				}
+				if (!(owner is AbstractGameViewSubMenu))
+				{
+					layers[owner.transform] = -4f * (layers.Count + 1);
+				}
+				blockers[blocker is GameObject ? ((GameObject)blocker).transform : ((Component)blocker).transform] = Depth(owner.transform) + 2f;
+			}
 			foreach (Transform t in ui.GetComponentsInChildren<Transform>(true))
 			{
+				float blockerDepth;
+				if (blockers.TryGetValue(t, out blockerDepth))
+				{
+					t.gameObject.AddComponent<Collider>();
+					t.position = UIOrigin + new Vector3(0f, 0f, blockerDepth);
+					t.localScale = new Vector3(Screen.width, Screen.height, 1f);
+					continue;
+				}
 				if (!Widget(t, ui))
 				{
 					continue;
@@ -463,10 +511,28 @@ namespace GameStart
 		private static readonly Dictionary<Transform, Vector3> cells = new Dictionary<Transform, Vector3>();
 		private static int nextCell;
 
-		// The tutorial's finger only points; touches go through it.
+		// The depth of each dialog's widgets, and of each blocker.
+		private static readonly Dictionary<Transform, float> layers = new Dictionary<Transform, float>();
+		private static readonly Dictionary<Transform, float> blockers = new Dictionary<Transform, float>();
+
+		// The depth of a UI object: its dialog's, else the menus'.
+		private static float Depth(Transform t)
+		{
+			float depth;
+			for (; t != null; t = t.parent)
+			{
+				if (layers.TryGetValue(t, out depth))
+				{
+					return depth;
+				}
+			}
+			return 0f;
+		}
+
+		// The tutorial's finger only points; touches go through it. A blocker keeps its place.
 		private static bool Widget(Transform t, GameObject ui)
 		{
-			return t != ui.transform && t.name != "WorldInput" && !t.GetComponent<Camera>() && !t.GetComponentInParent<TutorialFinger>();
+			return t != ui.transform && t.name != "WorldInput" && !t.GetComponent<Camera>() && !t.GetComponentInParent<TutorialFinger>() && !blockers.ContainsKey(t);
 		}
 
 		private static void NewCell(Transform t)
@@ -476,7 +542,7 @@ namespace GameStart
 			int column = nextCell % columns;
 			int row = (nextCell / columns) % rows;
 			nextCell++;
-			t.position = UIOrigin + new Vector3(8f + 8f * column - Screen.width / 2f, Screen.height / 2f - 8f - 8f * row, 0f);
+			t.position = UIOrigin + new Vector3(8f + 8f * column - Screen.width / 2f, Screen.height / 2f - 8f - 8f * row, Depth(t));
 			cells[t] = t.position;
 		}
 

@@ -142,6 +142,10 @@ namespace GameStart
 			{
 				seen += ", following " + SceneKit.PathOf(iso.Target);
 			}
+			if (iso)
+			{
+				seen += ", from " + iso.Distance.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
+			}
 			return seen;
 		}
 	}

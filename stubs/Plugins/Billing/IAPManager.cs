@@ -70,6 +70,7 @@ public class IAPManager : Singleton<IAPManager>
 	{
 		if (OnShowProgress != null)
 			OnShowProgress();
+		Debug.Log("IAPManager: restore, no purchases to restore");
 		if (OnPurchaseRestoreFinishedEvent != null)
 			OnPurchaseRestoreFinishedEvent();
 		if (OnHideProgress != null)
