@@ -137,7 +137,7 @@ namespace GameStart
 			// record) and goes with it, so the guests' last changes are saved on the way out.
 			LocalPlayer localPlayer = SceneKit.Child(go, "LocalPlayer").AddComponent<LocalPlayer>();
 			SceneKit.Field(typeof(Player), "catPrefab").SetValue(localPlayer, catPrefab);
-			SceneKit.Set(localPlayer, "{'startItems':['MiniGameItems/201','MiniGameItems/101']}");
+			SceneKit.Set(localPlayer, "{'startItems':['MiniGameItems/201','MiniGameItems/101','MiniGameItems/501']}");
 			SceneKit.Single(SceneKit.Set(go.AddComponent<World>(), "{'bounds':{'x':-40,'y':-40,'width':80,'height':80}}"));
 
 			GameObject catRoom = SceneKit.Child(go, "CatRoom", new Vector3(0f, 0f, 20f));
@@ -375,13 +375,20 @@ namespace GameStart
 			Menu<UICustomizationMenu>(ui, "CustomizationMenu");
 			Menu<UIShopOverview>(ui, "ShopOverview");
 			Menu<UIShopRoomMenu>(ui, "ShopRoomMenu");
-			Menu<UIShopHotelStarMenu>(ui, "ShopHotelStars");
+			UIShopHotelStarMenu starShop = Menu<UIShopHotelStarMenu>(ui, "ShopHotelStars");
+			// The star's card is its buy button: a click on the button reaches the card's buy handler.
+			GameObject starCard = SceneKit.Child(starShop.gameObject, "cardContainer");
+			SceneKit.Field(typeof(UIShopHotelStarMenu), "buyStarButton").SetValue(starShop, starCard);
+			SceneKit.Field(typeof(UIShopHotelStarMenu), "cardContainer").SetValue(starShop, starCard);
 			Menu<UIIAPShopMenu>(ui, "ShopIAP");
 
 			Dialog<UIMissionStartDialog>(ui);
 			Dialog<UIMissionResultDialog>(ui);
 			Dialog<UILevelUpDialog>(ui);
-			Dialog<UIGlobalQuestDialog>(ui);
+			UIGlobalQuestDialog questDialog = Dialog<UIGlobalQuestDialog>(ui);
+			// The rows' template is the grid's first child, which the dialog leaves out of its rows.
+			GameObject questGrid = SceneKit.Child(SceneKit.Child(questDialog.gameObject, "root"), "grid");
+			SceneKit.Field(typeof(UIGlobalQuestDialog), "targetContainer").SetValue(questDialog, SceneKit.Child(questGrid, "targetContainer"));
 			Dialog<UICatFileDialog>(ui);
 			Dialog<UIMentorMessageBox>(ui);
 			Dialog<UIMessageBox>(ui);

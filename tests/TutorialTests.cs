@@ -15,9 +15,11 @@ public class TutorialTests
 	// bowls, the laser pointer in the play room, the cat file again, the care shop and the
 	// grooming; the end of the first day brings the next morning's chores, the teaser bought in
 	// the play room's shop and its tricks, and the smasher game; the check-out at the day's end
-	// brings the second guest, whose check-in finds him sick and leads through his treatment.
+	// brings the second guest, whose check-in finds him sick and leads through his treatment; his
+	// chores bring the hotel quest, the carpet bought in the cat box shop and placed, the next
+	// day's treatment, his check-out with the level-up and the quest done, and the first star.
 	[Fact]
-	public void NewPlayerIsLedFromTheCheckInThroughTheFirstDay()
+	public void NewPlayerIsLedThroughTheTutorialToItsEnd()
 	{
 		UnityEngine.Random.InitState(1);
 		Scenes.Boot(Path.Combine(Path.GetTempPath(), "TutorialTests-" + Guid.NewGuid().ToString("N")));
@@ -111,13 +113,58 @@ public class TutorialTests
 		Messages();
 		Run("drag UI Root/MiniGameMedical/vaccinationDragAndDrop World/Cat", "wait 4");
 		Messages();
+		Run("tap World/CatBox1", "wait 3");
+		Messages();
+		Run("drag UI Root/MiniGameCatBox/foodDragAndDrop World/CatBox1/FeedingBowl15101", "wait 2");
+		Messages();
+		Run("drag UI Root/MiniGameCatBox/drinkDragAndDrop World/CatBox1/DrinkingBowl15201", "wait 3");
+		Messages();
+		Run("click UI Root/UIGlobalQuestDialog/root/closeButton", "wait 3", "click UI Root/MiniGameCatBox/shopButton", "wait 3",
+			"click UI Root/ShopRoomMenu/fifthCategoryButton", "wait 3");
+		Run("click " + ShopCard(TutorialManager.Instance.TutorialCarpet.Id), "wait 3");
+		Messages();
+		Run("click UI Root/ShopRoomMenu/decorateButton", "wait 3");
+		Messages();
+		Run("click UI Root/CustomizationMenu/previousItemCategoryButton", "wait 3");
+		Messages();
+		Run("click UI Root/CustomizationMenu/itemGrid/" + TutorialManager.Instance.TutorialCarpet.Id, "wait 3");
+		Messages();
+		Run("click UI Root/CustomizationMenu/backButton", "wait 3", "click UI Root/ShopRoomMenu/backButton", "wait 3");
+		Messages();
+		Run("click UI Root/MiniGameCatBox/globalQuestButton", "wait 5");
+		Messages();
+		// Opened a second time, the quest dialog lists each of its two targets once.
+		Assert.Equal(2, SceneKit.Find("UI Root/UIGlobalQuestDialog/root/grid").GetComponentsInChildren<CatHotel.UI.UIGlobalQuestTargetContainer>().Length);
+		Run("click UI Root/UIGlobalQuestDialog/root/closeButton", "wait 3", "click UI Root/MiniGameCatBox/backButton", "wait 4",
+			"click UI Root/GameView/endDayButton", "wait 6");
+		Messages();
+		Run("tap World/CatBox1", "wait 3");
+		Messages();
+		Run("click UI Root/MiniGameCatBox/navigationButton", "wait 1", "click UI Root/MiniGameCatBox/medicalButton", "wait 3",
+			"click UI Root/ToolSelection/grid/toolSelectionCard", "wait 3");
+		Messages();
+		Run("drag UI Root/MiniGameMedical/vaccinationDragAndDrop World/Cat", "wait 4");
+		Messages();
+		Run("click UI Root/MiniGameCatBox/backButton", "wait 4", "click UI Root/GameView/endDayButton", "wait 6",
+			"click UI Root/UIMissionResultDialog/root/closeButton", "wait 5");
+		Messages();
+		Run("click UI Root/UIGlobalQuestDialog/root/closeButton", "wait 4");
+		Messages();
+		Run("click UI Root/GameView/hotelStarButton", "wait 4");
+		Messages();
+		Run("click UI Root/ShopHotelStars/cardContainer", "wait 4", "click UI Root/UINewStarDialog/root/closeButton", "wait 4");
+		Messages();
+		Run("click UI Root/ShopHotelStars/backButton", "wait 4");
+		Messages();
 
 		Assert.Equal(new TutorialStep[] {
 			TutorialStep.Petting, TutorialStep.CheckIn, TutorialStep.CatFile, TutorialStep.ChoresOne,
 			TutorialStep.Fun, TutorialStep.Laserpointer, TutorialStep.PlayFinished, TutorialStep.CareShop, TutorialStep.CareGame,
 			TutorialStep.EndDay, TutorialStep.Regeneration, TutorialStep.ChoresTwo, TutorialStep.TeaserShop, TutorialStep.TeaserGame,
 			TutorialStep.SmasherGame, TutorialStep.CheckOut, TutorialStep.StartDay, TutorialStep.Treatment,
-			TutorialStep.ChoresThree }, steps);
+			TutorialStep.ChoresThree, TutorialStep.GlobalQuest, TutorialStep.Shop, TutorialStep.DecoMode, TutorialStep.GlobalQuestProgress,
+			TutorialStep.EndSecondDay, TutorialStep.DailyTreatment, TutorialStep.FreeMode, TutorialStep.LevelUP,
+			TutorialStep.GlobalQuestFinished, TutorialStep.FirstStar, TutorialStep.StarBought, TutorialStep.Finished }, steps);
 		Assert.Empty(Engine.Exceptions);
 		Engine.Quit();
 	}

@@ -119,7 +119,7 @@ namespace CatHotel
 
 		/// <summary>
 		/// Ends the tutorial at once: hints go away, the step becomes Finished, and the tutorial
-		/// cat leaves the tutorial check-in for the normal game (it gets a normal check-in).
+		/// cat leaves the tutorial check-in for the normal game, checked in as a normal guest.
 		/// </summary>
 		public void SkipTutorial()
 		{
@@ -130,7 +130,10 @@ namespace CatHotel
 			MiniGameManager miniGameManager = MonoBehaviourSingleton<MiniGameManager>.Instance;
 			if (miniGameManager != null && miniGameManager.CurrentMiniGame != null)
 			{
-				MiniGameManager.GetMiniGame<MiniGameMedical>().MedicalMiniGameType = MedicalMiniGameType.CheckIn;
+				CatAgent cat = miniGameManager.CurrentMiniGame.GetTarget<CatAgent>();
+				cat.CatBox.UpdateBlackBoard();
+				cat.CatBox.UpdateAutomatics();
+				cat.Record.CheckInComplete = true;
 				miniGameManager.StartMiniGame(null, miniGameManager.CurrentMiniGame.Target);
 			}
 		}
