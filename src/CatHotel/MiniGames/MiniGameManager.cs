@@ -144,7 +144,7 @@ namespace CatHotel.MiniGames
 		/// </summary>
 		public static T GetCurrentTarget<T>() where T : class, IMiniGameTarget
 		{
-			if (MonoBehaviourSingleton<MiniGameManager>.Instance.CurrentMiniGame != null)
+			if (MonoBehaviourSingleton<MiniGameManager>.Instance && MonoBehaviourSingleton<MiniGameManager>.Instance.CurrentMiniGame != null)
 			{
 				return MonoBehaviourSingleton<MiniGameManager>.Instance.CurrentMiniGame.GetTarget<T>();
 			}
