@@ -154,6 +154,16 @@ public class GuestAndCatTests : IDisposable
 	[Fact]
 	public void TappingACatBox_OpensItsHub_SwipeGoesToTheNextBox_BackReturnsToTheGameView()
 	{
+		// With one box, a swipe selects the same box again: its cat walks out and back in, and
+		// then drinks the water filled for her.
+		CatAgent first = CatBox.FindCatBoxWithId(1).Cat;
+		Do("tap World/CatBox1", "wait 3", "swipe left", "wait 3");
+		Assert.Contains("UI Root/MiniGameCatBox/playButton: [button]", Screen());
+		Do("drag UI Root/MiniGameCatBox/drinkDragAndDrop World/CatBox1/DrinkingBowl15201");
+		Until(() => first.IsDrinking, 20f);
+		Assert.True(first.IsDrinking);
+		Do("click UI Root/MiniGameCatBox/backButton", "wait 3");
+
 		CatAgent cat = CheckedInGuest();
 		Do("tap World/CatBox2", "wait 3");
 

@@ -40,6 +40,7 @@ public class TouchAndAdTests
 		uiCamera.AddComponent<Camera>();
 		uiCamera.AddComponent<UICamera>();
 		var worldInput = new GameObject("World Input");
+		worldInput.AddComponent<Collider>();
 		worldInput.AddComponent<UIWorldInputHelper>();
 		worldInput.AddComponent<UICameraInputHelper>();
 		Engine.Step();

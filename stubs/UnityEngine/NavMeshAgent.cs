@@ -45,10 +45,14 @@ namespace UnityEngine
 		public bool isOnNavMesh { get { return true; } }
 		public NavMeshPathStatus pathStatus { get { return NavMeshPathStatus.PathComplete; } }
 
-		// Straight-line distance left to the destination; 0 without a path.
+		// Straight-line distance left to the destination; 0 without a path, or once Update has stopped at it.
 		public float remainingDistance
 		{
-			get { return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; }
+			get
+			{
+				Vector3 delta = m_Destination - transform.position;
+				return m_HasPath && delta.sqrMagnitude >= 1e-10f ? delta.magnitude : 0f;
+			}
 		}
 
 		// The velocity the agent wants: its speed towards the destination until it is within stopping distance.
