@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Reflection;
 using CatHotel;
 using CatHotel.MiniGames;
@@ -21,6 +23,7 @@ public class CatCareTests
 		CatScene.AddManager<World>();
 		CatScene.AddManager<TutorialManager>();
 		CatScene.AddManager<GlobalQuestManager>();
+		CatScene.AddManager<CatHotelAchievementsManager>();
 		CatScene.AddManager<MenuManager>();
 		CatScene.AddManager<MiniGameManager>();
 		CatScene.AddManager<CatHotel.UI.UIMiniGameCatBox>();
@@ -89,6 +92,22 @@ public class CatCareTests
 
 		Assert.Equal(LitterBoxState.Clean, scene.CatBox.CurrentLitterBoxState);
 		Assert.Equal(before + 5, scene.Record.WellBeing);
+	}
+
+	// Signed out (the sign-in stand-in always is), the achievement's report waits to be sent.
+	[Fact]
+	public void CleaningTheDirtyLitterBox_CountsForItsAchievement_WhoseReportWaitsWhileSignedOut()
+	{
+		Engine.Reset(Path.Combine(Path.GetTempPath(), "CatCareTests-" + Guid.NewGuid().ToString("N")));
+		CatScene scene = BuildHotel();
+		JsonUtility.FromJsonOverwrite("{\"achievements\":[\"Achievements/CleanCatBoxs\"]}", MonoBehaviourSingleton<AchievementsManager>.Instance);
+		scene.CatBox.CurrentLitterBoxState = LitterBoxState.Dirty;
+
+		scene.CatBox.LitterBox.gameObject.SendMessage("CleanLitterBox", scene.CatBox.LitterBox.gameObject);
+
+		Assert.Equal(1, CatHotelAchievementsManager.NumberOfCleanedCatBoxs);
+		Assert.Equal(2f, PlayerPrefs.GetFloat("AchievementProgressCleanCatBoxs"));
+		Assert.Equal(1, PlayerPrefs.GetInt("AchievementReportedCleanCatBoxs"));
 	}
 
 	[Fact]

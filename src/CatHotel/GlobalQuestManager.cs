@@ -1,4 +1,5 @@
 using System;
+using CatHotel.MiniGames;
 using CatHotel.UI;
 using UnityEngine;
 
@@ -12,6 +13,7 @@ namespace CatHotel
 	public class GlobalQuestManager : MonoBehaviourSingleton<GlobalQuestManager>
 	{
 		private const string QuestDelayKey = "GlobalQuest.Delay";
+		private const string MissionsTodayKey = "GlobalQuest.MissionsToday";
 
 		[SerializeField]
 		private GlobalQuest[] globalQuests;
@@ -112,6 +114,8 @@ namespace CatHotel
 		/// </summary>
 		public void ProcessValueChange(GlobalQuestTargetType type, int value, int enumValue, string debugText)
 		{
+			CountAchievement(type, value, enumValue);
+
 			GlobalQuestRecord questRecord = LocalPlayer.Instance.Record.CurrentGlobalQuest;
 			if (questRecord == null)
 			{
@@ -136,6 +140,51 @@ namespace CatHotel
 						OnQuestTargetFinished();
 					}
 				}
+			}
+		}
+
+		/// <summary>
+		/// The achievements count the same changes as the quests, whether a quest runs or not.
+		/// </summary>
+		private void CountAchievement(GlobalQuestTargetType type, int value, int enumValue)
+		{
+			switch (type)
+			{
+				case GlobalQuestTargetType.LitterBoxesCleaned:
+					CatHotelAchievementsManager.NumberOfCleanedCatBoxs += value;
+					break;
+				case GlobalQuestTargetType.CatsSupplied:
+					if (enumValue == (int)SupplyType.Food)
+					{
+						CatHotelAchievementsManager.NumberOfCatsFed += value;
+					}
+					break;
+				case GlobalQuestTargetType.UseDecoration:
+					CatHotelAchievementsManager.NumberOfDecorationsPlaced += value;
+					break;
+				case GlobalQuestTargetType.PetXTimes:
+					CatHotelAchievementsManager.NumberOfCatsPet += value;
+					break;
+				case GlobalQuestTargetType.PlayMinigame:
+					if (enumValue == (int)MiniGameType.Care)
+					{
+						CatHotelAchievementsManager.NumberOfCatsCared += value;
+					}
+					else if (enumValue != (int)MiniGameType.Medical)
+					{
+						CatHotelAchievementsManager.NumberOfToysPlayed += value;
+					}
+					break;
+				case GlobalQuestTargetType.LocalQuestsCompleted:
+					if (enumValue == (int)MissionType.Wellgroomed)
+					{
+						CatHotelAchievementsManager.NumberOfFinishedCareMissions += value;
+					}
+					break;
+				case GlobalQuestTargetType.LocalQuestsPerDay:
+					PlayerPrefsManager.SetInt(MissionsTodayKey, PlayerPrefsManager.GetInt(MissionsTodayKey) + value);
+					CatHotelAchievementsManager.CheckMissionPerDayAchievement(PlayerPrefsManager.GetInt(MissionsTodayKey), true);
+					break;
 			}
 		}
 
@@ -172,8 +221,8 @@ namespace CatHotel
 		}
 
 		/// <summary>
-		/// A new day: the wait for the next quest shrinks, and goals with a time limit whose
-		/// window is over start over.
+		/// A new day: the wait for the next quest shrinks, the day's finished missions start from
+		/// none, and goals with a time limit whose window is over start over.
 		/// </summary>
 		public void OnDayStarted()
 		{
@@ -181,6 +230,7 @@ namespace CatHotel
 			{
 				CurrentQuestDelay = CurrentQuestDelay - 1;
 			}
+			PlayerPrefsManager.SetInt(MissionsTodayKey, 0);
 
 			GlobalQuestRecord questRecord = LocalPlayer.Instance.Record.CurrentGlobalQuest;
 			if (questRecord == null)
