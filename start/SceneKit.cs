@@ -100,7 +100,7 @@ namespace GameStart
 		/// <summary>
 		/// Objects by hierarchy path from Resources/Scene/NAME.json: each path's object (made
 		/// under its parent when missing) gets the component named by "$type" when it has none of
-		/// that type, and the rest of the entry is written into each of its game components.
+		/// that type, and the rest of the entry is written into each of its game components and widgets.
 		/// </summary>
 		public static void Objects(string name)
 		{
@@ -136,7 +136,7 @@ namespace GameStart
 					}
 					foreach (Component c in go.GetComponents<Component>())
 					{
-						if (IsGameType(c.GetType()))
+						if (IsGameType(c.GetType()) || c is UIWidget)
 						{
 							JsonUtility.FromJsonOverwrite(entry.Value.GetRawText(), c);
 						}
@@ -214,8 +214,8 @@ namespace GameStart
 				{
 					continue;
 				}
-				// An object the scene data already made under this name is taken as it is.
-				Transform named = FindChild(parent.transform, f.Name);
+				// An object the scene data already made under this name, at any depth, is taken as it is.
+				Transform named = FindBelow(parent.transform, f.Name);
 				GameObject child = named ? named.gameObject : Child(parent, f.Name);
 				object value;
 				if (isGameObject)
@@ -444,6 +444,20 @@ namespace GameStart
 				}
 			}
 			return null;
+		}
+
+		// The first object of that name below t, its direct children first.
+		private static Transform FindBelow(Transform t, string name)
+		{
+			Transform found = FindChild(t, name);
+			foreach (Transform c in t.GetComponentsInChildren<Transform>(true))
+			{
+				if (!found && c != t && c.name == name)
+				{
+					found = c;
+				}
+			}
+			return found;
 		}
 
 		private static Transform FindChild(Transform t, string name)

@@ -126,6 +126,10 @@ namespace GameStart
 			SceneKit.Field(typeof(UIMissionResultDialog), "stars").SetValue(ui.GetComponentInChildren<UIMissionResultDialog>(true), stars);
 			LayOutWorld(world);
 			LayOutUI(ui);
+			// The shop lays its cards out from the left edge of the screen, the first card whole.
+			UIGrid shopGrid = SceneKit.Find("UI Root/ShopRoomMenu/shopGrid").GetComponent<UIGrid>();
+			Vector3 gridPlace = shopGrid.transform.position;
+			shopGrid.transform.position = new Vector3(UIOrigin.x + shopGrid.cellWidth / 2f - Screen.width / 2f, gridPlace.y, gridPlace.z);
 			// Decoration mode's swipes count anywhere on the screen: the frame is the screen, in
 			// the menu's own space.
 			UICustomizationMenu customization = ui.GetComponentInChildren<UICustomizationMenu>(true);

@@ -69,6 +69,12 @@ public class ShopAndExtrasTests : IDisposable
 		return null;
 	}
 
+	// The texts of the labels that an item's card shows.
+	private static string[] Labels(int itemId)
+	{
+		return Array.ConvertAll(SceneKit.Find(Card(itemId)).GetComponentsInChildren<UILabel>(), l => l.text);
+	}
+
 	private static PlayerRecord SavedRecord()
 	{
 		return PlayerRecord.FromByteArray(Convert.FromBase64String(PlayerPrefs.GetString(LocalPlayer.RecordKey)));
@@ -83,8 +89,12 @@ public class ShopAndExtrasTests : IDisposable
 
 		Run("click UI Root/GameView/shopButton", "wait 2", "click UI Root/ShopOverview/catRoomButton", "wait 2",
 			"click UI Root/ShopRoomMenu/secondCategoryButton", "wait 2");
+		// Each card shows only the labels its state sets: its price before the buy, the sold-out banner after it.
+		Assert.Single(Labels(21302), t => t.EndsWith("{COIN}"));
 		Run("click " + Card(21302), "wait 1");
 
+		Assert.DoesNotContain(Labels(21302), t => t.EndsWith("{COIN}"));
+		Assert.Contains("SOLD OUT!", Labels(21302));
 		Assert.Equal(250, LocalPlayer.Instance.Record.Credits);
 		Assert.True(LocalPlayer.Instance.OwnsItem(carpet));
 		Assert.Equal(1, SavedRecord().DecorationInventory.Count(carpet));
@@ -219,6 +229,8 @@ public class ShopAndExtrasTests : IDisposable
 		Boot();
 		Run("click UI Root/GameView/creditsButton", "wait 2");
 		Assert.Same(UIIAPShopMenu.Instance, MenuManager.Instance.currentMenu);
+		// Only the packs whose data set a banner (the most popular, the best value) show its label.
+		Assert.Equal(2, Array.FindAll(UIIAPShopMenu.Instance.GetComponentsInChildren<UILabel>(), l => l.name == "bannerLabel").Length);
 
 		Run("click UI Root/ShopIAP/freeCoinsItem", "wait 2");
 

@@ -85,6 +85,7 @@ public class TutorialTests
 		Messages();
 		Run("click UI Root/MiniGamePlay/shopButton", "wait 3");
 		Messages();
+		FingerOnScreen();
 		Run("click " + ShopCard(TutorialManager.Instance.TutorialTeaser.Id), "wait 2", "click UI Root/ShopRoomMenu/backButton", "wait 3");
 		Messages();
 		Run("drag UI Root/MiniGamePlay/selectionRoot/teaserDragAndDrop World/Cat", "wait 3",
@@ -109,6 +110,7 @@ public class TutorialTests
 		Assert.Equal("Oscar", CatBox.FindCatBoxWithId(1).Cat.Record.GetLocalizedName());
 		Run("drag UI Root/MiniGameMedical/analyzeToolDragAndDrop World/Cat", "wait 3");
 		Messages();
+		Assert.Contains("UI Root/UICatFileDialog/root/healthVaccinationSprite: sprite HealthVaccination", Screen());
 		Run("click UI Root/UICatFileDialog/root/closeButton", "wait 3");
 		Messages();
 		Run("drag UI Root/MiniGameMedical/vaccinationDragAndDrop World/Cat", "wait 4");
@@ -121,6 +123,7 @@ public class TutorialTests
 		Messages();
 		Run("click UI Root/UIGlobalQuestDialog/root/closeButton", "wait 3", "click UI Root/MiniGameCatBox/shopButton", "wait 3",
 			"click UI Root/ShopRoomMenu/fifthCategoryButton", "wait 3");
+		FingerOnScreen();
 		Run("click " + ShopCard(TutorialManager.Instance.TutorialCarpet.Id), "wait 3");
 		Messages();
 		Run("click UI Root/ShopRoomMenu/decorateButton", "wait 3");
@@ -187,6 +190,21 @@ public class TutorialTests
 			}
 		}
 		return null;
+	}
+
+	private static string Screen()
+	{
+		StringWriter output = new StringWriter();
+		new Game(output).Run("screen");
+		return output.ToString();
+	}
+
+	// The tutorial's finger is shown and points at a place on the screen.
+	private static void FingerOnScreen()
+	{
+		GameObject finger = SceneKit.Find("UI Root/TutorialFinger/finger");
+		Vector3 p = UICamera.FindCameraForLayer(finger.layer).cachedCamera.WorldToScreenPoint(finger.transform.position);
+		Assert.True(finger.activeInHierarchy && p.x >= 0f && p.x <= UnityEngine.Screen.width && p.y >= 0f && p.y <= UnityEngine.Screen.height, "finger at " + p);
 	}
 
 	// Reads the mentor's messages: closes each one shown, until none has come for a while.
