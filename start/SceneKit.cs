@@ -450,14 +450,18 @@ namespace GameStart
 		private static Transform FindBelow(Transform t, string name)
 		{
 			Transform found = FindChild(t, name);
+			if (found)
+			{
+				return found;
+			}
 			foreach (Transform c in t.GetComponentsInChildren<Transform>(true))
 			{
-				if (!found && c != t && c.name == name)
+				if (c != t && c.name == name)
 				{
-					found = c;
+					return c;
 				}
 			}
-			return found;
+			return null;
 		}
 
 		private static Transform FindChild(Transform t, string name)

@@ -91,7 +91,7 @@ public class TutorialTests
 		Run("drag UI Root/MiniGamePlay/selectionRoot/teaserDragAndDrop World/Cat", "wait 3",
 			"click UI Root/ToolSelection/grid/toolSelectionCard", "wait 3");
 		// The V's hint is drawn.
-		Assert.True(SceneKit.Find("UI Root/TutorialFinger/finger").activeInHierarchy);
+		FingerOnScreen();
 		Messages();
 		Run("draw 500 500 600 300 700 500", "wait 1", "draw 500 500 600 300 700 500", "wait 1", "draw 500 500 600 300 700 500", "wait 3",
 			"click UI Root/UIMessageBox/root/okButton", "wait 4");

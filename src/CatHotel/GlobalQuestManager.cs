@@ -182,8 +182,9 @@ namespace CatHotel
 					}
 					break;
 				case GlobalQuestTargetType.LocalQuestsPerDay:
-					PlayerPrefsManager.SetInt(MissionsTodayKey, PlayerPrefsManager.GetInt(MissionsTodayKey) + value);
-					CatHotelAchievementsManager.CheckMissionPerDayAchievement(PlayerPrefsManager.GetInt(MissionsTodayKey), true);
+					int missionsToday = PlayerPrefsManager.GetInt(MissionsTodayKey) + value;
+					PlayerPrefsManager.SetInt(MissionsTodayKey, missionsToday);
+					CatHotelAchievementsManager.CheckMissionPerDayAchievement(missionsToday, true);
 					break;
 			}
 		}
