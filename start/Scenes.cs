@@ -112,6 +112,7 @@ namespace GameStart
 			// The drag items' drop messages, and the components and objects only the scene knows of.
 			SceneKit.Objects("UI");
 			SceneKit.Wire(ui);
+			SceneKit.Find("UI Root/ShopRoomMenu/shopCard/frontContainer/buyButton").AddComponent<CardFace>();
 			// The level-up dialog's one label for the new level, on its visible part.
 			GameObject levelUpRoot = SceneKit.Find("UI Root/UILevelUpDialog/root");
 			SceneKit.Field(typeof(UILevelUpDialog), "levelLabel").SetValue(ui.GetComponentInChildren<UILevelUpDialog>(true), new UILabel[] { SceneKit.Child(levelUpRoot, "levelLabel").AddComponent<UILabel>() });
@@ -408,7 +409,15 @@ namespace GameStart
 			Menu<UIToolSelection>(ui, "ToolSelection");
 			Menu<UITutorialView>(ui, "TutorialView");
 			Menu<UICustomizationMenu>(ui, "CustomizationMenu");
-			Menu<UIShopOverview>(ui, "ShopOverview");
+			UIShopOverview overview = Menu<UIShopOverview>(ui, "ShopOverview");
+			// Each category tile's banner text lies on its banner, which hides it with the banner.
+			foreach (FieldInfo tile in SceneKit.SerializedFields(typeof(UIShopOverview)))
+			{
+				if (tile.FieldType == typeof(UIShopOverviewButton))
+				{
+					SceneKit.Child(SceneKit.Child(SceneKit.Child(overview.gameObject, tile.Name), "banner"), "bannerLabel").AddComponent<UILabel>();
+				}
+			}
 			Menu<UIShopRoomMenu>(ui, "ShopRoomMenu");
 			UIShopHotelStarMenu starShop = Menu<UIShopHotelStarMenu>(ui, "ShopHotelStars");
 			// The star's card is its buy button: a click on the button reaches the card's buy handler.

@@ -87,11 +87,15 @@ public class ShopAndExtrasTests : IDisposable
 		LocalPlayer.Instance.AddCredits(400, false);
 		SerializableItem carpet = ItemSystem.Instance.GetItem(21302);
 
-		Run("click UI Root/GameView/shopButton", "wait 2", "click UI Root/ShopOverview/catRoomButton", "wait 2",
-			"click UI Root/ShopRoomMenu/secondCategoryButton", "wait 2");
+		Run("click UI Root/GameView/shopButton", "wait 2");
+		// A tile's banner text goes with its banner: none on the coin shop's tile, with no new coin pack.
+		Assert.False(SceneKit.Find("UI Root/ShopOverview/IAPButton/banner/bannerLabel").activeInHierarchy);
+		Assert.True(SceneKit.Find("UI Root/ShopOverview/catRoomButton/banner/bannerLabel").activeInHierarchy);
+		Run("click UI Root/ShopOverview/catRoomButton", "wait 2", "click UI Root/ShopRoomMenu/secondCategoryButton", "wait 2");
 		// Each card shows only the labels its state sets: its price before the buy, the sold-out banner after it.
 		Assert.Single(Labels(21302), t => t.EndsWith("{COIN}"));
-		Run("click " + Card(21302), "wait 1");
+		// A tap on the card's buy button buys as a tap on the card does.
+		Run("click " + Card(21302) + "/frontContainer/buyButton", "wait 1");
 
 		Assert.DoesNotContain(Labels(21302), t => t.EndsWith("{COIN}"));
 		Assert.Contains("SOLD OUT!", Labels(21302));
@@ -247,7 +251,7 @@ public class ShopAndExtrasTests : IDisposable
 		Boot();
 		Run("click UI Root/GameView/shopButton", "wait 2", "click UI Root/ShopOverview/catRoomButton", "wait 2",
 			"click UI Root/ShopRoomMenu/secondCategoryButton", "wait 2");
-		Run("click " + Card(21302), "wait 2", "click UI Root/UINoMoneyDialog/root/acceptButton", "wait 3");
+		Run("click " + Card(21302) + "/frontContainer/buyButton", "wait 2", "click UI Root/UINoMoneyDialog/root/acceptButton", "wait 3");
 
 		Assert.Same(UIIAPShopMenu.Instance, MenuManager.Instance.currentMenu);
 		Run("click UI Root/ShopIAP/backButton", "wait 3");

@@ -1,13 +1,20 @@
+using System;
 using System.IO;
 using CatHotel;
 using UnityEngine;
 using Xunit;
 
-public class TouchAndAdTests
+public class TouchAndAdTests : IDisposable
 {
 	public TouchAndAdTests()
 	{
 		Engine.Reset(Path.Combine(Path.GetTempPath(), "TouchAndAdTests"));
+	}
+
+	// Leaves no object of its bare scene behind for the tests that come after.
+	public void Dispose()
+	{
+		Engine.Reset();
 	}
 
 	// One finger goes down in the middle of the screen, moves dx pixels sideways over four frames

@@ -85,8 +85,9 @@ public class TutorialTests
 		Messages();
 		Run("click UI Root/MiniGamePlay/shopButton", "wait 3");
 		Messages();
-		FingerOnScreen();
-		Run("click " + ShopCard(TutorialManager.Instance.TutorialTeaser.Id), "wait 2", "click UI Root/ShopRoomMenu/backButton", "wait 3");
+		// A tap where the finger points, on the teaser card's buy button, buys it.
+		TapFinger();
+		Run("wait 2", "click UI Root/ShopRoomMenu/backButton", "wait 3");
 		Messages();
 		Run("drag UI Root/MiniGamePlay/selectionRoot/teaserDragAndDrop World/Cat", "wait 3",
 			"click UI Root/ToolSelection/grid/toolSelectionCard", "wait 3");
@@ -125,8 +126,8 @@ public class TutorialTests
 		Messages();
 		Run("click UI Root/UIGlobalQuestDialog/root/closeButton", "wait 3", "click UI Root/MiniGameCatBox/shopButton", "wait 3",
 			"click UI Root/ShopRoomMenu/fifthCategoryButton", "wait 3");
-		FingerOnScreen();
-		Run("click " + ShopCard(TutorialManager.Instance.TutorialCarpet.Id), "wait 3");
+		TapFinger();
+		Run("wait 3");
 		Messages();
 		Run("click UI Root/ShopRoomMenu/decorateButton", "wait 3");
 		Messages();
@@ -182,18 +183,6 @@ public class TutorialTests
 		}
 	}
 
-	private static string ShopCard(int itemId)
-	{
-		foreach (CatHotel.UI.UIShopCard card in SceneKit.Find("UI Root/ShopRoomMenu/shopGrid").GetComponentsInChildren<CatHotel.UI.UIShopCard>())
-		{
-			if (card.GetItemID() == itemId)
-			{
-				return SceneKit.PathOf(card.transform);
-			}
-		}
-		return null;
-	}
-
 	private static string Screen()
 	{
 		StringWriter output = new StringWriter();
@@ -202,11 +191,19 @@ public class TutorialTests
 	}
 
 	// The tutorial's finger is shown and points at a place on the screen.
-	private static void FingerOnScreen()
+	private static Vector3 FingerOnScreen()
 	{
 		GameObject finger = SceneKit.Find("UI Root/TutorialFinger/finger");
 		Vector3 p = UICamera.FindCameraForLayer(finger.layer).cachedCamera.WorldToScreenPoint(finger.transform.position);
 		Assert.True(finger.activeInHierarchy && p.x >= 0f && p.x <= UnityEngine.Screen.width && p.y >= 0f && p.y <= UnityEngine.Screen.height, "finger at " + p);
+		return p;
+	}
+
+	// A tap where the tutorial's finger points.
+	private void TapFinger()
+	{
+		Vector3 p = FingerOnScreen();
+		Run(FormattableString.Invariant($"draw {p.x} {p.y} {p.x} {p.y}"));
 	}
 
 	// Reads the mentor's messages: closes each one shown, until none has come for a while.
