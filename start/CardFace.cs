@@ -10,14 +10,23 @@ namespace GameStart
 	/// </summary>
 	public class CardFace : MonoBehaviour
 	{
+		private UIShopCard card;
+		private Collider face;
+
+		private void Awake()
+		{
+			card = GetComponentInParent<UIShopCard>();
+			face = GetComponent<Collider>();
+		}
+
 		private void Update()
 		{
-			GetComponent<Collider>().enabled = GetComponentInParent<UIShopCard>().collider.enabled;
+			face.enabled = card.collider.enabled;
 		}
 
 		private void OnClick()
 		{
-			GetComponentInParent<UIShopCard>().gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			card.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }
