@@ -110,6 +110,8 @@ public class ShopAndExtrasTests : IDisposable
 	{
 		Boot();
 		LocalPlayer.Instance.Record.AddItems(ItemSystem.Instance.GetItem(21302), 1);
+		// No carpet stands before one is placed.
+		Assert.False(SceneKit.Find("World/CatRoom/Carpet21301").activeSelf);
 
 		Run("click UI Root/GameView/shopButton", "wait 2", "click UI Root/ShopOverview/catRoomButton", "wait 2",
 			"click UI Root/ShopRoomMenu/decorateButton", "wait 3", "click UI Root/CustomizationMenu/nextItemCategoryButton", "wait 2");

@@ -16,7 +16,7 @@ public class TutorialTests
 	// grooming; the end of the first day brings the next morning's chores, the teaser bought in
 	// the play room's shop and its tricks, and the smasher game; the check-out at the day's end
 	// brings the second guest, whose check-in finds him sick and leads through his treatment; his
-	// chores bring the hotel quest, the carpet bought in the cat box shop and placed, the next
+	// chores bring the hotel quest, two carpets bought in the cat box shop and one placed, the next
 	// day's treatment, his check-out with the level-up and the quest done, and the first star.
 	[Fact]
 	public void NewPlayerIsLedThroughTheTutorialToItsEnd()
@@ -51,7 +51,10 @@ public class TutorialTests
 
 		Run("click UI Root/MiniGamePlay/catFileButton", "wait 2");
 		Messages();
-		Run("click UI Root/UICatFileDialog/root/closeButton", "wait 3", "click UI Root/MiniGamePlay/backButton", "wait 3");
+		// Closed, the cat file leaves the way back to the cat box, and the play room's shop is shut.
+		Run("click UI Root/UICatFileDialog/root/closeButton", "wait 2", "click UI Root/MiniGamePlay/shopButton", "wait 2");
+		Assert.Contains("finger: points at UI Root/MiniGamePlay/backButton", Screen());
+		Run("click UI Root/MiniGamePlay/backButton", "wait 3");
 		Messages();
 		Run("click UI Root/MiniGameCatBox/navigationButton", "wait 1", "click UI Root/MiniGameCatBox/careButton", "wait 3");
 		Messages();
@@ -126,6 +129,8 @@ public class TutorialTests
 		Messages();
 		Run("click UI Root/UIGlobalQuestDialog/root/closeButton", "wait 3", "click UI Root/MiniGameCatBox/shopButton", "wait 3",
 			"click UI Root/ShopRoomMenu/fifthCategoryButton", "wait 3");
+		// The soft box rug too: the decorating points at it, and placed, it counts for the quest.
+		Run("click UI Root/ShopRoomMenu/shopGrid/shopCard#3/frontContainer/buyButton", "wait 2");
 		TapFinger();
 		Run("wait 3");
 		Messages();
@@ -133,7 +138,8 @@ public class TutorialTests
 		Messages();
 		Run("click UI Root/CustomizationMenu/previousItemCategoryButton", "wait 3");
 		Messages();
-		Run("click UI Root/CustomizationMenu/itemGrid/" + TutorialManager.Instance.TutorialCarpet.Id, "wait 3");
+		TapFinger();
+		Run("wait 3");
 		Messages();
 		Run("click UI Root/CustomizationMenu/backButton", "wait 3", "click UI Root/ShopRoomMenu/backButton", "wait 3");
 		Messages();
@@ -151,9 +157,11 @@ public class TutorialTests
 		Messages();
 		Run("drag UI Root/MiniGameMedical/vaccinationDragAndDrop World/Cat", "wait 4");
 		Messages();
-		Run("click UI Root/MiniGameCatBox/backButton", "wait 4", "click UI Root/GameView/endDayButton", "wait 6",
-			"click UI Root/UIMissionResultDialog/root/closeButton", "wait 5");
+		Run("click UI Root/MiniGameCatBox/backButton", "wait 4", "click UI Root/GameView/endDayButton", "wait 6");
+		int credits = LocalPlayer.Instance.Record.Credits;
+		Run("click UI Root/UIMissionResultDialog/root/closeButton", "wait 5");
 		Messages();
+		Assert.Equal(credits + 250, LocalPlayer.Instance.Record.Credits);
 		Run("click UI Root/UIGlobalQuestDialog/root/closeButton", "wait 4");
 		Messages();
 		Run("click UI Root/GameView/hotelStarButton", "wait 4");

@@ -72,8 +72,8 @@ namespace CatHotel.UI
 					break;
 				case TutorialStep.CareShop:
 				case TutorialStep.CheckOut:
-					// Back to the cat box, which goes on with the step.
-					EnableToys();
+					// Back to the cat box, which goes on with the step; nothing else is usable.
+					SetActiveControls(false, true, backButton);
 					TutorialManager.ShowTutorialTap(backButton.transform.position);
 					break;
 				default:
@@ -137,6 +137,19 @@ namespace CatHotel.UI
 			UIMenuSingleton<UIShopRoomMenu>.Instance.Category = ShopCategory.PlayRoomShop;
 			UIMenuSingleton<UIShopRoomMenu>.Instance.SelectSubCategory(ItemCategory.First);
 			UIShopOverview.ActivateShopMenu(ShopCategory.PlayRoomShop);
+		}
+
+		/// <summary>
+		/// The cat file moves the tutorial on while it is open, so the step is played again here
+		/// once it is closed.
+		/// </summary>
+		protected override void HandleCatFileButtonClickEvent(GameObject go)
+		{
+			CatAgent cat = MiniGameManager.GetCurrentTarget<CatAgent>();
+			if (cat)
+			{
+				MonoBehaviourSingleton<UICatFileDialog>.Instance.Show(cat.Record, true, () => ActivationComplete(null));
+			}
 		}
 
 		protected override void HandleBackButtonClickEvent(GameObject go)
