@@ -67,7 +67,8 @@ public class PlayRoomTests : IDisposable
 		OpenPlayRoom();
 		Play("drag UI Root/MiniGamePlay/selectionRoot/teaserDragAndDrop World/Cat", "wait 2",
 			"click UI Root/ToolSelection/grid/toolSelectionCard", "wait 3",
-			"draw 500 500 600 300 700 500", "wait 1", "draw 500 300 700 300", "wait 1");
+			"draw 500 500 600 300 700 500", "wait 1", "draw 500 300 700 300", "wait 1",
+			"click UI Root/MiniGamePlayTeaser/catFileButton", "wait 2", "click UI Root/UICatFileDialog/root/closeButton", "wait 2");
 		output.GetStringBuilder().Clear();
 		Play("screen");
 		string screen = output.ToString();
@@ -88,7 +89,8 @@ public class PlayRoomTests : IDisposable
 	public void Smasher_TheCatKnocksEveryRightlyPlacedItemOffTheShelf()
 	{
 		OpenPlayRoom();
-		Play("drag UI Root/MiniGamePlay/selectionRoot/smasherDragAndDrop World/Cat", "wait 5");
+		Play("drag UI Root/MiniGamePlay/selectionRoot/smasherDragAndDrop World/Cat", "wait 5",
+			"click UI Root/MiniGamePlaySmasher/catFileButton", "wait 2", "click UI Root/UICatFileDialog/root/closeButton", "wait 2");
 		int fun = cat.Fun;
 
 		for (int slot = 1; slot <= 4; slot++)

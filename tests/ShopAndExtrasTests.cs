@@ -116,7 +116,11 @@ public class ShopAndExtrasTests : IDisposable
 		Run("click UI Root/GameView/shopButton", "wait 2", "click UI Root/ShopOverview/catRoomButton", "wait 2",
 			"click UI Root/ShopRoomMenu/decorateButton", "wait 3", "click UI Root/CustomizationMenu/nextItemCategoryButton", "wait 2");
 		Run("click UI Root/CustomizationMenu/itemGrid/21302", "wait 1");
+		output.GetStringBuilder().Clear();
+		Run("screen");
 
+		// An item that is not newly unlocked shows no "NEW!" banner.
+		Assert.DoesNotContain("NEW!", output.ToString());
 		Assert.True(SceneKit.Find("World/CatRoom/Carpet21302").activeSelf);
 		Assert.False(SceneKit.Find("World/CatRoom/Carpet21301").activeSelf);
 		int catRoomId = SceneKit.Find("World/CatRoom").GetComponent<CatRoom>().StaticID;

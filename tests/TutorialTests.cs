@@ -50,6 +50,8 @@ public class TutorialTests
 		Assert.Equal(TutorialStep.PlayFinished, TutorialManager.Instance.CurrentTutorialStep);
 
 		Run("click UI Root/MiniGamePlay/catFileButton", "wait 2");
+		// The finger's tap on the cat file button stops once it is tapped.
+		Assert.DoesNotContain("finger:", Screen());
 		Messages();
 		// Closed, the cat file leaves the way back to the cat box, and the play room's shop is shut.
 		Run("click UI Root/UICatFileDialog/root/closeButton", "wait 2", "click UI Root/MiniGamePlay/shopButton", "wait 2");

@@ -164,6 +164,8 @@ namespace CatHotel.UI
 		/// </summary>
 		protected virtual void HandleCatFileButtonClickEvent(GameObject go)
 		{
+			MonoBehaviourSingleton<TutorialManager>.Instance.HideIndicator(go);
+			TutorialManager.CancelTutorialAnimations();
 			CatAgent cat = MiniGameManager.GetCurrentTarget<CatAgent>();
 			if (cat)
 			{

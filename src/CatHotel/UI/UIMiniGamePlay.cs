@@ -145,6 +145,8 @@ namespace CatHotel.UI
 		/// </summary>
 		protected override void HandleCatFileButtonClickEvent(GameObject go)
 		{
+			MonoBehaviourSingleton<TutorialManager>.Instance.HideIndicator(go);
+			TutorialManager.CancelTutorialAnimations();
 			CatAgent cat = MiniGameManager.GetCurrentTarget<CatAgent>();
 			if (cat)
 			{

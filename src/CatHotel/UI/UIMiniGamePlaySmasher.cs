@@ -22,6 +22,14 @@ namespace CatHotel.UI
 				smasherGame.OnSpawnItem += HandleSpawnItemEvent;
 				smasherGame.OnClearItems += HandleClearItemsEvent;
 			}
+		}
+
+		/// <summary>
+		/// A new round starts with no items; the cat file hides and shows the menu during a round.
+		/// </summary>
+		protected override void OnActivate()
+		{
+			base.OnActivate();
 			HandleClearItemsEvent();
 		}
 

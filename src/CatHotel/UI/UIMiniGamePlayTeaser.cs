@@ -14,9 +14,13 @@ namespace CatHotel.UI
 		[SerializeField]
 		private UITeaserTrickTarget[] trickTargets = new UITeaserTrickTarget[0];
 
-		protected override void OnEnable()
+		/// <summary>
+		/// A new round starts with every trick target reset; the cat file hides and shows the
+		/// menu during a round.
+		/// </summary>
+		protected override void OnActivate()
 		{
-			base.OnEnable();
+			base.OnActivate();
 			for (int i = 0; i < trickTargets.Length; i++)
 			{
 				trickTargets[i].DoReset();

@@ -45,7 +45,7 @@ namespace CatHotel.UI
         {
             base.OnEnable();
 
-            UpdateData();
+            SetState(state);
         }
 
         /// <summary>
