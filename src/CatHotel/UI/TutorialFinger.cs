@@ -40,6 +40,8 @@ namespace CatHotel.UI
 				animationRoutine.KillCoroutine();
 				animationRoutine = null;
 			}
+			// A swipe's tween runs on its own; it is stopped so it cannot move the next animation's finger.
+			Go.killAllTweensWithTarget(finger.transform);
 			NGUITools.SetActive(finger, false);
 		}
 
