@@ -283,6 +283,8 @@ namespace CatHotel.UI
                         {
                             GameObjectPool.Instantiate(this.barFilledFX, this.conditionBarIcon.transform, this.conditionBarIcon.transform.position);
                         }
+
+                        this.currentCat.LastShownMissionProgress = this.currentCat.MissionProgress;
                     }));
             }
         }
@@ -301,10 +303,9 @@ namespace CatHotel.UI
             // Only the last two decimal digits are shown: tens is taken modulo 10, so 7 remaining
             // days gives tens 0 and units 7, and 23 gives tens 2 and units 3.
             int tens = (remainingDays / 10) % 10;
-            // Units is whatever remains after the tens, so for 123 days tens is 2 and units is
-            // 103; a negative count gives a negative units digit, e.g. -3 gives tens 0 and units
-            // -3.
-            int units = remainingDays - (tens * 10);
+            // Units is the last digit, so for 123 days tens is 2 and units is 3; a negative count
+            // gives a negative units digit, e.g. -3 gives tens 0 and units -3.
+            int units = remainingDays % 10;
 
             this.daysLabel.text = Localizer.Get("Mission.Progress.Days").ToUpper();
             this.daysLeftLabel.text = tens.IntToStringCulture();

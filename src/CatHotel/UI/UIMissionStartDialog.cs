@@ -173,7 +173,7 @@ namespace CatHotel.UI
 			// 10の位を代入します。
 			int careDaysLeftCharacter = (careDays / 10) % 10;
 			// 1の位を代入します。
-			int careDaysRightCharacter = careDays - (careDaysLeftCharacter * 10);
+			int careDaysRightCharacter = careDays % 10;
 
 			this.careDaysLabel.text = Localizer.Get("Mission.Progress.Days").ToUpper();
 			this.careDaysLeftLabel.text = careDaysLeftCharacter.IntToStringCulture();
