@@ -82,6 +82,11 @@ namespace CatHotel.UI
 			// エフェクトを生成します。
 			if (this.levelUpEffect)
 			{
+				// An effect still shown from an earlier Show is returned before it is replaced.
+				if (this.effectInstance)
+				{
+					GameObjectPool.ReturnToPool(this.effectInstance);
+				}
 				this.effectInstance = GameObjectPool.Instantiate(this.levelUpEffect, this.cachedTransform, this.cachedTransform.position, null, null);
 			}
 
@@ -106,6 +111,7 @@ namespace CatHotel.UI
 			if (this.effectInstance)
 			{
 				GameObjectPool.ReturnToPool(this.effectInstance);
+				this.effectInstance = null;
 			}
 
 			// 親メソッドを呼びます。

@@ -77,8 +77,8 @@ namespace CatHotel.UI
         {
             if (successEffect)
             {
-                // The finish effect replaces the reference without returning a previous one, so an
-                // earlier success or fail effect is no longer tracked.
+                // An earlier success or fail effect is returned before the new one replaces it.
+                DisableFinishEffect();
                 finishEffectInstance = GameObjectPool.Instantiate(successEffect, cachedTransform, cachedTransform.position);
                 finishEffectInstance.particleSystem.Play(true);
             }
@@ -89,6 +89,7 @@ namespace CatHotel.UI
         {
             if (failEffect)
             {
+                DisableFinishEffect();
                 finishEffectInstance = GameObjectPool.Instantiate(failEffect, cachedTransform, cachedTransform.position);
                 finishEffectInstance.particleSystem.Play(true);
             }
