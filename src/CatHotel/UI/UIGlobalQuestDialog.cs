@@ -256,9 +256,8 @@ namespace CatHotel.UI
 					break;
 			}
 
-			// Without a loca ID an English fallback is used. Its {AMOUNT} placeholder is never
-			// substituted here, and the amount is appended after it.
-			string rewardString = (this.rewardText.LocaID != string.Empty) ? Localizer.Get(this.rewardText.LocaID) : ("Your Reward: {AMOUNT}");
+			// Without a loca ID an English fallback is used; the amount is appended after it.
+			string rewardString = (this.rewardText.LocaID != string.Empty) ? Localizer.Get(this.rewardText.LocaID) : ("Your Reward");
 
 			GlobalQuest globalQuest = MonoBehaviourSingleton<GlobalQuestManager>.Instance.GetGlobalQuest(this.currentRecord.GlobalQuestId);
 

@@ -20,6 +20,7 @@ namespace CatHotel.UI
 		private bool completedSpecial = false;
 		private SeasonalSpecial currentSpecial = null;
 		private int coinReward = 0;
+		private Action<bool> onAccepted = null;
 
 		public override bool HideCurrentMenu { get; set; }
 
@@ -31,6 +32,7 @@ namespace CatHotel.UI
 			// season reward message.
 			completedSpecial = complete;
 			coinReward = coins;
+			this.onAccepted = onAccepted;
 			base.Show(onHide, onCompleted);
 		}
 
@@ -49,9 +51,9 @@ namespace CatHotel.UI
 
 		protected override void PerformDefaultAction()
 		{
-			// Skips a second Hide while the dialog is already closing.
+			// Skips a second Hide while the dialog is already closing. Closing accepts the reward.
 			if (!IsHiding)
-				Hide();
+				Hide(() => { if (onAccepted != null) onAccepted(true); });
 		}
 	}
 }
