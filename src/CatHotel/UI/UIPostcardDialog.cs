@@ -55,6 +55,12 @@ namespace CatHotel.UI
       IsReady = true;
     }
 
+    protected override void OnDestroy()
+    {
+      EventSystem.Instance.RemoveListener<NetworkReachabilityEvent>(HandleNetworkReachabilityEvent);
+      base.OnDestroy();
+    }
+
     protected override void OnEnable()
     {
       base.OnEnable();

@@ -88,6 +88,12 @@ namespace CatHotel.UI
             }
         }
 
+        protected override void OnDestroy()
+        {
+            EventSystem.Instance.RemoveListener<NetworkReachabilityEvent>(this.HandleNetworkReachabilityEvent);
+            base.OnDestroy();
+        }
+
         protected virtual void Update()
         {
             // Player pressed back button, we emulate a call to the screen-specific handler.
@@ -116,12 +122,10 @@ namespace CatHotel.UI
                         {
                             Debug.LogError("could not parse price float value");
                         }
-
-                    }
-
-                    if (price < items[i].BaseValue)
-                    {
-                        return true;
+                        else if (price < items[i].BaseValue)
+                        {
+                            return true;
+                        }
                     }
                 }
             }
