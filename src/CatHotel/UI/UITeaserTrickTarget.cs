@@ -50,7 +50,7 @@ namespace CatHotel.UI
 
         /// <summary>
         /// Only the looping active effect is returned here; a finish effect stays until the state
-        /// goes back to None.
+        /// goes back to None or another finish effect replaces it.
         /// </summary>
         private void OnDisable()
         {
