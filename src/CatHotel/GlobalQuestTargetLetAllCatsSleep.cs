@@ -40,7 +40,7 @@ namespace CatHotel
 			int catsSleep = 0;
 
 			// The save packs one slot per cat. Each slot above zero counts as a sleeping cat.
-			for (int i = 0; i < 6; i++)
+			for (int i = 1; i <= 6; i++)
 			{
 				if (currentSave.GetValueAtIndex(i) > 0)
 				{
@@ -50,8 +50,9 @@ namespace CatHotel
 
 			var currentCatCount = LocalPlayer.Instance.Record.ActiveCats.Count;
 
-			// Needs at least one active cat. With no cats the goal never finishes.
-			return currentCatCount > 0 && currentCatCount == catsSleep;
+			// Needs at least one active cat. With no cats the goal never finishes; a cat that slept
+			// and has left still counts.
+			return currentCatCount > 0 && currentCatCount <= catsSleep;
 		}
 
 		public override long ValidateValueChange(long value, int enumValue = 0, long currentValue = 0)

@@ -41,18 +41,17 @@ namespace CatHotel
 		public override bool IsFinished(long currentSave)
 		{
 			int num = 0;
-			// Six slots are scanned here, while ValidateValueChange accepts slots 1 to 6, so slot
-			// 6 is never counted.
-			for (int i = 0; i < 6;i++)
+			// The slots 1 to 6 that ValidateValueChange fills, one per cat box.
+			for (int i = 1; i <= 6;i++)
 			{
 				if (currentSave.GetValueAtIndex(i,1)>0L)
 				{
 					num++;
 				}
 			}
-			// Requires an exact match with the active cat count, so finishing depends on how many
-			// cats are active at check time.
-			return LocalPlayer.Instance.Record.ActiveCats.Count == num;
+			// Finished once at least as many boxes hold a petted cat as cats are active, so a petted
+			// cat that has left still counts.
+			return LocalPlayer.Instance.Record.ActiveCats.Count <= num;
 		}
 
 		public override long ValidateValueChange(long value, int enumValue = 0, long currentValue = 0)
@@ -84,7 +83,7 @@ namespace CatHotel
 		public override string GetProgressString(long currentValue = 0L)
 		{
 			int num = 0;
-			for (int i = 0; i < 6;i++)
+			for (int i = 1; i <= 6;i++)
 			{
 				if (currentValue.GetValueAtIndex(i,1)>0)
 				{

@@ -37,7 +37,7 @@ namespace CatHotel
 
 		public override bool IsFinished(long currentSave)
 		{
-			for (int i = 0; i < 6;i++)
+			for (int i = 1; i <= 6;i++)
 			{
 				// Uses equality, so a slot that goes past TargetAmount would not finish the goal.
 				if (currentSave.GetValueAtIndex(i, 1) == (long)this.TargetAmount)
@@ -79,7 +79,7 @@ namespace CatHotel
         public override string GetProgressString(long currentValue = 0L)
 		{
 			int num = 0;
-			for (int i = 0; i < 6;i++)
+			for (int i = 1; i <= 6;i++)
 			{
 				// Progress shows the highest single slot, not the sum of all slots.
 				if (currentValue.GetValueAtIndex(i, 1) > num)
