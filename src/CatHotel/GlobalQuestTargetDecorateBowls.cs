@@ -44,9 +44,9 @@ namespace CatHotel
       BowlType bowl = (BowlType)value;
       RoomType incomingRoom = (RoomType)enumValue;
 
-      // Only single cat boxes pass; a combined flag or another room falls through to the base
-      // handling.
-      if ((incomingRoom & boxes) == incomingRoom)
+      // Only single cat boxes pass; no room, a combined flag or another room falls through to the
+      // base handling.
+      if ((incomingRoom & boxes) == incomingRoom && GetRoomIndex(incomingRoom) >= 0)
       {
         int roomIndex = GetRoomIndex(incomingRoom);
 

@@ -18,21 +18,21 @@ namespace CatHotel
 		{
 			get
 			{
-				// Starts from the count of all ItemType values and subtracts each one the room
-				// mask does not fully contain. The last enum value is never tested, so it always
-				// counts toward the total.
+				// Starts from the count of ItemType values before the last one (All), and
+				// subtracts None and each one the room mask does not fully contain, as the
+				// progress counts them.
 				Array allValues = Enum.GetValues(typeof(ItemType));
-				int targetValue = allValues.Length;
+				int targetValue = allValues.Length - 1;
 
 				ItemType roomItemTypes = this.GetItemTypesForRoom(this.roomType);
 
-				// Example: five ItemType values where the room mask covers two of the first four
-				// gives 5 - 2 = 3.
+				// Example: None, three flags and All where the room mask covers two of the flags
+				// gives 4 - 2 = 2.
 				for (int i = 0; i < allValues.Length - 1; i++)
 				{
 					ItemType itemType = (ItemType)Convert.ToInt32(allValues.GetValue(i));
 
-					if ((itemType & roomItemTypes) != itemType)
+					if (itemType == ItemType.None || (itemType & roomItemTypes) != itemType)
 					{
 						targetValue--;
 					}
