@@ -31,9 +31,9 @@ namespace CatHotel
 		{
 			MiniGameType miniGameType = (MiniGameType)enumValue;
 
-			// Only events whose enum value matches the chosen mini-game count. With NONE, only
-			// events reported as NONE match.
-			if (miniGameType == this.miniGameType)
+			// Only events whose enum value matches the chosen mini-game count. With NONE, every
+			// mini-game counts.
+			if (this.miniGameType == MiniGameType.None || miniGameType == this.miniGameType)
 			{
 				return value;
 			}
