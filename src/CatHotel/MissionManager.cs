@@ -234,15 +234,15 @@ namespace CatHotel
 			for (int i = 0; i < length; ++i)
 			{
 				Mission mission = missions[i];
-				// Once the first mission's type fills a None argument it stays for the rest of the
-				// loop, so later missions are filtered by that type.
-				catType = catType == CatType.None ? mission.CatType : catType;
+				// A None argument takes each mission's own type, so every mission passes the type
+				// filter.
+				CatType missionCatType = catType == CatType.None ? mission.CatType : catType;
 				if (mission.Difficulty <= playerRecord.HotelStars
 					&& mission.IsUnique 
 					&& !ignoreList.Contains(mission)
 					&& !playerRecord.HasFinishedMission(mission)
 					&& !playerRecord.IsMissionActive(mission)
-					&& (mission.CatType & catType) == catType)
+					&& (mission.CatType & missionCatType) == missionCatType)
 				{
 					missionList.Add(mission);
 				}
@@ -257,14 +257,14 @@ namespace CatHotel
 			for (int i = 0; i < length; ++i)
 			{
 				Mission mission = missions[i];
-				catType = catType == CatType.None ? mission.CatType : catType;
+				CatType missionCatType = catType == CatType.None ? mission.CatType : catType;
 				if (mission.Difficulty <= playerRecord.HotelStars)
 				{
 					// Repeatable missions always pass; unique ones only when asked for and not
 					// finished.
 					if (!mission.IsUnique || (includeUnique && !playerRecord.HasFinishedMission(mission)))
 					{
-						if (!ignoreList.Contains(mission) && (mission.CatType & catType) == catType)
+						if (!ignoreList.Contains(mission) && (mission.CatType & missionCatType) == missionCatType)
 						{
 							missionList.Add(mission);
 						}
