@@ -79,7 +79,7 @@ namespace CatHotel
       if (days >= 1 && days < 2 && (int)LocalPlayer.Instance.Record.HotelStars >= 1)
       {
         NumberOfLoginsInRow++;
-        ShowLoginBonus(NumberOfLoginsInRow, bonusTable[Mathf.Min(NumberOfLoginsInRow, bonusTable.Length - 1)]);
+        ShowLoginBonus(NumberOfLoginsInRow, bonusTable[Mathf.Min(NumberOfLoginsInRow - 1, bonusTable.Length - 1)]);
         LastLogin = currentTimeOnPlayersDevice;
       }
       else if (days >= 2)
