@@ -294,8 +294,8 @@ namespace CatHotel
     }
 
     /// <summary>
-    /// Sorts by stars, then by price. Equal prices still return 1, so this order is not a strict
-    /// total order. A single null returns 0, as if equal.
+    /// Sorts by stars, then by price; equal stars and prices return 0. A single null returns 0, as
+    /// if equal.
     /// </summary>
     public static int CompareFunc(SerializableItem a, SerializableItem b)
     {
@@ -314,7 +314,7 @@ namespace CatHotel
           }
 
           // priceで判定
-          return a.Price < b.Price ? -1 : 1;
+          return a.Price.CompareTo(b.Price);
         }
       }
       return 0;
