@@ -195,8 +195,8 @@ namespace CatHotel
     {
       base.OnAchievementReported(id, percentCompleted, displayed);
 
-      // Only an exact 100 percent triggers the postcard, so partial progress never shows one.
-      if (percentCompleted == 100f)
+      // Only 100 percent or more triggers the postcard, so partial progress never shows one.
+      if (percentCompleted >= 100f)
       {
         MonoBehaviourSingleton<PostcardManager>.instance.ShowPostcard(PostcardManager.GetPostcardID(null, id));
       }
