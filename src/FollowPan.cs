@@ -68,8 +68,8 @@ public class FollowPan : CachedMonoBehaviour
 		float delta = Time.deltaTime;
 		if (ignoreTimeScale) 
 		{
-			// Keeps camera speed in real time: timeScale 0.5 doubles delta.
-			delta /= Time.timeScale;
+			// Keeps camera speed in real time: with timeScale 0.5 delta is twice Time.deltaTime.
+			delta = Time.unscaledDeltaTime;
 		}
 
 		var lookAt = originalRotation;
@@ -112,7 +112,8 @@ public class FollowPan : CachedMonoBehaviour
 			lastPosition = pos;
 
 			var damping = CalculateDamping();
-			velocity = Vector3.SmoothDamp(velocity, currentVel, ref velRef, damping.z * delta);	//smooth current velocity
+			var velocityRef = Vector3.zero;
+			velocity = Vector3.SmoothDamp(velocity, currentVel, ref velocityRef, damping.z * delta);	//smooth current velocity
 			velocity.z = 0;		//scrolling on z doesn't make sense
 
 			// Desired camera z sits minTargetDistance behind the target: target z 10 with distance
@@ -129,7 +130,8 @@ public class FollowPan : CachedMonoBehaviour
 				// camPosition first.
 				cachedTransform.position = camPosition;
 
-				targetPosition = Vector3.SmoothDamp(targetPosition, smoothTargetPosition, ref velRef, Mathf.Clamp01(smoothTarget * delta));
+				var targetRef = Vector3.zero;
+				targetPosition = Vector3.SmoothDamp(targetPosition, smoothTargetPosition, ref targetRef, Mathf.Clamp01(smoothTarget * delta));
 
 				var so = cachedCamera.WorldToViewportPoint(targetPosition);
 				// Offset from the screen centre to the smoothed target at the target's depth;
@@ -139,7 +141,8 @@ public class FollowPan : CachedMonoBehaviour
 
 				var veljopp = new float();
 				camPosition.x = Mathf.SmoothDamp(camPosition.x, p.x, ref veljopp, damping.x * delta);
-				camPosition.y = Mathf.SmoothDamp(camPosition.y, p.y, ref veljopp, damping.y * delta);
+				var veljoppY = new float();
+				camPosition.y = Mathf.SmoothDamp(camPosition.y, p.y, ref veljoppY, damping.y * delta);
 
 				// Only x and y come from camPosition; z always comes from targetZ.
 				cachedTransform.position = new Vector3(camPosition.x, camPosition.y, targetZ);
