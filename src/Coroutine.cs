@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Linq;
-using System.Threading;
 using System.Collections.Generic;
 
 // coroutine handler, is able to pause, continue and even kill your coroutines for each and every one individually. use Create to run an IEnumerator as a coroutine!
@@ -243,17 +242,17 @@ public class Coroutine : IPausable
 
 	public void KillCoroutine( float delayInSeconds )
 	{
-		// Seconds are truncated to milliseconds, for example 1.5 becomes 1500 and 0.0009 becomes
-		// 0, which fires at once.
-		var duetime = (int)( delayInSeconds * 1000 );
-		// The timer callback runs on a thread-pool thread, not Unity's main thread. DoWork reads
-		// the flags it sets at its next step.
-		new Timer( obj =>
-		{
-			lock( this )
-			{
-				KillCoroutine();
-			}
-		}, null, duetime, Timeout.Infinite );
+		// The kill runs on the main thread, in the first frame after delayInSeconds of real time.
+		// DoWork reads the flags it sets at its next step.
+		CoroutineManager.Instance.StartCoroutine( KillAfter( UnityEngine.Time.realtimeSinceStartup + delayInSeconds ) );
+	}
+
+
+	IEnumerator KillAfter( float killTime )
+	{
+		while( UnityEngine.Time.realtimeSinceStartup < killTime )
+			yield return null;
+
+		KillCoroutine();
 	}
 }
