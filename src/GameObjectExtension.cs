@@ -40,7 +40,9 @@ public static class GameObjectExtension
 
             foreach (Transform child in gameObject.GetComponentsInChildren<Transform>(true))
             {
-                gameObjectDelegate(child.gameObject);
+                // The lookup includes the object itself, which was visited above.
+                if (child.gameObject != gameObject)
+                    gameObjectDelegate(child.gameObject);
             }
         }
 
@@ -174,7 +176,13 @@ public static class GameObjectExtension
             AudioSource audio = source;
 
             if (!source)
-                audio = gameObject.GetComponent<AudioSource>( ) ?? gameObject.AddComponent<AudioSource>( );
+            {
+                audio = gameObject.GetComponent<AudioSource>( );
+                // Unity's null check, not ??, so a missing component that the editor returns as
+                // a fake null object still gets a new source.
+                if (!audio)
+                    audio = gameObject.AddComponent<AudioSource>( );
+            }
             
             if(audio)
             {
