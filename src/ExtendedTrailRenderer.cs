@@ -223,7 +223,8 @@ public class ExtendedTrailRenderer : CachedMonoBehaviour
 
     public void Reset()
     {
-        if (activeTrail != null)
+        // While paused the active trail is kept, as AddTrail adds no new one.
+        if (activeTrail != null && !paused)
         {
             activeTrail.active = false;
         }
