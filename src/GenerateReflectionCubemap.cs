@@ -43,12 +43,29 @@ public class GenerateReflectionCubemap : CachedMonoBehaviour
 		}
 	}
 
+	void OnEnable() {
+		// Points the renderers back at the realtime texture that OnDisable swapped out.
+		if (renderTexture != null) {
+			foreach (var rend in renderers) {
+				if (rend) {
+					rend.material.SetTexture("_Cube", renderTexture);
+				}
+			}
+		}
+	}
+
 	void OnDisable() {
 		// Puts the static cubemap back so no renderer keeps showing a stale realtime texture.
 		foreach (var rend in renderers) {
 			if (rend) {
 				rend.material.SetTexture("_Cube", staticCubemap);
 			}
+		}
+	}
+
+	void OnDestroy() {
+		if (renderTexture != null) {
+			GameObject.Destroy(renderTexture);
 		}
 	}
 
