@@ -80,6 +80,10 @@ public class AdManager : MonoBehaviourSingleton<AdManager>
 		{
 			requestingInterstitial = true;
 			Debug.Log("loading interstitial...");
+			if(interstitialInstance != null)
+			{
+				interstitialInstance.Destroy();
+			}
 			interstitialInstance = RequestInterstitial(test);
 			interstitialInstance.AdFailedToLoad += (sender, arguments) =>
 			{

@@ -43,6 +43,16 @@ namespace GoogleMobileAds.Api
 		public void Show()
 		{
 		}
+
+		/// <summary>
+		/// Releases the ad: its handlers are dropped, so no later answer reaches them.
+		/// </summary>
+		public void Destroy()
+		{
+			AdLoaded = null;
+			AdFailedToLoad = null;
+			AdClosing = null;
+		}
 	}
 
 	/// <summary>
