@@ -86,9 +86,9 @@ namespace CatHotel
 			}
 		}
 
-		public NavMesh NavMesh { 
+		public GameObject NavMesh { 
 			get {
-				return NavMesh;
+				return navMesh;
 			}
 		}
 
@@ -240,8 +240,15 @@ namespace CatHotel
 				return cat;
 			}
 			// Blackboard refresh is skipped while a cat in the medical mini game is assigned.
-			// Handlers are added on every assignment and never removed here.
+			// The handlers move from the old cat's record to the new one's.
 			set {
+				if (cat != null) {
+					cat.Record.OnWellBeingChanged -= UpdateBlackBoard;
+					cat.Record.OnHygieneChanged -= UpdateBlackBoard;
+					cat.Record.OnFunChanged -= UpdateBlackBoard;
+					cat.Record.OnHealthChanged -= UpdateBlackBoard;
+					cat.Record.OnEnergyChanged -= UpdateBlackBoard;
+				}
 				cat = value;
 				if (value == null || value.CurrentCatState != CatState.MiniGameMedical) {
 					UpdateBlackBoard();
