@@ -175,7 +175,7 @@ namespace CatHotel
 
             if(this.StateMachine.executingStateMachine)
             {
-                this.StateMachine.executingStateMachine.SetParameter("WellBeing", this.Cat.Record.WellBeing);
+                this.StateMachine.executingStateMachine.SetParameter("WellBeing", GameConfiguration.GetNormalizedCatPropertyValue(this.Cat.Record.WellBeing));
             }
         }
         
@@ -185,7 +185,7 @@ namespace CatHotel
 
             if(this.StateMachine.executingStateMachine)
             {
-                this.StateMachine.executingStateMachine.SetParameter("Hygiene", this.Cat.Record.Hygiene);
+                this.StateMachine.executingStateMachine.SetParameter("Hygiene", GameConfiguration.GetNormalizedCatPropertyValue(this.Cat.Record.Hygiene));
             }
         }
         
@@ -195,7 +195,7 @@ namespace CatHotel
 
             if(this.StateMachine.executingStateMachine)
             {
-                this.StateMachine.executingStateMachine.SetParameter("Fun", this.Cat.Record.Fun);
+                this.StateMachine.executingStateMachine.SetParameter("Fun", GameConfiguration.GetNormalizedCatPropertyValue(this.Cat.Record.Fun));
             }
         }
         
@@ -205,7 +205,7 @@ namespace CatHotel
 
             if(this.StateMachine.executingStateMachine)
             {
-                this.StateMachine.executingStateMachine.SetParameter("Health", this.Cat.Record.Health);
+                this.StateMachine.executingStateMachine.SetParameter("Health", GameConfiguration.GetNormalizedCatPropertyValue(this.Cat.Record.Health));
             }
         }
         
