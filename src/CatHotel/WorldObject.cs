@@ -81,7 +81,7 @@ namespace CatHotel
             {
                 if (collider)
                 {
-                    return cachedTransform.TransformPoint(collider.bounds.center - collider.bounds.extents);
+                    return collider.bounds.center - collider.bounds.extents;
                 }
                 else
                 {
@@ -96,7 +96,7 @@ namespace CatHotel
             {
                 if (collider)
                 {
-                    return cachedTransform.TransformPoint(collider.bounds.center + collider.bounds.extents);
+                    return collider.bounds.center + collider.bounds.extents;
                 }
                 else
                 {
@@ -184,7 +184,8 @@ namespace CatHotel
         public virtual bool ReadUserData(WorldObjectUserData data)
         {
             Type type = GetType();
-            FieldInfo[] fields = type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            // Any field type, base types included, so private base fields such as isVisible count.
+            FieldInfo[] fields = type.GetFields(typeof(object), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
 
             foreach (FieldInfo field in fields)
             {
@@ -205,7 +206,8 @@ namespace CatHotel
         public virtual bool WriteUserData(ref WorldObjectUserData data)
         {
             Type type = GetType();
-            FieldInfo[] fields = type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            // Any field type, base types included, so private base fields such as isVisible count.
+            FieldInfo[] fields = type.GetFields(typeof(object), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
 
             foreach (FieldInfo field in fields)
             {
