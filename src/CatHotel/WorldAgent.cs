@@ -324,7 +324,7 @@ namespace CatHotel
                     }
                     while (!IsPathCompleted(worldPosition, retargetOnPathStale));
 
-                    if (onReachedTarget != null)
+                    if (onReachedTarget != null && NavMeshAgent.pathStatus != UnityEngine.NavMeshPathStatus.PathInvalid)
                         onReachedTarget();
 
                     hasTarget = false;
@@ -359,17 +359,19 @@ namespace CatHotel
 
                 if (NavMeshAgent.isOnOffMeshLink == true)
                 {
-                    if (IsValidOffMeshLink(NavMeshAgent.currentOffMeshLinkData.offMeshLink) == true)
+                    var link = NavMeshAgent.currentOffMeshLinkData.offMeshLink;
+                    if (IsValidOffMeshLink(link) == true)
                     {
-                        // The link is switched off while it is being crossed and switched back on
-                        // afterwards.
+                        // The link is switched off while it is being crossed; a placed link (one
+                        // with a component) is switched back on through it once the agent is off it.
                         NavMeshAgent.ActivateCurrentOffMeshLink(false);
 
                         var traverser = TraverseOffMeshLink();
                         while (traverser.MoveNext())
                             yield return null;
                         
-                        NavMeshAgent.ActivateCurrentOffMeshLink(true);
+                        if (link)
+                            link.activated = true;
 
                     }
                     else // We are stuck between two movenets, ie flying
