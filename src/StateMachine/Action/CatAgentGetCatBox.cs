@@ -17,8 +17,11 @@ namespace StateMachine.Action {
 				return;
 			}
 
-			// Assumes the agent has a room; no null check is made here.
-			storeObject.Value = catAgent.CatBox.gameObject; 
+			var catbox = catAgent.CatBox;
+			if (catbox) {
+				// The action finishes even without a room, leaving the stored value unchanged.
+				storeObject.Value = catbox.gameObject; 
+			}
 			Finish ();
 		}
 
