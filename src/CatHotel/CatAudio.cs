@@ -403,16 +403,15 @@ namespace CatHotel
 
             // Update walk sound with the intensity - walking speed goes from 0-0.5, while running speed goes from 0.5-1
             if (walkingInstance) {
-                // Walk volume rises as normalizedSpeed * 2, so speed 0.25 gives 0.5 and 0.5 or
-                // more gives 1. The switch to 0 is tested on FinalVolume * normalizedSpeed, so
-                // with a FinalVolume of 0.8 the walk sound stays on until speed 0.625.
-                walkingInstance.audio.volume = ((walkingInstance.FinalVolume * normalizedSpeed) < 0.5f) ? Mathf.Clamp01(normalizedSpeed * 2f) : 0f;
+                // Walk volume rises as normalizedSpeed * 2, so speed 0.25 gives half the clip's
+                // FinalVolume, and it is 0 from speed 0.5 on.
+                walkingInstance.audio.volume = (normalizedSpeed < 0.5f) ? walkingInstance.FinalVolume * Mathf.Clamp01(normalizedSpeed * 2f) : 0f;
             }
             if (runningInstance) {
-                // Run volume is (normalizedSpeed - 0.5) * 2, so speed 0.75 gives 0.5 and 1 gives
-                // 1; the gate uses FinalVolume * normalizedSpeed, the same product as the walk
-                // gate, so at any speed at most one of the two is audible.
-                runningInstance.audio.volume = ((runningInstance.FinalVolume * normalizedSpeed) >= 0.5f) ? Mathf.Clamp01((normalizedSpeed - 0.5f) * 2f) : 0f;
+                // Run volume is (normalizedSpeed - 0.5) * 2 of the clip's FinalVolume, so speed
+                // 0.75 gives half of it and 1 all of it; the gate is the walk gate's, so at any
+                // speed at most one of the two is audible.
+                runningInstance.audio.volume = (normalizedSpeed >= 0.5f) ? runningInstance.FinalVolume * Mathf.Clamp01((normalizedSpeed - 0.5f) * 2f) : 0f;
             }
         }
 
