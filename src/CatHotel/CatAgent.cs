@@ -1249,7 +1249,7 @@ namespace CatHotel
 			{
 				StopSteering();
 				Warp(CatBox.cachedTransform.position, CatBox.DefaultCatPosition.rotation);
-				LeaveCatBox();
+				SetState(CatState.CatBox);
 			}
 		}
 		
