@@ -75,12 +75,12 @@ namespace CatHotel
         bool active = variation.item && itemId == variation.item.Id;
 
         variation.gameObject.SetActive(active);
+      }
 
-        // Runs once per variation checked, not once per call.
-        if (effectContainer && showEffect)
-        {
-          effectContainer.ShowDecorateEffect();
-        }
+      // Once per call, after the variations are switched.
+      if (effectContainer && showEffect)
+      {
+        effectContainer.ShowDecorateEffect();
       }
     }
 
