@@ -67,14 +67,14 @@ namespace CatHotel.UI {
 		}
 		
 		/// <summary>
-		/// Resets root's recorded scale, then grows this transform from near-zero to its current
-		/// scale over 0.5s with an overshoot ease.
+		/// Resets root's recorded scale, then grows root from near-zero to that scale over 0.5s
+		/// with an overshoot ease.
 		/// </summary>
 		public void DropIn (Action onCompleted) {
             if (!initialScale.HasValue)
                 initialScale = root.localScale;
             root.localScale = initialScale.Value;
-            Go.from(cachedTransform, 0.5f, new GoTweenConfig()
+            Go.from(root, 0.5f, new GoTweenConfig()
 			    .scale(Vector3.one * 0.0001f)
 			    .setEaseType(GoEaseType.BackOut)
 				.onComplete(t => {
@@ -84,10 +84,10 @@ namespace CatHotel.UI {
 		}
 		
 		/// <summary>
-		/// Shrinks to near-zero over 0.5s; the scale stays tiny until restored.
+		/// Shrinks root to near-zero over 0.5s; the scale stays tiny until restored.
 		/// </summary>
 		public void DropOut (Action onCompleted) {
-            Go.to(cachedTransform, 0.5f, new GoTweenConfig()
+            Go.to(root, 0.5f, new GoTweenConfig()
                 .scale(Vector3.one * 0.0001f)
                 .setEaseType(GoEaseType.BackIn)
                 .onComplete(t => {
