@@ -72,7 +72,7 @@ namespace CatHotel.UI
 
 		/// <summary>
 		/// Unlike Show, this swaps text and pose on an open dialog with a fade and also replaces
-		/// onHide.
+		/// onHide; onCompleted runs once the new text has faded in.
 		/// </summary>
 		public void ShowNewMessage(string text, int mentorPose = 1, bool hideMenu = false, Action onHide = null, Action onCompleted = null, Action onAccept = null)
 		{
@@ -81,14 +81,14 @@ namespace CatHotel.UI
 			currentMentorPose = mentorPose;
 			this.onAccept = onAccept;
 			this.onHide = onHide;
-			Coroutine.Create(ShowNewMessageInternal());
+			Coroutine.Create(ShowNewMessageInternal(onCompleted));
 		}
 
 		/// <summary>
 		/// Fades the label out over 0.5 s, swaps text and pose while hidden, waits a frame, then
 		/// fades back in over 0.5 s. isTweening covers the whole 1 s.
 		/// </summary>
-		private IEnumerator ShowNewMessageInternal()
+		private IEnumerator ShowNewMessageInternal(Action onCompleted)
 		{
 			isTweening = true;
 			Go.to(textLabel, 0.5f, new GoTweenConfig().setEaseType(GoEaseType.Linear).colorProp("color", new Color(1.0f, 1.0f, 1.0f, 0.0f), false));
@@ -98,6 +98,8 @@ namespace CatHotel.UI
 			Go.to(textLabel, 0.5f, new GoTweenConfig().setEaseType(GoEaseType.Linear).colorProp("color", new Color(1.0f, 1.0f, 1.0f, 1.0f), false));
 			yield return new WaitForSeconds(0.5f);
 			isTweening = false;
+			if (onCompleted != null)
+				onCompleted();
 		}
 
 		/// <summary>
