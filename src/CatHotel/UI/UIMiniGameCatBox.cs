@@ -92,6 +92,7 @@ namespace CatHotel.UI
 					step == TutorialStep.Regeneration ||
 					step == TutorialStep.CareShop ||
 					step == TutorialStep.CareGame ||
+					step == TutorialStep.TeaserShop ||
 					step == TutorialStep.Shop ||
 					step == TutorialStep.GlobalQuest ||
 					step == TutorialStep.GlobalQuestProgress ||
