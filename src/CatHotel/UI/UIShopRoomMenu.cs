@@ -316,9 +316,9 @@ namespace CatHotel.UI
         
         public void SelectSubCategory(ItemCategory category)
         {
-            // In the Shop tutorial step, any sub-category tap removes the pointer on the fifth
-            // button and locks all controls until the carpet card is shown.
-            if (MonoBehaviourSingleton<TutorialManager>.Instance.CurrentTutorialStep == TutorialStep.Shop) {
+            // In the Shop tutorial step, a sub-category tap while no card refresh is running removes
+            // the pointer on the fifth button and locks all controls until the carpet card is shown.
+            if (MonoBehaviourSingleton<TutorialManager>.Instance.CurrentTutorialStep == TutorialStep.Shop && updateCardsRoutine == null) {
                 MonoBehaviourSingleton<TutorialManager>.Instance.HideIndicators(fifthCategoryButton.gameObject);
                 TutorialManager.CancelTutorialAnimations();
                 SetActiveControls(false, true);
