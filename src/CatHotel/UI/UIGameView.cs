@@ -208,8 +208,7 @@ namespace CatHotel.UI
                 NGUITools.SetActive (globalQuestTargetHighlight, false);
             }
 
-            // This subscription is added on every enable, and OnDisable does not remove it, so
-            // each enable adds another handler.
+            // Subscribed while the view is enabled; OnDisable removes it again.
             GlobalQuestManager.Instance.OnQuestTargetFinished += this.HandleGlobalQuestTargetFinishedEvent;
         }
 
@@ -223,7 +222,19 @@ namespace CatHotel.UI
                 wobbleCoroutine = null;
             }
 
+            if (GlobalQuestManager.Instance)
+            {
+                GlobalQuestManager.Instance.OnQuestTargetFinished -= this.HandleGlobalQuestTargetFinishedEvent;
+            }
+
             base.OnDisable ();
+        }
+
+        protected override void OnDestroy()
+        {
+            EventSystem.Instance.RemoveListener<NetworkReachabilityEvent> (HandleNetworkReachabilityEvent);
+
+            base.OnDestroy ();
         }
 
         protected virtual void Update()
@@ -414,6 +425,8 @@ namespace CatHotel.UI
 
         private IEnumerator OpenFacebookPage()
         {
+            // Only a pause after this tap counts as having left the game.
+            leftApp = false;
             Application.OpenURL ("fb://page/1000000000000000");
             // Waits one second after trying the app link; if no pause happened in that time, the
             // page opens in the browser instead.
