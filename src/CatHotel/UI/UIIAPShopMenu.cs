@@ -94,7 +94,7 @@ namespace CatHotel.UI
 		private LocalizationSelector offerwallDescriptionText = new LocalizationSelector("Offerwall");
 
 		/// <summary>
-		/// These handlers are added here and never removed in the code shown.
+		/// These handlers are added here and removed in OnDestroy.
 		/// </summary>
 		protected override void Awake()
 		{
@@ -118,6 +118,17 @@ namespace CatHotel.UI
 			}
 			// The template item stays inactive, and only its pooled copies are shown.
 			NGUITools.SetActive(this.iapItem, false);
+		}
+
+		protected override void OnDestroy()
+		{
+			IAPManager.Instance.OnPurchaseFinished -= this.HandlePurchaseFinishedEvent;
+			IAPManager.Instance.OnPurchaseRestoreFinishedEvent -= this.HandlePurchaseRestoreFinishedEvent;
+			EventSystem.Instance.RemoveListener<UpdateIAPItemsEvent>(this.HandleUpdateIAPItemsEvent);
+			EventSystem.Instance.RemoveListener<NetworkReachabilityEvent>(this.HandleNetworkReachabilityEvent);
+			IAPManager.Instance.OnShowProgress -= this.HandleShowProgressEvent;
+			IAPManager.Instance.OnHideProgress -= this.HandleHideProgressEvent;
+			base.OnDestroy();
 		}
 
 		protected override void OnEnable()
