@@ -296,78 +296,78 @@ namespace CatHotel.UI {
             // front after the card is flipped to its back.
             lastState = currentState;
             
-			NGUITools.SetActive(frontContainer, false);
-			NGUITools.SetActive(lockedContainer, false);
-			NGUITools.SetActive(backContainer, false);
-			
-			switch(state) {
-                case ShopCardState.Front :
-                    // Show the buy button overlay container
-                    NGUITools.SetActive(frontContainer, true);
-                    NGUITools.SetActive(infoButton, true);
-                    NGUITools.SetActive(buyButton, true);
-                    NGUITools.SetActive(buyButtonLabel.gameObject, true);
-                    NGUITools.SetActive(buyButtonLabelUnavailable.gameObject, false);
-                    frameSprite.ApplySerializedSprite(lilacFrame);
-                    buyButtonSprite.ApplySerializedSprite(lilacButton);
-                    banner.ApplySerializedSprite(lilacBanner);
-                    break;
-                
-                case ShopCardState.Back :
-                    // Show the back of the card
-                    NGUITools.SetActive(backContainer, true);
-                    NGUITools.SetActive(infoButton, false);
-                    break;
+    			NGUITools.SetActive(frontContainer, false);
+    			NGUITools.SetActive(lockedContainer, false);
+    			NGUITools.SetActive(backContainer, false);
+    			
+    			switch(state) {
+                    case ShopCardState.Front :
+                        // Show the buy button overlay container
+                        NGUITools.SetActive(frontContainer, true);
+                        NGUITools.SetActive(infoButton, true);
+                        NGUITools.SetActive(buyButton, true);
+                        NGUITools.SetActive(buyButtonLabel.gameObject, true);
+                        NGUITools.SetActive(buyButtonLabelUnavailable.gameObject, false);
+                        frameSprite.ApplySerializedSprite(lilacFrame);
+                        buyButtonSprite.ApplySerializedSprite(lilacButton);
+                        banner.ApplySerializedSprite(lilacBanner);
+                        break;
                     
-                case ShopCardState.Locked :
-                    // Show the Locked container
-                    NGUITools.SetActive(lockedContainer, true);
-                    NGUITools.SetActive(infoButton, true);
-                    frameSprite.ApplySerializedSprite(grayFrame);
-                    banner.ApplySerializedSprite(grayBanner);
-                    
-                    // Stars are drawn only when exactly five star objects are assigned. Filled
-                    // stars mark the player's current star level. Only the first StarsToUnlock
-                    // stars are shown: with 3 stars needed and 1 owned, three stars appear and
-                    // one of them is filled.
-                    if(stars.Length == 5) {
-                        if(decoItem != null || miniGameItem != null) {
-                            // Go through all the stars and apply sprites and set active
-                            HotelStars currentStars = LocalPlayer.Instance.Record.HotelStars;
-                            HotelStars starsToUnlock = decoItem != null ? decoItem.StarsToUnlock : miniGameItem.StarsToUnlock;
-                            
-                            for(int i = 0; i < 5; i++) {
-                                stars[i].GetComponent<UISprite>().ApplySerializedSprite((currentStars > (HotelStars)i) ? activeStar : inactiveStar);
-                                NGUITools.SetActive(stars[i], (starsToUnlock > (HotelStars)i));
+                    case ShopCardState.Back :
+                        // Show the back of the card
+                        NGUITools.SetActive(backContainer, true);
+                        NGUITools.SetActive(infoButton, false);
+                        break;
+                        
+                    case ShopCardState.Locked :
+                        // Show the Locked container
+                        NGUITools.SetActive(lockedContainer, true);
+                        NGUITools.SetActive(infoButton, true);
+                        frameSprite.ApplySerializedSprite(grayFrame);
+                        banner.ApplySerializedSprite(grayBanner);
+                        
+                        // Stars are drawn only when exactly five star objects are assigned. Filled
+                        // stars mark the player's current star level. Only the first StarsToUnlock
+                        // stars are shown: with 3 stars needed and 1 owned, three stars appear and
+                        // one of them is filled.
+                        if(stars.Length == 5) {
+                            if(decoItem != null || miniGameItem != null) {
+                                // Go through all the stars and apply sprites and set active
+                                HotelStars currentStars = LocalPlayer.Instance.Record.HotelStars;
+                                HotelStars starsToUnlock = decoItem != null ? decoItem.StarsToUnlock : miniGameItem.StarsToUnlock;
+                                
+                                for(int i = 0; i < 5; i++) {
+                                    stars[i].GetComponent<UISprite>().ApplySerializedSprite((currentStars > (HotelStars)i) ? activeStar : inactiveStar);
+                                    NGUITools.SetActive(stars[i], (starsToUnlock > (HotelStars)i));
+                                }
+                                // The grid is repositioned so the visible stars close the gaps
+                                // left by the hidden ones.
+                                starsGrid.Reposition();
                             }
-                            // The grid is repositioned so the visible stars close the gaps
-                            // left by the hidden ones.
-                            starsGrid.Reposition();
                         }
-                    }
-                    break;
-                    
-                case ShopCardState.Owned :
-                    // Show the buy button overlay container
-                    NGUITools.SetActive(frontContainer, true);
-                    NGUITools.SetActive(infoButton, true);
-                    NGUITools.SetActive(buyButton, false);
-                    frameSprite.ApplySerializedSprite(greenFrame);
-                    banner.ApplySerializedSprite(greenBanner);
-                    break;
-
-                case ShopCardState.Unavailable :
-                    // Show the buy button overlay container
-                    NGUITools.SetActive(frontContainer, true);
-                    NGUITools.SetActive(infoButton, true);
-                    NGUITools.SetActive(buyButton, true);
-                    NGUITools.SetActive(buyButtonLabel.gameObject, false);
-                    NGUITools.SetActive(buyButtonLabelUnavailable.gameObject, true);
-                    frameSprite.ApplySerializedSprite(redFrame);
-                    buyButtonSprite.ApplySerializedSprite(redButton);
-                    banner.ApplySerializedSprite(redBanner);
-                    break;
-            }
+                        break;
+                        
+                    case ShopCardState.Owned :
+                        // Show the buy button overlay container
+                        NGUITools.SetActive(frontContainer, true);
+                        NGUITools.SetActive(infoButton, true);
+                        NGUITools.SetActive(buyButton, false);
+                        frameSprite.ApplySerializedSprite(greenFrame);
+                        banner.ApplySerializedSprite(greenBanner);
+                        break;
+    
+                    case ShopCardState.Unavailable :
+                        // Show the buy button overlay container
+                        NGUITools.SetActive(frontContainer, true);
+                        NGUITools.SetActive(infoButton, true);
+                        NGUITools.SetActive(buyButton, true);
+                        NGUITools.SetActive(buyButtonLabel.gameObject, false);
+                        NGUITools.SetActive(buyButtonLabelUnavailable.gameObject, true);
+                        frameSprite.ApplySerializedSprite(redFrame);
+                        buyButtonSprite.ApplySerializedSprite(redButton);
+                        banner.ApplySerializedSprite(redBanner);
+                        break;
+                }
 			
 			// Assigned after all the visuals are done, so that lastState above still holds the
 			// previous value.
