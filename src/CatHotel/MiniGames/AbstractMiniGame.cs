@@ -82,6 +82,13 @@ namespace CatHotel.MiniGames
 
         public void Cancel(Action<IMiniGame> onCanceled = null)
         {
+            // Stops a pending intro so OnStart cannot fire after the cancel.
+            if (startSequenceCoroutine != null)
+            {
+                startSequenceCoroutine.KillCoroutine();
+                startSequenceCoroutine = null;
+            }
+
             // Listeners see two changes here: Canceled, then None from OnCanceled. An override
             // that skips base leaves the state at Canceled and the target is not told.
             SetState(MiniGameState.Canceled);

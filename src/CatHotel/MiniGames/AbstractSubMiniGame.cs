@@ -180,6 +180,13 @@ namespace CatHotel.MiniGames
 
         public virtual void Cancel(Action<IMiniGame> onCanceled = null)
         {
+            // Stops a start sequence still running so OnStart cannot fire after the cancel.
+            if (this.startSequenceCoroutine != null)
+            {
+                this.startSequenceCoroutine.KillCoroutine();
+                this.startSequenceCoroutine = null;
+            }
+
             this.SetState(MiniGameState.Canceled);
             this.OnCanceled();
 
