@@ -56,7 +56,14 @@ namespace CatHotel.MiniGames
 					}
 				}
 			}
-			record.CatAgent.UI.ShowProperties(1f, favorite, onCompleted, displayList.ToArray());
+			if (record.CatAgent)
+			{
+				record.CatAgent.UI.ShowProperties(1f, favorite, onCompleted, displayList.ToArray());
+			}
+			else if (onCompleted != null)
+			{
+				onCompleted();
+			}
 		}
 
 		/// <summary>
