@@ -57,6 +57,7 @@ namespace CatHotel.MiniGames
 			base.OnEnter();
 
 			currentPetMovement = 0;
+			currentPetCycle = 0;
 
 			// The caller passes the previous minigame as context; it is restarted when petting
 			// completes.
