@@ -60,6 +60,8 @@ namespace CatHotel.MiniGames
 
 		private Coroutine countdownCoroutineInstance;
 
+		private Coroutine pushItemsDownCoroutineInstance;
+
 		private Playroom playroom;
 		private SmasherState currentSmasherState;
 		
@@ -100,6 +102,12 @@ namespace CatHotel.MiniGames
 				countdownCoroutineInstance = null;
 			}
 
+			if (pushItemsDownCoroutineInstance != null)
+			{
+				pushItemsDownCoroutineInstance.KillCoroutine();
+				pushItemsDownCoroutineInstance = null;
+			}
+
 			// Reset runs only after the menu has finished deactivating, so its counters stay valid
 			// while the menu closes.
 			MonoBehaviourSingleton<MenuManager>.Instance.DeactivateMenu(
@@ -124,6 +132,12 @@ namespace CatHotel.MiniGames
 			{
 				countdownCoroutineInstance.KillCoroutine();
 				countdownCoroutineInstance = null;
+			}
+
+			if (pushItemsDownCoroutineInstance != null)
+			{
+				pushItemsDownCoroutineInstance.KillCoroutine();
+				pushItemsDownCoroutineInstance = null;
 			}
 
 			MonoBehaviourSingleton<MenuManager>.Instance.DeactivateMenu(
@@ -155,7 +169,7 @@ namespace CatHotel.MiniGames
 			// once the last item is placed, right or wrong.
 			if (currentItems == 0)
 			{
-				Coroutine.Create(PushItemsDown());
+				pushItemsDownCoroutineInstance = Coroutine.Create(PushItemsDown());
 			}
 		}
 
@@ -166,7 +180,7 @@ namespace CatHotel.MiniGames
 
 			if (currentItems == 0)
 			{
-				Coroutine.Create(PushItemsDown());
+				pushItemsDownCoroutineInstance = Coroutine.Create(PushItemsDown());
 			}
 		}
 

@@ -109,6 +109,7 @@ namespace CatHotel.MiniGames
             if(this.particleInstance != null)
             {
                 GameObjectPool.ReturnToPool(this.particleInstance);
+                this.particleInstance = null;
             }
         }
 
@@ -215,6 +216,7 @@ namespace CatHotel.MiniGames
                     if(this.particleInstance != null)
                     {
                         GameObjectPool.ReturnToPool(this.particleInstance);
+                        this.particleInstance = null;
                     }
 
                     break;
