@@ -146,6 +146,7 @@ namespace CatHotel.MiniGames
             // restores the saved pose and picks box or wander state.
             if (target != null && target is MiniGamePet)
             {
+                UnregisterTouchInput();
                 cachedTarget.Animation.EnableCare(false);
                 SetCareState(MiniGameCareState.None);
                 base.OnExit(target);
