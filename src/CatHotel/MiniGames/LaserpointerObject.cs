@@ -129,11 +129,10 @@ namespace CatHotel.MiniGames
                    particleInstance.GetComponent<ParticleSystem>() != null)
                 {
                     ParticleSystem pSystem = particleInstance.GetComponent<ParticleSystem>();
-                    // Emission stops but live particles finish. The reference is dropped so
-                    // ResetChildren spawns a fresh effect.
+                    // Emission stops but live particles finish. The effect is kept, and
+                    // ResetChildren starts it again.
                     pSystem.loop = false;
                     pSystem.enableEmission = false;
-                    particleInstance = null;
                 }
 
                 if(this.hitItemSound)
@@ -170,7 +169,6 @@ namespace CatHotel.MiniGames
                 ParticleSystem pSystem = particleInstance.GetComponent<ParticleSystem>();
                 pSystem.loop = false;
                 pSystem.enableEmission = false;
-                particleInstance = null;
             }
 
             Fade(delegate()
@@ -235,8 +233,16 @@ namespace CatHotel.MiniGames
                 rigidbody.isKinematic = true;
             }
 
-            // A hit or Disappear drops the particle reference, so the effect is spawned again
-            // here.
+            // A hit or Disappear stops the effect, so it is started again here as its prefab has
+            // it.
+            if(this.particleInstance != null &&
+               this.particleInstance.GetComponent<ParticleSystem>() != null)
+            {
+                ParticleSystem pSystem = this.particleInstance.GetComponent<ParticleSystem>();
+                pSystem.loop = this.particleFX.GetComponent<ParticleSystem>().loop;
+                pSystem.enableEmission = this.particleFX.GetComponent<ParticleSystem>().enableEmission;
+            }
+
             if(this.particleFX != null &&
                this.particleInstance == null)
             {

@@ -132,6 +132,8 @@ namespace CatHotel.MiniGames
             // Sets the distance baseline at the cat's start position, so the first timer frame
             // does not count the jump from an old position.
             this.lastCatPosition = this.cachedTarget.cachedTransform.position;
+
+            onCompleted?.Invoke();
         }
 
         private void SpawnObjects(int amount = 1)
