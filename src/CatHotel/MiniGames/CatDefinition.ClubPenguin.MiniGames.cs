@@ -81,8 +81,8 @@ namespace CatHotel.MiniGames
     {
         None = 0,
         /// <summary>
-        /// ToTired is 1 and CanNotBeTransit is 2. No member is zero, so a 0 from CheckStart has no
-        /// error bit set.
+        /// ToTired is 1 and CanNotBeTransit is 2. None is zero: a CheckStart result with no error
+        /// bit set.
         /// </summary>
         ToTired = (1 << 0),
         CanNotBeTransit = (1 << 1),
