@@ -179,7 +179,7 @@ namespace CatHotel
 
 		protected virtual void OnDisable()
 		{
-			base.OnEnable();
+			base.OnDisable();
         }
 
 		public void Update()
@@ -888,10 +888,10 @@ namespace CatHotel
 
 				var newAngleY = targetRotation.y + Mathf.Sign(direction) * rotationStep;
 				// Snaps the new yaw back onto the 90° grid offset by defaultRotationY. With
-				// defaultRotationY 45, a yaw of 45 and direction +1 gives 135; 135 % 90 is 45, the
-				// offset is 0, and 135 is kept. C# % keeps the sign of negative angles, which is
-				// why the factor changes below zero.
-				var offsetAngleY = (newAngleY % 90f) - defaultRotationY * (newAngleY < 0 ? -2 : 1);
+				// defaultRotationY 45, a yaw of 45 and direction +1 gives 135; 135 repeated over 90
+				// is 45, the offset is 0, and 135 is kept. Mathf.Repeat stays positive below zero,
+				// so -45 is kept the same way.
+				var offsetAngleY = Mathf.Repeat(newAngleY, 90f) - defaultRotationY;
 				newAngleY -= offsetAngleY;
 				
 				var newRotation = new Vector3(targetRotation.x, newAngleY, targetRotation.z);
@@ -927,6 +927,7 @@ namespace CatHotel
 			// We start off with the camera able to pan and zoom
 			EnablePanning = EnableZooming = true;
 			
+			targetRotation.y = defaultRotationY;
 			cachedTransform.position = initialPosition;
 			cachedTransform.rotation = initialRotation;
 			cachedCamera.fieldOfView = defaultFOV;
@@ -938,9 +939,10 @@ namespace CatHotel
 			lastDefaultFarPlane = defaultFarPlane;
 			
 			// References are dropped without destroying the tweens. Tweens on this component were
-			// already killed above.
+			// already killed above, without their completion, so IsTweening is cleared here.
 			pinchBounceTween = null;
 			panBounceTween = null;
+			IsTweening = false;
 			zoomVelocity = 0;
 			isPanning = false;
 			isPinching = false;
