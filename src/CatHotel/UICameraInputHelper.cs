@@ -36,6 +36,12 @@ namespace CatHotel
 			panRecognizer.maximumNumberOfTouches = 1;
 			TouchKit.addGestureRecognizer(panRecognizer);
 		}
+
+		protected override void OnShutdown() {
+			base.OnShutdown();
+			TouchKit.removeGestureRecognizer(pinchRecognizer);
+			TouchKit.removeGestureRecognizer(panRecognizer);
+		}
 		
 		protected override void OnEnable() {
 			base.OnEnable();
