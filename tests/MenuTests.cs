@@ -53,7 +53,7 @@ public class MenuTests
 		return Child(uiRoot, name, false).AddComponent<RecordingMenu>();
 	}
 
-	private static void SetField(object target, string name, object value)
+	internal static void SetField(object target, string name, object value)
 	{
 		Type type = target.GetType();
 		FieldInfo field = null;

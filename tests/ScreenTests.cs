@@ -64,18 +64,6 @@ public class ScreenTests : IDisposable
 		return handlers == null ? 0 : Array.FindAll(handlers.GetInvocationList(), d => d.Target is T).Length;
 	}
 
-	private static void SetField(object target, string name, object value)
-	{
-		Type type = target.GetType();
-		FieldInfo field = null;
-		while (field == null && type != null)
-		{
-			field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-			type = type.BaseType;
-		}
-		field.SetValue(target, value);
-	}
-
 	// A bubble whose visible part is a child of its own: dropped out and in again, it shows at
 	// its size again.
 	[Fact]
@@ -87,7 +75,7 @@ public class ScreenTests : IDisposable
 		GameObject root = new GameObject("root");
 		root.transform.parent = go.transform;
 		UICatSpeechBubble bubble = go.AddComponent<UICatSpeechBubble>();
-		SetField(bubble, "root", root.transform);
+		MenuTests.SetField(bubble, "root", root.transform);
 		go.SetActive(true);
 
 		bubble.DropIn(null);
