@@ -42,21 +42,6 @@ public class ScreenTests : IDisposable
 		}
 	}
 
-	// Reads the mentor's messages: closes each one shown, until none has come for a while.
-	private void Messages()
-	{
-		for (int quiet = 0; quiet < 4; quiet++)
-		{
-			GameObject close = SceneKit.Find("UI Root/UIMentorMessageBox/root/closeButton");
-			if (close && close.activeInHierarchy)
-			{
-				Run("click UI Root/UIMentorMessageBox/root/closeButton");
-				quiet = -1;
-			}
-			Run("wait 1.5");
-		}
-	}
-
 	// How many handlers of the event on source belong to objects of type T.
 	private static int Handlers<T>(object source, string eventName)
 	{
@@ -112,16 +97,16 @@ public class ScreenTests : IDisposable
 	{
 		Boot();
 		Run("tap World/Cat", "wait 2", "stroke World/Cat 8", "wait 3", "stroke World/Cat 8", "wait 2");
-		Messages();
+		TutorialTests.Messages(game);
 		Run("drag UI Root/MiniGameMedical/analyzeToolDragAndDrop World/Cat", "wait 3");
-		Messages();
+		TutorialTests.Messages(game);
 		Run("click UI Root/UICatFileDialog/root/closeButton", "wait 2");
-		Messages();
+		TutorialTests.Messages(game);
 		Assert.Same(UIMiniGameCatBox.Instance, MenuManager.Instance.currentMenu);
 
 		TutorialManager.Instance.CurrentTutorialStep = TutorialStep.TeaserShop;
 		Run("wait 2");
-		Messages();
+		TutorialTests.Messages(game);
 		UIMiniGameCatBox.Instance.UpdateData();
 
 		Assert.True(SceneKit.Find("UI Root/MiniGameCatBox/playButton").GetComponent<Collider>().enabled);

@@ -216,18 +216,23 @@ public class TutorialTests
 		Run(FormattableString.Invariant($"draw {p.x} {p.y} {p.x} {p.y}"));
 	}
 
-	// Reads the mentor's messages: closes each one shown, until none has come for a while.
 	private void Messages()
+	{
+		Messages(game);
+	}
+
+	// Reads the mentor's messages: closes each one shown, until none has come for a while.
+	internal static void Messages(Game game)
 	{
 		for (int quiet = 0; quiet < 4; quiet++)
 		{
 			GameObject close = SceneKit.Find("UI Root/UIMentorMessageBox/root/closeButton");
 			if (close && close.activeInHierarchy)
 			{
-				Run("click UI Root/UIMentorMessageBox/root/closeButton");
+				game.Run("click UI Root/UIMentorMessageBox/root/closeButton");
 				quiet = -1;
 			}
-			Run("wait 1.5");
+			game.Run("wait 1.5");
 		}
 	}
 
