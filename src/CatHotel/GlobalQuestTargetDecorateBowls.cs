@@ -43,13 +43,12 @@ namespace CatHotel
     {
       BowlType bowl = (BowlType)value;
       RoomType incomingRoom = (RoomType)enumValue;
+      int roomIndex = GetRoomIndex(incomingRoom);
 
       // Only single cat boxes pass; no room, a combined flag or another room falls through to the
       // base handling.
-      if ((incomingRoom & boxes) == incomingRoom && GetRoomIndex(incomingRoom) >= 0)
+      if ((incomingRoom & boxes) == incomingRoom && roomIndex >= 0)
       {
-        int roomIndex = GetRoomIndex(incomingRoom);
-
         long roomState = currentValue.GetValueAtIndex(roomIndex, 1);
 
         switch (roomState)
