@@ -28,6 +28,10 @@ public class ScreenTests : IDisposable
 			File.WriteAllText(Path.Combine(path, "PlayerPrefs.json"),
 				"{\"int\":{\"Tutorial.Step\":" + (int)step.Value + ",\"FirstAppStart\":0},\"float\":{},\"string\":{}}");
 		}
+		// The plain singletons keep the listeners of earlier tests' scenes in statics; each test
+		// starts without them.
+		typeof(Singleton<IAPManager>).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		typeof(Singleton<EventSystem>).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		UnityEngine.Random.InitState(1);
 		Scenes.Boot(path);
 		game = new Game(new StringWriter());
