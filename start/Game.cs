@@ -51,7 +51,7 @@ namespace GameStart
 			{
 				case "wait":
 					Need(w, 2);
-					Engine.Run(Seconds(w[1]));
+					Engine.Run(Number(w[1]));
 					break;
 				case "click":
 				case "tap":
@@ -89,7 +89,7 @@ namespace GameStart
 				{
 					// groom TOOL TARGET S: the two paths split where both name an object.
 					Need(w, 4);
-					float seconds = Seconds(w[w.Length - 1]);
+					float seconds = Number(w[w.Length - 1]);
 					for (int i = 2; i < w.Length - 1; i++)
 					{
 						string tool = string.Join(" ", w, 1, i - 1), target = string.Join(" ", w, i, w.Length - 1 - i);
@@ -108,7 +108,7 @@ namespace GameStart
 				case "stroke":
 				{
 					Need(w, 3);
-					float seconds = Seconds(w[w.Length - 1]);
+					float seconds = Number(w[w.Length - 1]);
 					Vector2 p;
 					if (Point(string.Join(" ", w, 1, w.Length - 2), out p))
 					{
@@ -143,7 +143,7 @@ namespace GameStart
 					Vector2[] points = new Vector2[(w.Length - 1) / 2];
 					for (int i = 0; i < points.Length; i++)
 					{
-						points[i] = new Vector2(Seconds(w[1 + 2 * i]), Seconds(w[2 + 2 * i]));
+						points[i] = new Vector2(Number(w[1 + 2 * i]), Number(w[2 + 2 * i]));
 					}
 					Finger.Draw(points);
 					break;
@@ -173,7 +173,7 @@ namespace GameStart
 			}
 		}
 
-		private static float Seconds(string s)
+		private static float Number(string s)
 		{
 			return float.Parse(s, CultureInfo.InvariantCulture);
 		}
