@@ -399,20 +399,20 @@ namespace CatHotel
 			// Free boxes are collected before any message is shown, so boxes that free up
 			// meanwhile are not offered.
 			var freeCatBoxs = FindFreeBoxes();
-			Action callItForMe;
+			Action afterMessage;
             if (TutorialManager.Instance.CurrentTutorialStep == TutorialStep.Regeneration)
             {
-                callItForMe = () =>
+                afterMessage = () =>
                 {
                     var catBox = CatBox.FindCatBoxWithId(1);
                     catBox.EnterCatBox();
                 };
-                UIMentorMessageBox.Instance.Show(Localizer.Get("Tutorial.Message.Regeneration.1"), 1, false, callItForMe);
+                UIMentorMessageBox.Instance.Show(Localizer.Get("Tutorial.Message.Regeneration.1"), 1, false, afterMessage);
 
             }
             else if (TutorialManager.Instance.CurrentTutorialStep == TutorialStep.StartDay)
 			{
-				callItForMe = () =>
+				afterMessage = () =>
 				{
 					UIMentorMessageBox.Instance.ShowNewMessage(Localizer.Get("Tutorial.Message.Sickness.2"), 1, false, () =>
 					{
@@ -425,7 +425,7 @@ namespace CatHotel
 						});
 					});
 				};
-				UIMentorMessageBox.Instance.Show(Localizer.Get("Tutorial.Message.Sickness.1"), 1, false, null, null, callItForMe);
+				UIMentorMessageBox.Instance.Show(Localizer.Get("Tutorial.Message.Sickness.1"), 1, false, null, null, afterMessage);
 			}
 			else if(TutorialManager.Instance.CurrentTutorialStep == TutorialStep.FirstStar)
 			{
