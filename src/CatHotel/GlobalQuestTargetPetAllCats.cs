@@ -40,18 +40,18 @@ namespace CatHotel
 
 		public override bool IsFinished(long currentSave)
 		{
-			int num = 0;
+			int pettedCount = 0;
 			// The slots 1 to 6 that ValidateValueChange fills, one per cat box.
 			for (int i = 1; i <= 6;i++)
 			{
 				if (currentSave.GetValueAtIndex(i,1)>0L)
 				{
-					num++;
+					pettedCount++;
 				}
 			}
 			// Finished once at least as many boxes hold a petted cat as cats are active, so a petted
 			// cat that has left still counts.
-			return LocalPlayer.Instance.Record.ActiveCats.Count <= num;
+			return LocalPlayer.Instance.Record.ActiveCats.Count <= pettedCount;
 		}
 
 		public override long ValidateValueChange(long value, int enumValue = 0, long currentValue = 0)
@@ -82,17 +82,17 @@ namespace CatHotel
 
 		public override string GetProgressString(long currentValue = 0L)
 		{
-			int num = 0;
+			int pettedCount = 0;
 			for (int i = 1; i <= 6;i++)
 			{
 				if (currentValue.GetValueAtIndex(i,1)>0)
 				{
-					num++;
+					pettedCount++;
 				}
 			}
 			// Clamped so the display never shows more than the current cat count.
-			num = ((num > this.TargetAmount) ? this.TargetAmount : num);
-			return string.Format("{0} / {1}", num.IntToStringCulture(), this.TargetAmount.IntToStringCulture());
+			pettedCount = ((pettedCount > this.TargetAmount) ? this.TargetAmount : pettedCount);
+			return string.Format("{0} / {1}", pettedCount.IntToStringCulture(), this.TargetAmount.IntToStringCulture());
 		}
 	}
 }

@@ -78,17 +78,17 @@ namespace CatHotel
 
         public override string GetProgressString(long currentValue = 0L)
 		{
-			int num = 0;
+			int mostPets = 0;
 			for (int i = 1; i <= 6;i++)
 			{
 				// Progress shows the highest single slot, not the sum of all slots.
-				if (currentValue.GetValueAtIndex(i, 1) > num)
+				if (currentValue.GetValueAtIndex(i, 1) > mostPets)
 				{
-					num = (int)currentValue.GetValueAtIndex(i, 1);
+					mostPets = (int)currentValue.GetValueAtIndex(i, 1);
 				}
 			}
-			num = ((num > this.TargetAmount) ? this.TargetAmount : num);
-			return string.Format("{0} / {1}", num.IntToStringCulture(), this.TargetAmount.IntToStringCulture());
+			mostPets = ((mostPets > this.TargetAmount) ? this.TargetAmount : mostPets);
+			return string.Format("{0} / {1}", mostPets.IntToStringCulture(), this.TargetAmount.IntToStringCulture());
 		}
 	}
 }

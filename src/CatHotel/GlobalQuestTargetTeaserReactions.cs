@@ -41,10 +41,10 @@ namespace CatHotel
 		public override long ValidateValueChange(long value, int enumValue = 0, long currentValue = 0L)
 		{
 			TrickType trickType = (TrickType)enumValue;
-			TrickType trickType2 = (TrickType)((int)currentValue);
+			TrickType performedTricks = (TrickType)((int)currentValue);
 			// Only a trick not yet in the mask is reported, as its own bit, so a repeated trick
 			// adds nothing.
-			if ((trickType2 & trickType) != trickType)
+			if ((performedTricks & trickType) != trickType)
 			{
 				return (long)((int)trickType);
 			}
@@ -66,8 +66,8 @@ namespace CatHotel
 		{
 			TrickType possibleTricks = MiniGameManager.GetMiniGame<MiniGamePlayTeaser>().PossibleTricks;
 			Array values = Enum.GetValues(typeof(TrickType));
-			int num = 0;
-			int num2 = 0;
+			int performedCount = 0;
+			int possibleCount = 0;
 			// The last enum value is skipped and not counted as a trick.
 			for (int i = 0; i < values.Length - 1;i++)
 			{
@@ -76,14 +76,14 @@ namespace CatHotel
 				// already performed.
 				if ((trickType & possibleTricks) == trickType)
 				{
-					num2++;
+					possibleCount++;
 					if (((int)currentValue & (int)trickType) != 0)
 					{
-						num++;
+						performedCount++;
 					}
 				}
 			}
-			return string.Format("{0} / {1}", num.IntToStringCulture(), num2.IntToStringCulture());
+			return string.Format("{0} / {1}", performedCount.IntToStringCulture(), possibleCount.IntToStringCulture());
 		}
 	}
 }
