@@ -47,16 +47,16 @@ namespace CatHotel
 
       int id = SerializableItem.GetTypeSpecificBaseID(itemType, roomType) + 1;
 
-      List<int> batch = new List<int>();
+      List<int> takenIds = new List<int>();
       for (int i = 0; i < itemsAmount; ++i)
       {
-        batch.Add(items[i].Id);
+        takenIds.Add(items[i].Id);
       }
 
       // n items can occupy at most n consecutive ids, so n steps are enough to reach a free id.
       for (int i = 0; i < itemsAmount; ++i)
       {
-        if (batch.Contains(id))
+        if (takenIds.Contains(id))
         {
           ++id;
         }

@@ -38,8 +38,8 @@ namespace CatHotel
 
 		private SerializedItemPair GetItemPair(int id)
 		{
-			int num = this.items.Length;
-			for (int i = 0; i < num; i++)
+			int count = this.items.Length;
+			for (int i = 0; i < count; i++)
 			{
 				if (this.items[i].id == id)
 				{
