@@ -27,7 +27,7 @@ namespace CatHotel
     /// <summary>
     /// Not read or written in the shown code.
     /// </summary>
-    private static Dictionary<string, int> auc; // Archievement Unlocked Count
+    private static Dictionary<string, int> achievementUnlockedCounts;
 
     public static int NumberOfDecorationsPlaced
     {

@@ -61,8 +61,8 @@ namespace CatHotel
 			}
 			else
 			{
-				string questTargetLocalization2 = MonoBehaviourSingleton<GlobalQuestManager>.Instance.GetQuestTargetLocalization(this.TargetType, false);
-				text = Localizer.Get(questTargetLocalization2, null);
+				string questTargetLocalization = MonoBehaviourSingleton<GlobalQuestManager>.Instance.GetQuestTargetLocalization(this.TargetType, false);
+				text = Localizer.Get(questTargetLocalization, null);
 			}
 			text = text.Substitute("{TARGETVALUE}", this.TargetAmount.IntToStringCulture());
 			return text;
