@@ -72,7 +72,7 @@ namespace CatHotel
 			if (this.countMeters)
 			{
 				// convert centimeters to meters and clamp it to target amount, since we show meters 
-				var meters = currentValue / (float)100;
+				var meters = currentValue / 100f;
 				// Clamped so the shown distance never goes past the target or below zero.
 				meters = Mathf.Clamp(meters, 0, TargetAmount);
 

@@ -52,7 +52,7 @@ namespace CatHotel
 		public override string GetProgressString(long currentValue = 0)
 		{
 			// convert centimeters to meters and clamp it to target amount, since we show meters 
-			var meters = currentValue / (float)100;
+			var meters = currentValue / 100f;
 			// Capped at the target so the shown distance never exceeds it.
 			meters = meters > TargetAmount ? TargetAmount : meters;
 

@@ -40,7 +40,7 @@ namespace CatHotel
 			for (int i = 1; i <= 6;i++)
 			{
 				// Uses equality, so a slot that goes past TargetAmount would not finish the goal.
-				if (currentSave.GetValueAtIndex(i, 1) == (long)this.TargetAmount)
+				if (currentSave.GetValueAtIndex(i, 1) == this.TargetAmount)
 				{
 					return true;
 				}

@@ -71,7 +71,7 @@ namespace CatHotel
 		public override string GetProgressString(long currentValue = 0L)
 		{
 			// Clamped so the display never shows more than the target.
-			currentValue = ((currentValue > (long)this.TargetAmount) ? ((long)this.TargetAmount) : currentValue);
+			currentValue = ((currentValue > this.TargetAmount) ? this.TargetAmount : currentValue);
 			return string.Format("{0} / {1}", currentValue.LongToStringCulture(), this.TargetAmount.IntToStringCulture());
 		}
 	}

@@ -62,7 +62,7 @@ namespace CatHotel
 
         public override string GetProgressString(long currentValue = 0L)
 		{
-			currentValue = ((currentValue > (long)this.TargetAmount) ? ((long)this.TargetAmount) : currentValue);
+			currentValue = ((currentValue > this.TargetAmount) ? this.TargetAmount : currentValue);
 			return string.Format("{0} / {1}", currentValue.LongToStringCulture(), this.TargetAmount.IntToStringCulture());
 		}
 	}

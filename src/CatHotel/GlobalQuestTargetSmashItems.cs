@@ -60,7 +60,7 @@ namespace CatHotel
 
         public override string GetProgressString(long currentValue = 0L)
 		{
-			currentValue = ((currentValue > (long)this.TargetAmount) ? ((long)this.TargetAmount) : currentValue);
+			currentValue = ((currentValue > this.TargetAmount) ? this.TargetAmount : currentValue);
 			// Worth is shown with a currency sign, e.g. "120 $ / 500 $".
 			return string.Format(this.countAmount ? "{0} / {1}" : "{0} $ / {1} $", currentValue.LongToStringCulture(), this.TargetAmount.IntToStringCulture());
 		}

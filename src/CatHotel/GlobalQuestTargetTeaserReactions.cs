@@ -46,7 +46,7 @@ namespace CatHotel
 			// adds nothing.
 			if ((performedTricks & trickType) != trickType)
 			{
-				return (long)((int)trickType);
+				return (int)trickType;
 			}
 			return base.ValidateValueChange(value, enumValue, currentValue);
 		}

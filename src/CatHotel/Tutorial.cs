@@ -106,7 +106,7 @@ namespace CatHotel
 			{
 				// Display counts are kept in player prefs per localization ID, so they survive
 				// restarts and messages sharing an ID share one count.
-				return PlayerPrefsManager.GetInt(KEY_PREFIX + message.LocaID, 0, (string)null);
+				return PlayerPrefsManager.GetInt(KEY_PREFIX + message.LocaID, 0, null);
 			}
 			set
 			{
