@@ -76,7 +76,7 @@ namespace CatHotel
 
       // Exactly one full day since the last login extends the streak, and only for players with at
       // least one hotel star.
-      if (days >= 1 && days < 2 && (int)LocalPlayer.Instance.Record.HotelStars >= 1)
+      if (days >= 1 && days < 2 && LocalPlayer.Instance.Record.HotelStars >= HotelStars.OneStar)
       {
         NumberOfLoginsInRow++;
         ShowLoginBonus(NumberOfLoginsInRow, bonusTable[Mathf.Min(NumberOfLoginsInRow - 1, bonusTable.Length - 1)]);

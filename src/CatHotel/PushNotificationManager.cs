@@ -127,7 +127,7 @@ namespace CatHotel
 			Player currentPlayer = LocalPlayer.Instance;
 			// Asks only at one star or more, and only if the player has not already accepted or
 			// declined.
-			if ((int)currentPlayer.Record.HotelStars >= 1 && !PlayerPrefsManager.GetBool("Review.Done"))
+			if (currentPlayer.Record.HotelStars >= HotelStars.OneStar && !PlayerPrefsManager.GetBool("Review.Done"))
 			{
 				Action onHide = () =>
 					{
