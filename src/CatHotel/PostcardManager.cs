@@ -29,11 +29,11 @@ namespace CatHotel
 		{
 			// Linear search; the first matching id wins. The result is null when no postcard has
 			// the id.
-			for (int i = this.postcards.Length, j = 0; j < i; j++)
+			for (int count = this.postcards.Length, i = 0; i < count; i++)
 			{
-				if (this.postcards[j].id == id)
+				if (this.postcards[i].id == id)
 				{
-					return this.postcards[j];
+					return this.postcards[i];
 				}
 			}
 
