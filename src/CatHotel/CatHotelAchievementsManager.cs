@@ -25,7 +25,7 @@ namespace CatHotel
     #endregion
 
     /// <summary>
-    /// Not read or written in the shown code.
+    /// Never read or written.
     /// </summary>
     private static Dictionary<string, int> achievementUnlockedCounts;
 
