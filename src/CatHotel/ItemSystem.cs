@@ -137,7 +137,7 @@ namespace CatHotel
     /// A roomFilter of None (0) counts every room. Otherwise the room must match exactly, not as a
     /// flag. The name list is built up but never returned.
     /// </summary>
-    public int GetNumberOfNewDecoItems(HotelStars stars, RoomType roomFilter = 0, bool debugLog = false)
+    public int GetNumberOfNewDecoItems(HotelStars stars, RoomType roomFilter = RoomType.None, bool debugLog = false)
     {
       int numberOfNewItems = 0;
       string itemNames = "new " + roomFilter.ToString() + " items: \n";
@@ -162,7 +162,7 @@ namespace CatHotel
       return numberOfNewItems;
     }
 
-    public int GetNumberOfAffordableItems(HotelStars stars, RoomType roomFilter = 0, bool debugLog = false)
+    public int GetNumberOfAffordableItems(HotelStars stars, RoomType roomFilter = RoomType.None, bool debugLog = false)
     {
       int numberOfAffordableItems = 0;
       string itemNames = "affordable " + roomFilter.ToString() + " items: \n";

@@ -465,7 +465,7 @@ namespace CatHotel
 		
 		public PlayerProgressResult AddExperience(int points, bool animate = false)
 		{
-			var result = (PlayerProgressResult)0;
+			var result = PlayerProgressResult.None;
 			var level = PlayerConfig.GetLevel(xp);
 			xp += points;
 			SendEvent(PlayerRecordEvent.RecordChangeType.XP, animate);
