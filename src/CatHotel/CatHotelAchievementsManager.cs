@@ -25,9 +25,9 @@ namespace CatHotel
     #endregion
 
     /// <summary>
-    /// Not read or written in the shown code.
+    /// Never read or written.
     /// </summary>
-    private static Dictionary<string, int> auc; // Archievement Unlocked Count
+    private static Dictionary<string, int> achievementUnlockedCounts;
 
     public static int NumberOfDecorationsPlaced
     {

@@ -61,8 +61,8 @@ namespace CatHotel
 			}
 			else
 			{
-				string questTargetLocalization2 = MonoBehaviourSingleton<GlobalQuestManager>.Instance.GetQuestTargetLocalization(this.TargetType, false);
-				text = Localizer.Get(questTargetLocalization2, null);
+				string questTargetLocalization = MonoBehaviourSingleton<GlobalQuestManager>.Instance.GetQuestTargetLocalization(this.TargetType, false);
+				text = Localizer.Get(questTargetLocalization, null);
 			}
 			text = text.Substitute("{TARGETVALUE}", this.TargetAmount.IntToStringCulture());
 			return text;
@@ -71,7 +71,7 @@ namespace CatHotel
 		public override string GetProgressString(long currentValue = 0L)
 		{
 			// Clamped so the display never shows more than the target.
-			currentValue = ((currentValue > (long)this.TargetAmount) ? ((long)this.TargetAmount) : currentValue);
+			currentValue = ((currentValue > this.TargetAmount) ? this.TargetAmount : currentValue);
 			return string.Format("{0} / {1}", currentValue.LongToStringCulture(), this.TargetAmount.IntToStringCulture());
 		}
 	}

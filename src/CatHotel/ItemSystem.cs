@@ -47,16 +47,16 @@ namespace CatHotel
 
       int id = SerializableItem.GetTypeSpecificBaseID(itemType, roomType) + 1;
 
-      List<int> batch = new List<int>();
+      List<int> takenIds = new List<int>();
       for (int i = 0; i < itemsAmount; ++i)
       {
-        batch.Add(items[i].Id);
+        takenIds.Add(items[i].Id);
       }
 
       // n items can occupy at most n consecutive ids, so n steps are enough to reach a free id.
       for (int i = 0; i < itemsAmount; ++i)
       {
-        if (batch.Contains(id))
+        if (takenIds.Contains(id))
         {
           ++id;
         }
@@ -137,7 +137,7 @@ namespace CatHotel
     /// A roomFilter of None (0) counts every room. Otherwise the room must match exactly, not as a
     /// flag. The name list is built up but never returned.
     /// </summary>
-    public int GetNumberOfNewDecoItems(HotelStars stars, RoomType roomFilter = 0, bool debugLog = false)
+    public int GetNumberOfNewDecoItems(HotelStars stars, RoomType roomFilter = RoomType.None, bool debugLog = false)
     {
       int numberOfNewItems = 0;
       string itemNames = "new " + roomFilter.ToString() + " items: \n";
@@ -162,7 +162,7 @@ namespace CatHotel
       return numberOfNewItems;
     }
 
-    public int GetNumberOfAffordableItems(HotelStars stars, RoomType roomFilter = 0, bool debugLog = false)
+    public int GetNumberOfAffordableItems(HotelStars stars, RoomType roomFilter = RoomType.None, bool debugLog = false)
     {
       int numberOfAffordableItems = 0;
       string itemNames = "affordable " + roomFilter.ToString() + " items: \n";
