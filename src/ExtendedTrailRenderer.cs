@@ -323,9 +323,8 @@ public class ExtendedTrailRenderer : CachedMonoBehaviour
             }
 		}
 		
-		// This is the world-to-local matrix despite its name; vertices are built in world space
-		// and turned local for the mesh.
-		Matrix4x4 localToWorldMatrix = cachedTransform.worldToLocalMatrix;
+		// Vertices are built in world space and turned local for the mesh.
+		Matrix4x4 worldToLocalMatrix = cachedTransform.worldToLocalMatrix;
 		
 		int o = 0;
 		int count = trails.Count;
@@ -390,10 +389,9 @@ public class ExtendedTrailRenderer : CachedMonoBehaviour
 				{
                     // Direction runs from the neighbouring section on one side to the one on the
                     // other; end sections use themselves as one neighbour.
-                    TrailSection curToNextSectionDir = trail.sections[j == 0 ? j : j - 1];
-                    TrailSection curToPrevSectionDir = trail.sections[j == trailCount - 1 ? j : j + 1];
-					Vector3 diff = curToNextSectionDir.point - curToPrevSectionDir.point;
-                    section.direction = diff;
+                    TrailSection previousSection = trail.sections[j == 0 ? j : j - 1];
+                    TrailSection nextSection = trail.sections[j == trailCount - 1 ? j : j + 1];
+                    section.direction = previousSection.point - nextSection.point;
 				}
 
 				if (!alwaysFaces && targetCamera != null)
@@ -425,8 +423,8 @@ public class ExtendedTrailRenderer : CachedMonoBehaviour
 					section.width = halfWidth;
 				}
 
-				trail.vertices[j * 2] = localToWorldMatrix.MultiplyPoint(section.point + section.tangent * halfWidth * widthScale);
-                trail.vertices[j * 2 + 1] = localToWorldMatrix.MultiplyPoint(section.point - section.tangent * halfWidth * widthScale);
+				trail.vertices[j * 2] = worldToLocalMatrix.MultiplyPoint(section.point + section.tangent * halfWidth * widthScale);
+                trail.vertices[j * 2 + 1] = worldToLocalMatrix.MultiplyPoint(section.point - section.tangent * halfWidth * widthScale);
                 cumulativeDist += section.distance;
                 float uvX = 0f;
                 if (animatedUVs)
