@@ -133,16 +133,16 @@ public class FollowPan : CachedMonoBehaviour
 				var targetRef = Vector3.zero;
 				targetPosition = Vector3.SmoothDamp(targetPosition, smoothTargetPosition, ref targetRef, Mathf.Clamp01(smoothTarget * delta));
 
-				var so = cachedCamera.WorldToViewportPoint(targetPosition);
+				var targetViewportPoint = cachedCamera.WorldToViewportPoint(targetPosition);
 				// Offset from the screen centre to the smoothed target at the target's depth;
 				// adding it to the camera position centres the target.
-				var smoothingLeftCenter = targetPosition - cachedCamera.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, so.z));
+				var smoothingLeftCenter = targetPosition - cachedCamera.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, targetViewportPoint.z));
 				var p = cachedTransform.position + smoothingLeftCenter;
 
-				var veljopp = new float();
-				camPosition.x = Mathf.SmoothDamp(camPosition.x, p.x, ref veljopp, damping.x * delta);
-				var veljoppY = new float();
-				camPosition.y = Mathf.SmoothDamp(camPosition.y, p.y, ref veljoppY, damping.y * delta);
+				var velX = 0f;
+				camPosition.x = Mathf.SmoothDamp(camPosition.x, p.x, ref velX, damping.x * delta);
+				var velY = 0f;
+				camPosition.y = Mathf.SmoothDamp(camPosition.y, p.y, ref velY, damping.y * delta);
 
 				// Only x and y come from camPosition; z always comes from targetZ.
 				cachedTransform.position = new Vector3(camPosition.x, camPosition.y, targetZ);

@@ -13,8 +13,8 @@ namespace elbeRo
 
 		public static void UpdateSortingOrderByPosition(this Renderer[] renderers, float scale = 100)
 		{
-			var num = renderers.Length;
-			for(int i = 0; i < num; i++)
+			var count = renderers.Length;
+			for(int i = 0; i < count; i++)
 				renderers[i].UpdateSortingOrderByPosition(scale);
 		}
 	}
