@@ -7,6 +7,6 @@ public static class EventSystemExtensions
     /// </summary>
     public static void SendEvent<T>(this EventSystem es, Action<T> initializer = null) where T : IEvent, new()
     {
-        es.SendEvent((IEvent)ObjectPoolManager.CreateObject<T>(initializer));
+        es.SendEvent(ObjectPoolManager.CreateObject<T>(initializer));
     }
 }

@@ -56,7 +56,7 @@ public static class GameObjectPool
 
 		if (!instance)
 		{
-			instance = (GameObject)Object.Instantiate(prefab);
+			instance = Object.Instantiate(prefab);
 			instance.name = prefab.name;
 			poolsByInstance[instance] = pool;
 		}

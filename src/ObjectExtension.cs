@@ -16,8 +16,7 @@ public static class ObjectExtension
 
 		// Deep copy by serializing to a string and reading it back; only serialized members come
 		// through.
-		string json = CustomSerializer.SerializeToString(source);
-		T copy = CustomSerializer.DeserializeFromString<T>(json);
-		return copy;
+		string serialized = CustomSerializer.SerializeToString(source);
+		return CustomSerializer.DeserializeFromString<T>(serialized);
 	}
 }

@@ -27,9 +27,7 @@ public class ParallaxTextureScrolling : CachedMonoBehaviour {
 		var d = referenceStartPosition - referenceTransform.position;
 		// speed widens to a Vector3 with z 0, and assigning to offset drops z: the reference
 		// moving +2 on x with speed.x 0.5 gives offset x 1.
-		var p =	d.ScaleBy(speed * -1);
-
-		offset = p;
+		offset = d.ScaleBy(speed * -1);
 		cachedRenderer.material.mainTextureOffset = offset;
 	}
 

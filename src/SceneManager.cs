@@ -44,8 +44,7 @@ public class SceneManager : Singleton<SceneManager>
         IsCurrentlyLoading = true;
         // Cleared so that LoadingProgress reads 0 until the coroutine creates the new operation.
         LoadOperation = null;
-        var coroutine = Singleton<SceneManager>.Instance.LoadSceneAsync(sceneName, onCompleted, emptyScene, additive);
-        Coroutine.Create(coroutine, true);
+        Coroutine.Create(Singleton<SceneManager>.Instance.LoadSceneAsync(sceneName, onCompleted, emptyScene, additive), true);
     }
 
     private IEnumerator LoadSceneAsync(string sceneName, Action<string> onCompleted = null, int emptyScene = -1, bool additive = false)
