@@ -88,11 +88,11 @@ public static class ELBEROTools
         for(int i = 0; i < count; i++)
         {
             // An enum value outside the int range makes Convert.ToInt32 throw.
-            int val = Convert.ToInt32(values.GetValue(i));
+            int value = Convert.ToInt32(values.GetValue(i));
             // A mask of -1 takes every value. Otherwise a value qualifies when all its bits are in
             // the mask: mask 5 takes defined values 1, 4 and 5. A value of 0 (no flag) is no pick.
             if(Convert.ToInt32(enumMask) == -1 ||
-               (val != 0 && (Convert.ToInt32(enumMask) & val) == val))
+               (value != 0 && (Convert.ToInt32(enumMask) & value) == value))
             {
                 validValues.Add((T)values.GetValue(i));
             }
@@ -126,9 +126,9 @@ public static class ELBEROTools
         int nrOfAddedItems = 0;
         for(int i = 0; i < count; i++)
         {
-            int val = Convert.ToInt32(values.GetValue(i));
+            int value = Convert.ToInt32(values.GetValue(i));
             if(Convert.ToInt32(enumMask) == -1 ||
-               (Convert.ToInt32(enumMask) & val) == val)
+               (Convert.ToInt32(enumMask) & value) == value)
             {
                 if(nrOfAddedItems > 0)
                 {

@@ -43,25 +43,25 @@ public static class FloatExtension
     /// </returns>
     public static string ToStringCultureCurrency(this float f, string cultureInfo = null)
     {
-        var format = Thread.CurrentThread.CurrentCulture;
+        var culture = Thread.CurrentThread.CurrentCulture;
 
         if (!string.IsNullOrEmpty(cultureInfo))
         {
             // An explicit culture name overrides the current thread culture. false ignores user
             // overrides of that culture.
-            format = new CultureInfo(cultureInfo, false);
+            culture = new CultureInfo(cultureInfo, false);
         }
 
-        return f.ToString("C", format);
+        return f.ToString("C", culture);
     }
 
     public static string ToStringCulture(this float f, int digits = 0, string cultureInfo = null)
     {
-        var format = Thread.CurrentThread.CurrentCulture;
+        var culture = Thread.CurrentThread.CurrentCulture;
 
         if (!string.IsNullOrEmpty(cultureInfo))
         {
-            format = new CultureInfo(cultureInfo, false);
+            culture = new CultureInfo(cultureInfo, false);
         }
 
         // Builds the format mask: 2 digits gives "0.00", and 0 digits gives "0." with no decimals
@@ -69,7 +69,7 @@ public static class FloatExtension
         string digitString = "0.";
         digitString = digitString.PadRight(digits + 2, '0');
 
-        return f.ToString(digitString, format.NumberFormat);
+        return f.ToString(digitString, culture.NumberFormat);
     }
 
     public static bool HaveSameSign(this float first, float second)

@@ -108,12 +108,12 @@ public class GenerateReflectionCubemap : CachedMonoBehaviour
 		// Created once and disabled, so it renders only through RenderToCubemap; its position is
 		// the cube's centre.
 		if (cubemapCamera == null) {
-			GameObject t = new GameObject("CubemapCamera", typeof(Camera));
-			t.transform.parent = (target != null) ? target : transform;
-			t.transform.position = t.transform.parent.position;
-			t.transform.rotation = t.transform.parent.rotation;
+			GameObject cameraObject = new GameObject("CubemapCamera", typeof(Camera));
+			cameraObject.transform.parent = (target != null) ? target : transform;
+			cameraObject.transform.position = cameraObject.transform.parent.position;
+			cameraObject.transform.rotation = cameraObject.transform.parent.rotation;
 			
-			cubemapCamera = t.GetComponent <Camera>();
+			cubemapCamera = cameraObject.GetComponent <Camera>();
 			cubemapCamera.nearClipPlane = nearClipPlane;
 			cubemapCamera.farClipPlane = farClipPlane;
 			cubemapCamera.enabled       = false;
@@ -123,7 +123,7 @@ public class GenerateReflectionCubemap : CachedMonoBehaviour
 			cubemapCamera.renderingPath = renderingPath;
 			// use standard mobile skybox if need
 			if (clearFlags == CameraClearFlags.Skybox) {
-				Skybox sky = t.AddComponent<Skybox>();
+				Skybox sky = cameraObject.AddComponent<Skybox>();
 				sky.material = skyBox;
 			}
 		}
