@@ -118,10 +118,10 @@ public class FollowPan : CachedMonoBehaviour
 
 			// Desired camera z sits minTargetDistance behind the target: target z 10 with distance
 			// 1 gives z 9.
-			var t = smoothTargetPosition.z - minTargetDistance;
+			var desiredZ = smoothTargetPosition.z - minTargetDistance;
 			
 			var velZ = 0f;
-			targetZ = Mathf.SmoothDamp(targetZ, t, ref velZ, damping.z * delta);
+			targetZ = Mathf.SmoothDamp(targetZ, desiredZ, ref velZ, damping.z * delta);
 
 
 			if(!freezePosition)

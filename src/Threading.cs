@@ -146,11 +146,11 @@ public class Threading : CachedMonoBehaviour
         DelayedQueueItem queuedAction = null;
         if (!string.IsNullOrEmpty(name))
         {
-          for (int i = Instance.delayed.Count, e = 0; e < i; e++)
+          for (int count = Instance.delayed.Count, i = 0; i < count; i++)
           {
-            if (name.Equals(Instance.delayed[e].name))
+            if (name.Equals(Instance.delayed[i].name))
             {
-              queuedAction = Instance.delayed[e];
+              queuedAction = Instance.delayed[i];
               break;
             }
           }
@@ -183,8 +183,8 @@ public class Threading : CachedMonoBehaviour
     }
 
     // Each call starts a new thread; exceptions thrown inside the action are not caught here.
-    Thread ayncThread = new Thread(RunAction) { Priority = System.Threading.ThreadPriority.Normal };
-    ayncThread.Start(action);
+    Thread asyncThread = new Thread(RunAction) { Priority = System.Threading.ThreadPriority.Normal };
+    asyncThread.Start(action);
   }
 
   private static void RunAction(object action)

@@ -80,11 +80,11 @@ public static class Vector3Extension
 	/// </summary>
 	public static float GetLength(this Vector3[] path)
 	{
-		float l = 0;
+		float length = 0;
 		var len = path.Length;
 		for(int i = 1; i < len; i++)
-			l += Vector3.Distance(path[i - 1], path[i]);
-		return l;
+			length += Vector3.Distance(path[i - 1], path[i]);
+		return length;
 	}
 
 	/// <summary>
