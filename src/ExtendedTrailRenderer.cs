@@ -301,13 +301,13 @@ public class ExtendedTrailRenderer : CachedMonoBehaviour
         }
 
         Vector3 pos = cachedTransform.position;
-        float time = Time.time;
+        float now = Time.time;
         for (var i = trails.Count; --i >= 0; )
 		{
 			Trail trail = trails[i];
             // Sections older than `time` seconds are removed from the front, and their distances
             // come off the length.
-            while (trail.sections.Count > 0 && time >= trail.sections[0].time + this.time)
+            while (trail.sections.Count > 0 && now >= trail.sections[0].time + this.time)
             {
                 trail.length -= trail.sections[0].distance;
                 ObjectPoolManager.ReturnObject(trail.sections[0]);
@@ -347,7 +347,7 @@ public class ExtendedTrailRenderer : CachedMonoBehaviour
                         {
                             TrailSection section = ObjectPoolManager.CreateObject<TrailSection>();
                             section.point = pos;
-                            section.time = time;
+                            section.time = now;
 
                             if (n >= 1)
                             {
@@ -551,10 +551,10 @@ public class ExtendedTrailRenderer : CachedMonoBehaviour
     private void UpdateFrame()
     {
         int index = currentFrame;
-        int setX = index % tileX;
+        int column = index % tileX;
         // Frames go row by row, e.g. frame 5 with tileX 4 is column 1, row 1.
-        int setY = (index - setX) / tileX;
-        frame.x = (float)setX / tileX;
-        frame.y = (float)setY / tileY;
+        int row = (index - column) / tileX;
+        frame.x = (float)column / tileX;
+        frame.y = (float)row / tileY;
     }
 }
