@@ -301,13 +301,13 @@ public class ExtendedTrailRenderer : CachedMonoBehaviour
         }
 
         Vector3 pos = cachedTransform.position;
-        float time = Time.time;
+        float now = Time.time;
         for (var i = trails.Count; --i >= 0; )
 		{
 			Trail trail = trails[i];
             // Sections older than `time` seconds are removed from the front, and their distances
             // come off the length.
-            while (trail.sections.Count > 0 && time >= trail.sections[0].time + this.time)
+            while (trail.sections.Count > 0 && now >= trail.sections[0].time + this.time)
             {
                 trail.length -= trail.sections[0].distance;
                 ObjectPoolManager.ReturnObject(trail.sections[0]);
@@ -323,9 +323,8 @@ public class ExtendedTrailRenderer : CachedMonoBehaviour
             }
 		}
 		
-		// This is the world-to-local matrix despite its name; vertices are built in world space
-		// and turned local for the mesh.
-		Matrix4x4 localToWorldMatrix = cachedTransform.worldToLocalMatrix;
+		// Vertices are built in world space and turned local for the mesh.
+		Matrix4x4 worldToLocalMatrix = cachedTransform.worldToLocalMatrix;
 		
 		int o = 0;
 		int count = trails.Count;
@@ -348,7 +347,7 @@ public class ExtendedTrailRenderer : CachedMonoBehaviour
                         {
                             TrailSection section = ObjectPoolManager.CreateObject<TrailSection>();
                             section.point = pos;
-                            section.time = time;
+                            section.time = now;
 
                             if (n >= 1)
                             {
@@ -390,10 +389,9 @@ public class ExtendedTrailRenderer : CachedMonoBehaviour
 				{
                     // Direction runs from the neighbouring section on one side to the one on the
                     // other; end sections use themselves as one neighbour.
-                    TrailSection curToNextSectionDir = trail.sections[j == 0 ? j : j - 1];
-                    TrailSection curToPrevSectionDir = trail.sections[j == trailCount - 1 ? j : j + 1];
-					Vector3 diff = curToNextSectionDir.point - curToPrevSectionDir.point;
-                    section.direction = diff;
+                    TrailSection previousSection = trail.sections[j == 0 ? j : j - 1];
+                    TrailSection nextSection = trail.sections[j == trailCount - 1 ? j : j + 1];
+                    section.direction = previousSection.point - nextSection.point;
 				}
 
 				if (!alwaysFaces && targetCamera != null)
@@ -425,8 +423,8 @@ public class ExtendedTrailRenderer : CachedMonoBehaviour
 					section.width = halfWidth;
 				}
 
-				trail.vertices[j * 2] = localToWorldMatrix.MultiplyPoint(section.point + section.tangent * halfWidth * widthScale);
-                trail.vertices[j * 2 + 1] = localToWorldMatrix.MultiplyPoint(section.point - section.tangent * halfWidth * widthScale);
+				trail.vertices[j * 2] = worldToLocalMatrix.MultiplyPoint(section.point + section.tangent * halfWidth * widthScale);
+                trail.vertices[j * 2 + 1] = worldToLocalMatrix.MultiplyPoint(section.point - section.tangent * halfWidth * widthScale);
                 cumulativeDist += section.distance;
                 float uvX = 0f;
                 if (animatedUVs)
@@ -553,10 +551,10 @@ public class ExtendedTrailRenderer : CachedMonoBehaviour
     private void UpdateFrame()
     {
         int index = currentFrame;
-        int setX = index % tileX;
+        int column = index % tileX;
         // Frames go row by row, e.g. frame 5 with tileX 4 is column 1, row 1.
-        int setY = (index - setX) / tileX;
-        frame.x = (float)setX / tileX;
-        frame.y = (float)setY / tileY;
+        int row = (index - column) / tileX;
+        frame.x = (float)column / tileX;
+        frame.y = (float)row / tileY;
     }
 }
