@@ -155,7 +155,7 @@ namespace CatHotel
 		{
 			if (Cat && Cat.Record != null)
 			{
-				Animator.SetFloat(energyHash, (float)Cat.Record.Energy);
+				Animator.SetFloat(energyHash, Cat.Record.Energy);
 			}
 		}
 

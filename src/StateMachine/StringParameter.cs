@@ -34,7 +34,7 @@ namespace StateMachine {
 						#else
 					
 						if (getterDelegate == null) {
-							getterDelegate = (Func<string>)TypeExtension.CreatePropertyGetterDelegate<Func<string>>(param, "Value");
+							getterDelegate = TypeExtension.CreatePropertyGetterDelegate<Func<string>>(param, "Value");
 						}
 					
 						return getterDelegate();
@@ -64,7 +64,7 @@ namespace StateMachine {
 						#else
 					
 						if (setterDelegate == null) {
-							setterDelegate = (Action<string>)TypeExtension.CreatePropertySetterDelegate<Action<string>>(param, "Value");
+							setterDelegate = TypeExtension.CreatePropertySetterDelegate<Action<string>>(param, "Value");
 						}
 					
 						setterDelegate(value);
