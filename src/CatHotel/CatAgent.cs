@@ -1002,11 +1002,11 @@ namespace CatHotel
 					// The yaw between the default back-up offset and the direction to the main
 					// camera rotates the offset, so the fallback close-up looks from roughly the
 					// player's side. Vector2.Angle is unsigned, 0 to 180.
-					float dotZX = Vector2.Angle(new Vector2(startLocalOffset.x, startLocalOffset.z), new Vector2(cameraForward.x, cameraForward.z));
+					float yawZX = Vector2.Angle(new Vector2(startLocalOffset.x, startLocalOffset.z), new Vector2(cameraForward.x, cameraForward.z));
 					
-					Quaternion dotZXRot = Quaternion.Euler(0.0f, dotZX, 0.0f);
+					Quaternion yawZXRot = Quaternion.Euler(0.0f, yawZX, 0.0f);
 					
-					position += dotZXRot * startLocalOffset;
+					position += yawZXRot * startLocalOffset;
 					rotation = Quaternion.LookRotation(transform.TransformPoint(rigidbody.centerOfMass) - position);
 				}
 				
@@ -1026,16 +1026,16 @@ namespace CatHotel
 					
 					RaycastHit raycastHit;
 					
-					int dot = 0;
+					int yaw = 0;
 					bool validResult = false;
 					
 					// Tries yaw steps of 10 degrees, 37 in total, for a spot where a sphere fits
 					// and whose cast first hits something on the "Cat" layer. If none is found,
 					// the last tried offset is used.
-					while(!validResult && dot <= 360)
+					while(!validResult && yaw <= 360)
 					{
-						Quaternion dotRot = Quaternion.Euler(0.0f, dot, 0.0f);
-						offset = position + dotRot * localOffset;
+						Quaternion yawRot = Quaternion.Euler(0.0f, yaw, 0.0f);
+						offset = position + yawRot * localOffset;
 						
 						Vector3 direction = position - offset;
 						
@@ -1045,11 +1045,11 @@ namespace CatHotel
 						
 						if(raycastHit.collider == null || hitOverlay)
 						{
-							dot += 10;
+							yaw += 10;
 						}
 						else if(raycastHit.collider.gameObject.layer != LayerMask.NameToLayer(activateTag))
 						{
-							dot += 10;
+							yaw += 10;
 						}
 						else
 						{

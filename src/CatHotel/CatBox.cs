@@ -430,11 +430,11 @@ namespace CatHotel
 				int days = cat.Record.MissionRecord.missionDays - cat.Record.CurrentDay + 1;
 				int tens = (days / 10) % 10;
 				// Any part above 99 goes into the ones digit, so 105 shows as 0 and 105.
-				int single = days - tens * 10;
+				int ones = days - tens * 10;
 
 				daysLabel.text = Localizer.Get("Mission.Progress.Days").ToUpper();
 				daysLeftLabel.text = tens.IntToStringCulture();
-				daysRightLabel.text = single.IntToStringCulture();
+				daysRightLabel.text = ones.IntToStringCulture();
 
 				bool showWellBeingIcon = cat.Record.MissionRecord.HasTarget(CatPropertyType.WellBeing);
 				bool showFunIcon = cat.Record.MissionRecord.HasTarget(CatPropertyType.Fun);
@@ -547,8 +547,8 @@ namespace CatHotel
 		public void OnMiniGameTarget(IMiniGame miniGame) {
 		}
 
-		public void GetCameraTarget(IMiniGame miniGame, Camera source, out Vector3 postion, out Quaternion rotation, out float? fov, out float? farPlane, out CameraState.Type state) {
-			postion = CatBoxCamera.transform.position;
+		public void GetCameraTarget(IMiniGame miniGame, Camera source, out Vector3 position, out Quaternion rotation, out float? fov, out float? farPlane, out CameraState.Type state) {
+			position = CatBoxCamera.transform.position;
 			rotation = CatBoxCamera.transform.rotation;
 			fov = CatBoxCamera.fieldOfView;
 			farPlane = CatBoxCamera.farClipPlane;
@@ -728,16 +728,16 @@ namespace CatHotel
 		public void UpdateAutomatics () {
 			if (Cat != null) {
 				// Assumes all three decorations and both bowls exist whenever a cat is assigned.
-				int itemId1 = feedingBowlDecoration.CurrentVariation;
-				if (MonoBehaviourSingleton<ItemSystem>.Instance.GetItem (itemId1).IsAutomatic) {
+				int feedingBowlItemId = feedingBowlDecoration.CurrentVariation;
+				if (MonoBehaviourSingleton<ItemSystem>.Instance.GetItem (feedingBowlItemId).IsAutomatic) {
 					FeedingBowl.FillBowl ();
 				}
-				int itemId2 = drinkingBowlDecoration.CurrentVariation;
-				if (MonoBehaviourSingleton<ItemSystem>.Instance.GetItem (itemId2).IsAutomatic) {
+				int drinkingBowlItemId = drinkingBowlDecoration.CurrentVariation;
+				if (MonoBehaviourSingleton<ItemSystem>.Instance.GetItem (drinkingBowlItemId).IsAutomatic) {
 					DrinkingBowl.FillBowl ();
 				}
-				int itemId3 = litterBoxDecoration.CurrentVariation;
-				if (MonoBehaviourSingleton<ItemSystem>.Instance.GetItem (itemId3).IsAutomatic) {
+				int litterBoxItemId = litterBoxDecoration.CurrentVariation;
+				if (MonoBehaviourSingleton<ItemSystem>.Instance.GetItem (litterBoxItemId).IsAutomatic) {
 					CleanLitterBox ();
 				}
 			}

@@ -184,12 +184,12 @@ namespace CatHotel
 			var catObjects = GameObject.FindObjectsOfType<CatAgent>();
 			foreach(var catObject in catObjects)
 			{
-				var catObject_WorldObjectData = new WorldObjectData();
-				catObject_WorldObjectData.Position = catObject.transform.position;
-				catObject_WorldObjectData.Rotation = catObject.transform.rotation;
-				catObject_WorldObjectData.userData = new WorldObjectUserData();
-				catObject.WriteUserData(ref catObject_WorldObjectData.userData);
-				result.Add(catObject_WorldObjectData);
+				var catObjectData = new WorldObjectData();
+				catObjectData.Position = catObject.transform.position;
+				catObjectData.Rotation = catObject.transform.rotation;
+				catObjectData.userData = new WorldObjectUserData();
+				catObject.WriteUserData(ref catObjectData.userData);
+				result.Add(catObjectData);
 			}
 
 			return result.ToArray();

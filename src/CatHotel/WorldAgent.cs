@@ -151,11 +151,11 @@ namespace CatHotel
             // within about 2.24 units of the destination.
             if (ScareOthers)
             {
-                var obj = FindClosestByTag(worldPosition, "Cat", 5f);
-                if (obj != null)
+                var closestCat = FindClosestByTag(worldPosition, "Cat", 5f);
+                if (closestCat != null)
                 {
-                    CatAgent c = obj.GetComponent<CatAgent>();
-                    c.Flee(cachedTransform.position);
+                    CatAgent cat = closestCat.GetComponent<CatAgent>();
+                    cat.Flee(cachedTransform.position);
                 }
             }
 
