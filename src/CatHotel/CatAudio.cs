@@ -148,7 +148,7 @@ namespace CatHotel
             }
 
             if (audioObject) {
-                AudioObjectComponent audioInstance = AudioManager.Play(audioObject, cachedTransform);
+                AudioManager.Play(audioObject, cachedTransform);
             } else {
                 Debug.LogWarning("CatAudio: jump sound is not assigned.", this);
             }
@@ -169,7 +169,7 @@ namespace CatHotel
             }
 
             if (audioObject) {
-                AudioObjectComponent audioInstance = AudioManager.Play(audioObject, cachedTransform);
+                AudioManager.Play(audioObject, cachedTransform);
             } else {
                 Debug.LogWarning("CatAudio: landing sound is not assigned.", this);
             }

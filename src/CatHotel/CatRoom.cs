@@ -59,9 +59,7 @@ namespace CatHotel
 		/// </summary>
 		public override bool WriteUserData(ref WorldObjectUserData data)
 		{
-			bool changed = base.WriteUserData(ref data);
-
-			return changed;
+			return base.WriteUserData(ref data);
 		}
 	}
 }

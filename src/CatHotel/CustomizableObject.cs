@@ -203,7 +203,6 @@ namespace CatHotel
         /// </summary>
         public override bool WriteUserData(ref WorldObjectUserData data)
         {
-            Type type = GetType();
             FieldInfo[] fields = GetType().GetFields(typeof(Decoration), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
             for (int i = 0, count = fields.Length; i < count; i++)
             {
