@@ -333,7 +333,7 @@ namespace CatHotel
         /// </summary>
         public DecorationError Decorate(Player player, SerializableItem item)
         {
-            DecorationError error = 0;
+            DecorationError error = DecorationError.None;
             if (!player.OwnsItem(item))
             {
                 error |= DecorationError.PlayerDoesNotOwnItem;
@@ -349,7 +349,7 @@ namespace CatHotel
             {
                 // Applying the item that is already current returns no error and fires no quest
                 // updates.
-                if (error == 0 && decoration.CurrentVariation != item.Id)
+                if (error == DecorationError.None && decoration.CurrentVariation != item.Id)
                 {
                     decoration.SetCurrentVariation(item.Id, this, true);
 
