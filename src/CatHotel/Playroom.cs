@@ -105,7 +105,7 @@ namespace CatHotel
 			for (int i = 0; i < smasherDecorations.Length; i++) {
 				// Each decoration's Item is cast to MiniGameItem; each one is shown only while the
 				// player owns that item.
-				bool isAvailable = LocalPlayer.Instance.OwnsItem( (MiniGameItem) smasherDecorations[i].Item );
+				bool isAvailable = LocalPlayer.Instance.OwnsItem( smasherDecorations[i].Item );
 				smasherDecorations[i].cachedGameObject.SetActive( isAvailable );
 			}
 		}

@@ -27,9 +27,9 @@ namespace StateMachine
                 {
                     if (param == null)
                     {
-                        param = (NamedParameter)stateMachine.GetPrameter(this.Reference);
+                        param = stateMachine.GetPrameter(this.Reference);
                         if (param == null)
-                            param = (NamedParameter)GlobalParameterCollection.GetParameter(this.Reference);
+                            param = GlobalParameterCollection.GetParameter(this.Reference);
                     }
 
                     if (param != null)
@@ -57,9 +57,9 @@ namespace StateMachine
                 {
                     if (param == null)
                     {
-                        param = (NamedParameter)stateMachine.GetPrameter(this.Reference);
+                        param = stateMachine.GetPrameter(this.Reference);
                         if (param == null)
-                            param = (NamedParameter)GlobalParameterCollection.GetParameter(this.Reference);
+                            param = GlobalParameterCollection.GetParameter(this.Reference);
                     }
 
                     if (param != null)
