@@ -286,12 +286,12 @@ namespace CatHotel
             // The value is kept between 0 and 1. Linear speed is scaled by the full NavMesh speed
             // and turning speed counts half, so a cat turning on the spot still makes movement
             // sound.
-            float movementQuatity = Mathf.Clamp01(Mathf.Abs(CurrentSpeed) / maximumSpeed
+            float movementQuantity = Mathf.Clamp01(Mathf.Abs(CurrentSpeed) / maximumSpeed
 			                                      + Mathf.Abs(CurrentAngularSpeed) * 0.5f);
 			string groundTag = LastGroundHit.collider ? LastGroundHit.collider.tag : null;
 
 			Audio.SetMovement(IsGrounded && !IsSleeping,
-			                  movementQuatity,
+			                  movementQuantity,
 			                  IsGrounded ? groundTag : null);
 		}
 		
