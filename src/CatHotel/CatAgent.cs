@@ -190,17 +190,17 @@ namespace CatHotel
 			get
 			{
 				CatAgent[] cats = FindObjectsOfType<CatAgent>();
-				var n = cats.Length;
+				var catCount = cats.Length;
 				// Box ids wrap around: box 1's previous is the box whose id equals the number of
 				// cats found. With 4 cats, box 1 goes to 4. This assumes ids run 1..n with no
 				// gaps; otherwise null is returned.
-				var prevId = CatBox.Id - 1 >= 1 ? CatBox.Id - 1 : n;
-				for (int i = 0; i < n; i++)
+				var prevId = CatBox.Id - 1 >= 1 ? CatBox.Id - 1 : catCount;
+				for (int i = 0; i < catCount; i++)
 				{
-					CatAgent c = cats[i];
-					if (c.CatBox.Id == prevId)
+					CatAgent cat = cats[i];
+					if (cat.CatBox.Id == prevId)
 					{
-						return c;
+						return cat;
 					}
 				}
 				return null;
@@ -213,15 +213,15 @@ namespace CatHotel
 			get
 			{
 				CatAgent[] cats = FindObjectsOfType<CatAgent>();
-				var n = cats.Length;
+				var catCount = cats.Length;
 				// Wraps from the highest id back to 1; with 4 cats, box 4 goes to 1.
-				var nextId = CatBox.Id + 1 <= n ? CatBox.Id + 1 : 1;
-				for (int i = 0; i < n; i++)
+				var nextId = CatBox.Id + 1 <= catCount ? CatBox.Id + 1 : 1;
+				for (int i = 0; i < catCount; i++)
 				{
-					CatAgent c = cats[i];
-					if (c.CatBox.Id == nextId)
+					CatAgent cat = cats[i];
+					if (cat.CatBox.Id == nextId)
 					{
-						return c;
+						return cat;
 					}
 				}
 				return null;

@@ -412,18 +412,18 @@ namespace CatHotel
         /// </summary>
         GameObject FindClosestByTag(Vector3 targetPosition, string tag, float radius = 0)
         {
-            var objs = GameObject.FindGameObjectsWithTag(tag);
+            var taggedObjects = GameObject.FindGameObjectsWithTag(tag);
             GameObject closest = null;
             float closestSqrMag = Mathf.Infinity;
             Vector3 position = targetPosition;
-            foreach (var o in objs)
+            foreach (var taggedObject in taggedObjects)
             {
-                Vector3 diff = o.transform.position - position;
+                Vector3 diff = taggedObject.transform.position - position;
                 float curDistance = diff.sqrMagnitude;
 
-                if (curDistance <= radius && curDistance < closestSqrMag && o.transform != cachedTransform)
+                if (curDistance <= radius && curDistance < closestSqrMag && taggedObject.transform != cachedTransform)
                 {
-                    closest = o;
+                    closest = taggedObject;
                     closestSqrMag = curDistance;
                 }
             }
