@@ -42,13 +42,13 @@ namespace CatHotel
 				GameObject instance = GameObjectPool.Instantiate(prefab, target.transform, target.bounds.center);
 				instances.Add(instance);
 
-				List<GameObject> list;
-				if (!playingEffects.TryGetValue(target, out list))
+				List<GameObject> colliderEffects;
+				if (!playingEffects.TryGetValue(target, out colliderEffects))
 				{
-					list = new List<GameObject>();
-					playingEffects[target] = list;
+					colliderEffects = new List<GameObject>();
+					playingEffects[target] = colliderEffects;
 				}
-				list.Add(instance);
+				colliderEffects.Add(instance);
 			}
 			return instances;
 		}
@@ -62,10 +62,10 @@ namespace CatHotel
 			List<GameObject> stopped = new List<GameObject>();
 			for (int i = 0; i < at.Length; ++i)
 			{
-				List<GameObject> list;
-				if (playingEffects.TryGetValue(at[i], out list))
+				List<GameObject> colliderEffects;
+				if (playingEffects.TryGetValue(at[i], out colliderEffects))
 				{
-					stopped.AddRange(list);
+					stopped.AddRange(colliderEffects);
 					playingEffects.Remove(at[i]);
 				}
 			}

@@ -63,8 +63,8 @@ namespace CatHotel
 					MiniGameCatPropertiesChange.Data change = changes[i];
 					UICatMessage message = GameObjectPool.Instantiate(messagePrefab.gameObject, uiParent).GetComponent<UICatMessage>();
 					message.target = cachedTransform;
-					string text = (change.value > 0 ? "+" : string.Empty) + change.value;
-					message.UpdateData(text, UIResourceManager.Instance ? UIResourceManager.Instance.GetCatPropertyTypeIcon(change.target) : null);
+					string changeText = (change.value > 0 ? "+" : string.Empty) + change.value;
+					message.UpdateData(changeText, UIResourceManager.Instance ? UIResourceManager.Instance.GetCatPropertyTypeIcon(change.target) : null);
 					message.Bounce(duration);
 				}
 			}
