@@ -190,17 +190,17 @@ namespace CatHotel
 			get
 			{
 				CatAgent[] cats = FindObjectsOfType<CatAgent>();
-				var n = cats.Length;
+				var catCount = cats.Length;
 				// Box ids wrap around: box 1's previous is the box whose id equals the number of
 				// cats found. With 4 cats, box 1 goes to 4. This assumes ids run 1..n with no
 				// gaps; otherwise null is returned.
-				var prevId = CatBox.Id - 1 >= 1 ? CatBox.Id - 1 : n;
-				for (int i = 0; i < n; i++)
+				var prevId = CatBox.Id - 1 >= 1 ? CatBox.Id - 1 : catCount;
+				for (int i = 0; i < catCount; i++)
 				{
-					CatAgent c = cats[i];
-					if (c.CatBox.Id == prevId)
+					CatAgent cat = cats[i];
+					if (cat.CatBox.Id == prevId)
 					{
-						return c;
+						return cat;
 					}
 				}
 				return null;
@@ -213,15 +213,15 @@ namespace CatHotel
 			get
 			{
 				CatAgent[] cats = FindObjectsOfType<CatAgent>();
-				var n = cats.Length;
+				var catCount = cats.Length;
 				// Wraps from the highest id back to 1; with 4 cats, box 4 goes to 1.
-				var nextId = CatBox.Id + 1 <= n ? CatBox.Id + 1 : 1;
-				for (int i = 0; i < n; i++)
+				var nextId = CatBox.Id + 1 <= catCount ? CatBox.Id + 1 : 1;
+				for (int i = 0; i < catCount; i++)
 				{
-					CatAgent c = cats[i];
-					if (c.CatBox.Id == nextId)
+					CatAgent cat = cats[i];
+					if (cat.CatBox.Id == nextId)
 					{
-						return c;
+						return cat;
 					}
 				}
 				return null;
@@ -286,12 +286,12 @@ namespace CatHotel
             // The value is kept between 0 and 1. Linear speed is scaled by the full NavMesh speed
             // and turning speed counts half, so a cat turning on the spot still makes movement
             // sound.
-            float movementQuatity = Mathf.Clamp01(Mathf.Abs(CurrentSpeed) / maximumSpeed
+            float movementQuantity = Mathf.Clamp01(Mathf.Abs(CurrentSpeed) / maximumSpeed
 			                                      + Mathf.Abs(CurrentAngularSpeed) * 0.5f);
 			string groundTag = LastGroundHit.collider ? LastGroundHit.collider.tag : null;
 
 			Audio.SetMovement(IsGrounded && !IsSleeping,
-			                  movementQuatity,
+			                  movementQuantity,
 			                  IsGrounded ? groundTag : null);
 		}
 		
@@ -1002,11 +1002,11 @@ namespace CatHotel
 					// The yaw between the default back-up offset and the direction to the main
 					// camera rotates the offset, so the fallback close-up looks from roughly the
 					// player's side. Vector2.Angle is unsigned, 0 to 180.
-					float dotZX = Vector2.Angle(new Vector2(startLocalOffset.x, startLocalOffset.z), new Vector2(cameraForward.x, cameraForward.z));
+					float yawZX = Vector2.Angle(new Vector2(startLocalOffset.x, startLocalOffset.z), new Vector2(cameraForward.x, cameraForward.z));
 					
-					Quaternion dotZXRot = Quaternion.Euler(0.0f, dotZX, 0.0f);
+					Quaternion yawZXRot = Quaternion.Euler(0.0f, yawZX, 0.0f);
 					
-					position += dotZXRot * startLocalOffset;
+					position += yawZXRot * startLocalOffset;
 					rotation = Quaternion.LookRotation(transform.TransformPoint(rigidbody.centerOfMass) - position);
 				}
 				
@@ -1026,16 +1026,16 @@ namespace CatHotel
 					
 					RaycastHit raycastHit;
 					
-					int dot = 0;
+					int yaw = 0;
 					bool validResult = false;
 					
 					// Tries yaw steps of 10 degrees, 37 in total, for a spot where a sphere fits
 					// and whose cast first hits something on the "Cat" layer. If none is found,
 					// the last tried offset is used.
-					while(!validResult && dot <= 360)
+					while(!validResult && yaw <= 360)
 					{
-						Quaternion dotRot = Quaternion.Euler(0.0f, dot, 0.0f);
-						offset = position + dotRot * localOffset;
+						Quaternion yawRot = Quaternion.Euler(0.0f, yaw, 0.0f);
+						offset = position + yawRot * localOffset;
 						
 						Vector3 direction = position - offset;
 						
@@ -1045,11 +1045,11 @@ namespace CatHotel
 						
 						if(raycastHit.collider == null || hitOverlay)
 						{
-							dot += 10;
+							yaw += 10;
 						}
 						else if(raycastHit.collider.gameObject.layer != LayerMask.NameToLayer(activateTag))
 						{
-							dot += 10;
+							yaw += 10;
 						}
 						else
 						{
