@@ -318,7 +318,7 @@ namespace CatHotel.MiniGames
                     PlaySuccessAudio(); // This has to be before the cat properties changed to fix the issue with audio ducking
                     MiniGameCatPropertiesChange.ApplyValuesToCat(cachedTarget.Record, clone, true, false, () =>
                     {
-                        MonoBehaviourSingleton<GlobalQuestManager>.Instance.ProcessValueChange(GlobalQuestTargetType.PlayMinigame, 1, 1, MiniGameType.Care.ToString());
+                        MonoBehaviourSingleton<GlobalQuestManager>.Instance.ProcessValueChange(GlobalQuestTargetType.PlayMinigame, 1, (int)MiniGameType.Care, MiniGameType.Care.ToString());
 
                         // After completion the cat goes on to the cat-box game if it is in a box,
                         // and otherwise to the outdoor game.

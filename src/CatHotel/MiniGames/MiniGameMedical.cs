@@ -253,7 +253,7 @@ namespace CatHotel.MiniGames
                                 {
                                     // The quest progress is reported only after the property
                                     // changes have been applied.
-                                    MonoBehaviourSingleton<GlobalQuestManager>.Instance.ProcessValueChange(GlobalQuestTargetType.PlayMinigame, 1, 2, MiniGameType.Medical.ToString());
+                                    MonoBehaviourSingleton<GlobalQuestManager>.Instance.ProcessValueChange(GlobalQuestTargetType.PlayMinigame, 1, (int)MiniGameType.Medical, MiniGameType.Medical.ToString());
 
                                     Complete((miniGame) =>
                                     {

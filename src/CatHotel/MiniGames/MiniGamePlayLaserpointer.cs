@@ -631,7 +631,7 @@ namespace CatHotel.MiniGames
                                                                                                   // meaning at least perfectGameObjects toys were hit.
                                                                                                   if (ObjectsHit >= perfectGameObjects)
                                                                                                   {
-                                                                                                      MonoBehaviourSingleton<GlobalQuestManager>.Instance.ProcessValueChange(GlobalQuestTargetType.PlayMinigame, 1, 3, nameof(MiniGameType.PlayLaserpointer));
+                                                                                                      MonoBehaviourSingleton<GlobalQuestManager>.Instance.ProcessValueChange(GlobalQuestTargetType.PlayMinigame, 1, (int)MiniGameType.PlayLaserpointer, nameof(MiniGameType.PlayLaserpointer));
                                                                                                   }
 
                                                                                                   if (MonoBehaviourSingleton<TutorialManager>.Instance.CurrentTutorialStep == TutorialStep.Laserpointer)

@@ -427,7 +427,7 @@ namespace CatHotel.MiniGames
 										// Quest progress is only counted when every item in the
 										// round was smashed.
 										if (totalSmashed == itemsToSmash)
-											MonoBehaviourSingleton<GlobalQuestManager>.Instance.ProcessValueChange(GlobalQuestTargetType.PlayMinigame, 1, 4, MiniGameType.PlaySmasher.ToString());
+											MonoBehaviourSingleton<GlobalQuestManager>.Instance.ProcessValueChange(GlobalQuestTargetType.PlayMinigame, 1, (int)MiniGameType.PlaySmasher, MiniGameType.PlaySmasher.ToString());
 
 										Complete((IMiniGame miniGame) =>
 										{
