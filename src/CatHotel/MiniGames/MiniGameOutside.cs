@@ -72,9 +72,7 @@ namespace CatHotel.MiniGames
 
         public override MiniGameStartError CheckStart(IMiniGameTarget target, object context = null)
         {
-            var error = (MiniGameStartError)0;
-
-            return error;
+            return MiniGameStartError.None;
         }
 
         protected override System.Collections.IEnumerator StartSequence(Action onCompleted)

@@ -424,9 +424,7 @@ namespace CatHotel.MiniGames
 
         private LaserpointerError InitializeLaserpointer()
         {
-            LaserpointerError error = LaserpointerError.None;
-                        
-            return error;
+            return LaserpointerError.None;
         }
 
         private void HandleReachedMoveTarget()

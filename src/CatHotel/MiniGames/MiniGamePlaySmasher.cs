@@ -267,7 +267,7 @@ namespace CatHotel.MiniGames
 
 			// Starts with no flags set and ORs in every owned item type, so only owned types can
 			// be spawned.
-			SmasherItemType possibleTypes = (SmasherItemType)0;
+			SmasherItemType possibleTypes = SmasherItemType.None;
 			for (int i = 0; i < ownedItems.Count; i++)
 				possibleTypes |= ((SmasherItem)ownedItems[i]).ItemType;
 
