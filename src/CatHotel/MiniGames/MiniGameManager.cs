@@ -160,7 +160,7 @@ namespace CatHotel.MiniGames
 		public static object GetMiniGame(Type type)
 		{
 			FieldInfo[] fields = TypeExtension.GetFields(typeof(MiniGameManager), type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (fields.Length > 0 && (bool)MonoBehaviourSingleton<MiniGameManager>.Instance)
+			if (fields.Length > 0 && MonoBehaviourSingleton<MiniGameManager>.Instance)
 			{
 				return fields[0].GetValue(MonoBehaviourSingleton<MiniGameManager>.Instance);
 			}
@@ -270,7 +270,7 @@ namespace CatHotel.MiniGames
 				Camera targetCamera = medicalroom.Camera;
 				// HideCurrentMenu is set to true only when the menu being left is GameView, so the
 				// shutter mask knows whether a menu was hidden for this switch.
-				if ((bool)MonoBehaviourSingleton<MenuManager>.Instance.currentMenu && MonoBehaviourSingleton<MenuManager>.Instance.currentMenu.name == "GameView")
+				if (MonoBehaviourSingleton<MenuManager>.Instance.currentMenu && MonoBehaviourSingleton<MenuManager>.Instance.currentMenu.name == "GameView")
 				{
 					MonoBehaviourSingleton<MenuManager>.Instance.DeactivateMenu("GameView");
 					MonoBehaviourSingleton<UIShutterMask>.Instance.HideCurrentMenu = true;

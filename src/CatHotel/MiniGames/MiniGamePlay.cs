@@ -124,7 +124,7 @@ namespace CatHotel.MiniGames
 				lastTargetPosition = cachedTarget.cachedTransform.position;
 				lastTargetRotation = cachedTarget.cachedTransform.rotation;
 
-				var playroom = GameObject.FindObjectOfType<Playroom>() as Playroom;
+				var playroom = GameObject.FindObjectOfType<Playroom>();
 				playroom.OverviewDecorationEnabled = false;
 
 				cachedTarget.SetWalkableLayer(CatAgent.WalkableLayer.Playroom);
@@ -178,7 +178,7 @@ namespace CatHotel.MiniGames
 				}
 				else
 				{
-					Playroom playroom = GameObject.FindObjectOfType<Playroom>() as Playroom;
+					Playroom playroom = GameObject.FindObjectOfType<Playroom>();
 					playroom.OverviewDecorationEnabled = true;
 
 					// return cat to default state
@@ -277,7 +277,7 @@ namespace CatHotel.MiniGames
 		/// </summary>
 		public void SubMiniGameFinished(Action onShutterComplete = null)
 		{
-			var playroom = GameObject.FindObjectOfType<Playroom>() as Playroom;
+			var playroom = GameObject.FindObjectOfType<Playroom>();
 
 			// load playroom
 			UIShutterMask mask = MonoBehaviourSingleton<UIShutterMask>.Instance;
@@ -424,7 +424,7 @@ namespace CatHotel.MiniGames
 			// after the sub-game or completion calls.
 			currentPlayState = state;
 
-			var playroom = GameObject.FindObjectOfType<Playroom>() as Playroom;
+			var playroom = GameObject.FindObjectOfType<Playroom>();
 
 			switch (currentPlayState)
 			{

@@ -418,8 +418,8 @@ namespace CatHotel.MiniGames
 									// Fun scales with the share smashed: 2 of 3 smashed with a
 									// base Fun of 30 gives 30 * 0.667 = 20 after truncation.
 									// Clamp01 keeps the share within 0 to 1.
-									var funValue = valueChanges.GetValue(CatPropertyType.Fun) * Mathf.Clamp01((float)totalSmashed / (float)itemsToSmash);
-									var scaledChanges = valueChanges.Clone<MiniGameCatPropertiesChange>();
+									var funValue = valueChanges.GetValue(CatPropertyType.Fun) * Mathf.Clamp01((float)totalSmashed / itemsToSmash);
+									var scaledChanges = valueChanges.Clone();
 									scaledChanges.SetValue(CatPropertyType.Fun, (int)funValue);
 
 									MiniGameCatPropertiesChange.ApplyValuesToCat(cachedTarget.Record, scaledChanges, true, FavoriteToyUsed, () =>

@@ -278,8 +278,8 @@ namespace CatHotel.MiniGames
 
 			MonoBehaviourSingleton<UIMessageBox>.Instance.Show(title, message, false, false, () =>
 			{
-				float funValue = valueChanges.GetValue(CatPropertyType.Fun) * Mathf.Clamp01((float)tricksSucceeded / (float)numberOfTricks);
-				MiniGameCatPropertiesChange scaledChanges = valueChanges.Clone<MiniGameCatPropertiesChange>();
+				float funValue = valueChanges.GetValue(CatPropertyType.Fun) * Mathf.Clamp01((float)tricksSucceeded / numberOfTricks);
+				MiniGameCatPropertiesChange scaledChanges = valueChanges.Clone();
 				scaledChanges.SetValue(CatPropertyType.Fun, (int)funValue);
 
 				MiniGameCatPropertiesChange.ApplyValuesToCat(cachedTarget.Record, scaledChanges, true, FavoriteToyUsed, () =>
