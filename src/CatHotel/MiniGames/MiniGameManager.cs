@@ -348,7 +348,7 @@ namespace CatHotel.MiniGames
 			if (to is MiniGameCare)
 			{
 				Careroom careroom = UnityEngine.Object.FindObjectOfType<Careroom>();
-				Camera targetCamera3 = careroom.Camera;
+				Camera targetCamera = careroom.Camera;
 				MonoBehaviourSingleton<MenuManager>.Instance.DeactivateMenu("MiniGameCatBox");
 				// The room camera is applied without animation while the mask covers the screen.
 				// onCompleted runs before the mask is hidden, so the mini-game is set up before it
@@ -356,7 +356,7 @@ namespace CatHotel.MiniGames
 				MonoBehaviourSingleton<UIShutterMask>.Instance.Show(null, delegate
 				{
 					MonoBehaviourSingleton<IsometricCamera>.Instance.SetState(CameraState.Type.Care);
-					MonoBehaviourSingleton<IsometricCamera>.Instance.ApplyCamera(targetCamera3, animate: false, delegate
+					MonoBehaviourSingleton<IsometricCamera>.Instance.ApplyCamera(targetCamera, animate: false, delegate
 					{
 						if (onCompleted != null)
 						{
@@ -370,12 +370,12 @@ namespace CatHotel.MiniGames
 			if (to is MiniGameMedical)
 			{
 				Medicalroom medicalroom = UnityEngine.Object.FindObjectOfType<Medicalroom>();
-				Camera targetCamera4 = medicalroom.Camera;
+				Camera targetCamera = medicalroom.Camera;
 				MonoBehaviourSingleton<MenuManager>.Instance.DeactivateMenu("MiniGameCatBox");
 				MonoBehaviourSingleton<UIShutterMask>.Instance.Show(null, delegate
 				{
 					MonoBehaviourSingleton<IsometricCamera>.Instance.SetState(CameraState.Type.Medical);
-					MonoBehaviourSingleton<IsometricCamera>.Instance.ApplyCamera(targetCamera4, animate: false, delegate
+					MonoBehaviourSingleton<IsometricCamera>.Instance.ApplyCamera(targetCamera, animate: false, delegate
 					{
 						if (onCompleted != null)
 						{
@@ -449,12 +449,12 @@ namespace CatHotel.MiniGames
 			if (to is MiniGameCare)
 			{
 				Careroom careroom = UnityEngine.Object.FindObjectOfType<Careroom>();
-				Camera targetCamera3 = careroom.Camera;
+				Camera targetCamera = careroom.Camera;
 				MonoBehaviourSingleton<MenuManager>.Instance.DeactivateMenu("MiniGameOutside");
 				MonoBehaviourSingleton<UIShutterMask>.Instance.Show(null, delegate
 				{
 					MonoBehaviourSingleton<IsometricCamera>.Instance.SetState(CameraState.Type.Care);
-					MonoBehaviourSingleton<IsometricCamera>.Instance.ApplyCamera(targetCamera3, animate: false, delegate
+					MonoBehaviourSingleton<IsometricCamera>.Instance.ApplyCamera(targetCamera, animate: false, delegate
 					{
 						if (onCompleted != null)
 						{
@@ -468,12 +468,12 @@ namespace CatHotel.MiniGames
 			if (to is MiniGameMedical)
 			{
 				Medicalroom medicalroom = UnityEngine.Object.FindObjectOfType<Medicalroom>();
-				Camera targetCamera4 = medicalroom.Camera;
+				Camera targetCamera = medicalroom.Camera;
 				MonoBehaviourSingleton<MenuManager>.Instance.DeactivateMenu("MiniGameOutside");
 				MonoBehaviourSingleton<UIShutterMask>.Instance.Show(null, delegate
 				{
 					MonoBehaviourSingleton<IsometricCamera>.Instance.SetState(CameraState.Type.Medical);
-					MonoBehaviourSingleton<IsometricCamera>.Instance.ApplyCamera(targetCamera4, animate: false, delegate
+					MonoBehaviourSingleton<IsometricCamera>.Instance.ApplyCamera(targetCamera, animate: false, delegate
 					{
 						if (onCompleted != null)
 						{
