@@ -21,13 +21,13 @@ namespace CatHotel.MiniGames
 		/// Adds each listed delta to the matching cat property, skipping targets with no case here,
 		/// and passes only the nonzero changes on for display.
 		/// </summary>
-		public static void ApplyValuesToCat(CatRecord record, MiniGameCatPropertiesChange value, bool display = true, bool favorite = false, Action onCompleted = null)
+		public static void ApplyValuesToCat(CatRecord record, MiniGameCatPropertiesChange changes, bool display = true, bool favorite = false, Action onCompleted = null)
 		{
 			List<Data> displayList = new List<Data>();
-			int length = value.data.Length;
+			int length = changes.data.Length;
 			for (int i = 0; i < length; ++i)
 			{
-				Data propertyChange = value.data[i];
+				Data propertyChange = changes.data[i];
 				switch (propertyChange.target)
 				{
 					case CatPropertyType.WellBeing:

@@ -493,11 +493,11 @@ namespace CatHotel.MiniGames
             var result = MiniGameStartError.None;
 
             // A direct cast, so a target that is not a CatAgent throws instead of being skipped.
-            var actualtarget = (CatAgent)target;
-            if (actualtarget)
+            var catAgent = (CatAgent)target;
+            if (catAgent)
             {
                 int energy = valueChanges.GetValue(CatPropertyType.Energy);
-                if ((actualtarget.Record.Energy + energy) < 0)
+                if ((catAgent.Record.Energy + energy) < 0)
                 {
                     result |= MiniGameStartError.ToTired;
                 }
@@ -602,9 +602,9 @@ namespace CatHotel.MiniGames
             MonoBehaviourSingleton<TutorialManager>.Instance.onTutorialStepChanged += HandleTutorialStepChangedEvent;
 
             var medRoom = UnityEngine.Object.FindObjectOfType<Medicalroom>();
-            var cameraPosition = TutorialManager.TransformWorldObjectPosition(cachedTarget.cachedTransform, medRoom.Camera);
+            var tapPosition = TutorialManager.TransformWorldObjectPosition(cachedTarget.cachedTransform, medRoom.Camera);
             // Shows the tap hint over the cat, projected through the medical room camera.
-            TutorialManager.ShowTutorialTap(cameraPosition, -1);
+            TutorialManager.ShowTutorialTap(tapPosition, -1);
         }
 
         private void ShowPettingTutorial()

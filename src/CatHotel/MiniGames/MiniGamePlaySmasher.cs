@@ -397,20 +397,20 @@ namespace CatHotel.MiniGames
 					MonoBehaviourSingleton<MenuManager>.Instance.DeactivateMenu(
 						"MiniGamePlaySmasher", (Menu m) =>
 						{
-							var localizedTargetTypeText = Localizer.Get(dialogTitle.LocaID);
-							localizedTargetTypeText = localizedTargetTypeText.Substitute("{MINIGAMETYPE}", MiniGameManager.GetLocalizedTargetTypeName(MiniGameType));
+							var dialogMessageTitle = Localizer.Get(dialogTitle.LocaID);
+							dialogMessageTitle = dialogMessageTitle.Substitute("{MINIGAMETYPE}", MiniGameManager.GetLocalizedTargetTypeName(MiniGameType));
 
 							// Any single smash counts as a finish; zero smashes shows the failed
 							// message.
 							var localizedMessageIdentifier = totalSmashed > 0 ? dialogFinishMessage.LocaID : dialogFailedMessage.LocaID;
-							var localizedMessageType = Localizer.Get(localizedMessageIdentifier);
-							localizedMessageType = localizedMessageType.Substitute(new System.Collections.Generic.Dictionary<string, string> { { "{AMOUNT}", totalSmashed.ToString() }, { "{TARGETAMOUNT}", itemsToSmash.ToString() } });
+							var localizedMessage = Localizer.Get(localizedMessageIdentifier);
+							localizedMessage = localizedMessage.Substitute(new System.Collections.Generic.Dictionary<string, string> { { "{AMOUNT}", totalSmashed.ToString() }, { "{TARGETAMOUNT}", itemsToSmash.ToString() } });
 
 							ParentMiniGame.PlaySubMiniGameFinishedSound(totalSmashed > 0);
 
 							MonoBehaviourSingleton<UIMessageBox>.Instance.Show(
-								localizedTargetTypeText,
-								localizedMessageType,
+								dialogMessageTitle,
+								localizedMessage,
 								false,
 								false,
 								() =>
