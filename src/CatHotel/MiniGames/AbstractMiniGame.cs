@@ -96,13 +96,13 @@ namespace CatHotel.MiniGames
             onCanceled?.Invoke(this);
         }
 
-        public void Complete(Action<IMiniGame> onCompleded = null)
+        public void Complete(Action<IMiniGame> onCompleted = null)
         {
             // As with Cancel, Completed is immediately followed by None unless OnCompleted is
             // overridden without calling base.
             SetState(MiniGameState.Completed);
             OnCompleted();
-            onCompleded?.Invoke(this);
+            onCompleted?.Invoke(this);
         }
 
         protected virtual void OnCanceled()

@@ -159,8 +159,8 @@ namespace CatHotel.MiniGames
         /// <summary>
         /// Complete and valid the mini-game (if favorite toy used, then report it to the global quests)
         /// </summary>
-        /// <param name="onCompleded">Event called when completed.</param>
-        public virtual void Complete(Action<IMiniGame> onCompleded = null)
+        /// <param name="onCompleted">Event called when completed.</param>
+        public virtual void Complete(Action<IMiniGame> onCompleted = null)
         {
             if (FavoriteToyUsed)
             {
@@ -172,9 +172,9 @@ namespace CatHotel.MiniGames
             this.SetState(MiniGameState.Completed);
             this.OnCompleted();
 
-            if (onCompleded != null)
+            if (onCompleted != null)
             {
-                onCompleded(this);
+                onCompleted(this);
             }
         }
 

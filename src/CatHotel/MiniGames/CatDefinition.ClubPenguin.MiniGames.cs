@@ -37,7 +37,7 @@ namespace CatHotel.MiniGames
         /// <summary>
         /// Callbacks are optional and receive the mini-game that completed or was canceled.
         /// </summary>
-        void Complete(Action<IMiniGame> onCompleded = null);
+        void Complete(Action<IMiniGame> onCompleted = null);
         void Cancel(Action<IMiniGame> onCanceled = null);
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace CatHotel.MiniGames
         /// fov and farPlane are nullable, so a target can leave them without a value.
         /// </summary>
         void GetCameraTarget(IMiniGame miniGame, Camera source,
-            out Vector3 postion, out Quaternion rotation,
+            out Vector3 position, out Quaternion rotation,
             out float? fov, out float? farPlane, out CameraState.Type state);
     }
 

@@ -490,7 +490,7 @@ namespace CatHotel.MiniGames
         /// Projects the touch to the cat's depth, snaps it to the cat's local x = 0 midline, then
         /// casts straight down.
         /// </summary>
-        private Collider GetClosetColliderVertical(Vector2 touchPosition)
+        private Collider GetClosestColliderVertical(Vector2 touchPosition)
         {
 
             Camera camera = Camera.main;

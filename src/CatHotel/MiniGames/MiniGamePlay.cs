@@ -392,7 +392,7 @@ namespace CatHotel.MiniGames
 		}
 
 		/// <summary>
-		/// Invoked when on smahser drop.
+		/// Invoked when on smasher drop.
 		/// </summary>
 		/// <param name="atlas">Atlas.</param>
 		/// <param name="spriteName">Sprite name.</param>

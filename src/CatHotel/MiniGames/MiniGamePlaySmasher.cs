@@ -184,7 +184,7 @@ namespace CatHotel.MiniGames
 			}
 		}
 
-		public void OnSmasherItemHitFLoor(int itemValue = 0)
+		public void OnSmasherItemHitFloor(int itemValue = 0)
 		{
 			totalSmashed++;
 			smashedValue += itemValue;
@@ -228,7 +228,7 @@ namespace CatHotel.MiniGames
 					cachedTarget.Animation.Smash(targets[i]);
 					itemDropping = true;
 
-					// Blocks until OnSmasherItemHitFLoor clears the flag; if the item never
+					// Blocks until OnSmasherItemHitFloor clears the flag; if the item never
 					// reports a floor hit, the sequence never reaches Finished.
 					while (itemDropping)
 						yield return null;

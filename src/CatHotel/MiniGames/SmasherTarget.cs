@@ -129,7 +129,7 @@ namespace CatHotel.MiniGames
             Clear();
             Handheld.Vibrate();
 
-            smasherGame.OnSmasherItemHitFLoor(smasherItem.ItemWorth);
+            smasherGame.OnSmasherItemHitFloor(smasherItem.ItemWorth);
         }
 
         public void Clear()
