@@ -160,7 +160,7 @@ namespace CatHotel.MiniGames
 		public static object GetMiniGame(Type type)
 		{
 			FieldInfo[] fields = TypeExtension.GetFields(typeof(MiniGameManager), type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (fields.Length > 0 && (bool)MonoBehaviourSingleton<MiniGameManager>.Instance)
+			if (fields.Length > 0 && MonoBehaviourSingleton<MiniGameManager>.Instance)
 			{
 				return fields[0].GetValue(MonoBehaviourSingleton<MiniGameManager>.Instance);
 			}
@@ -270,7 +270,7 @@ namespace CatHotel.MiniGames
 				Camera targetCamera = medicalroom.Camera;
 				// HideCurrentMenu is set to true only when the menu being left is GameView, so the
 				// shutter mask knows whether a menu was hidden for this switch.
-				if ((bool)MonoBehaviourSingleton<MenuManager>.Instance.currentMenu && MonoBehaviourSingleton<MenuManager>.Instance.currentMenu.name == "GameView")
+				if (MonoBehaviourSingleton<MenuManager>.Instance.currentMenu && MonoBehaviourSingleton<MenuManager>.Instance.currentMenu.name == "GameView")
 				{
 					MonoBehaviourSingleton<MenuManager>.Instance.DeactivateMenu("GameView");
 					MonoBehaviourSingleton<UIShutterMask>.Instance.HideCurrentMenu = true;
@@ -348,7 +348,7 @@ namespace CatHotel.MiniGames
 			if (to is MiniGameCare)
 			{
 				Careroom careroom = UnityEngine.Object.FindObjectOfType<Careroom>();
-				Camera targetCamera3 = careroom.Camera;
+				Camera targetCamera = careroom.Camera;
 				MonoBehaviourSingleton<MenuManager>.Instance.DeactivateMenu("MiniGameCatBox");
 				// The room camera is applied without animation while the mask covers the screen.
 				// onCompleted runs before the mask is hidden, so the mini-game is set up before it
@@ -356,7 +356,7 @@ namespace CatHotel.MiniGames
 				MonoBehaviourSingleton<UIShutterMask>.Instance.Show(null, delegate
 				{
 					MonoBehaviourSingleton<IsometricCamera>.Instance.SetState(CameraState.Type.Care);
-					MonoBehaviourSingleton<IsometricCamera>.Instance.ApplyCamera(targetCamera3, animate: false, delegate
+					MonoBehaviourSingleton<IsometricCamera>.Instance.ApplyCamera(targetCamera, animate: false, delegate
 					{
 						if (onCompleted != null)
 						{
@@ -370,12 +370,12 @@ namespace CatHotel.MiniGames
 			if (to is MiniGameMedical)
 			{
 				Medicalroom medicalroom = UnityEngine.Object.FindObjectOfType<Medicalroom>();
-				Camera targetCamera4 = medicalroom.Camera;
+				Camera targetCamera = medicalroom.Camera;
 				MonoBehaviourSingleton<MenuManager>.Instance.DeactivateMenu("MiniGameCatBox");
 				MonoBehaviourSingleton<UIShutterMask>.Instance.Show(null, delegate
 				{
 					MonoBehaviourSingleton<IsometricCamera>.Instance.SetState(CameraState.Type.Medical);
-					MonoBehaviourSingleton<IsometricCamera>.Instance.ApplyCamera(targetCamera4, animate: false, delegate
+					MonoBehaviourSingleton<IsometricCamera>.Instance.ApplyCamera(targetCamera, animate: false, delegate
 					{
 						if (onCompleted != null)
 						{
@@ -449,12 +449,12 @@ namespace CatHotel.MiniGames
 			if (to is MiniGameCare)
 			{
 				Careroom careroom = UnityEngine.Object.FindObjectOfType<Careroom>();
-				Camera targetCamera3 = careroom.Camera;
+				Camera targetCamera = careroom.Camera;
 				MonoBehaviourSingleton<MenuManager>.Instance.DeactivateMenu("MiniGameOutside");
 				MonoBehaviourSingleton<UIShutterMask>.Instance.Show(null, delegate
 				{
 					MonoBehaviourSingleton<IsometricCamera>.Instance.SetState(CameraState.Type.Care);
-					MonoBehaviourSingleton<IsometricCamera>.Instance.ApplyCamera(targetCamera3, animate: false, delegate
+					MonoBehaviourSingleton<IsometricCamera>.Instance.ApplyCamera(targetCamera, animate: false, delegate
 					{
 						if (onCompleted != null)
 						{
@@ -468,12 +468,12 @@ namespace CatHotel.MiniGames
 			if (to is MiniGameMedical)
 			{
 				Medicalroom medicalroom = UnityEngine.Object.FindObjectOfType<Medicalroom>();
-				Camera targetCamera4 = medicalroom.Camera;
+				Camera targetCamera = medicalroom.Camera;
 				MonoBehaviourSingleton<MenuManager>.Instance.DeactivateMenu("MiniGameOutside");
 				MonoBehaviourSingleton<UIShutterMask>.Instance.Show(null, delegate
 				{
 					MonoBehaviourSingleton<IsometricCamera>.Instance.SetState(CameraState.Type.Medical);
-					MonoBehaviourSingleton<IsometricCamera>.Instance.ApplyCamera(targetCamera4, animate: false, delegate
+					MonoBehaviourSingleton<IsometricCamera>.Instance.ApplyCamera(targetCamera, animate: false, delegate
 					{
 						if (onCompleted != null)
 						{

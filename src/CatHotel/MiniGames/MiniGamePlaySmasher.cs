@@ -184,7 +184,7 @@ namespace CatHotel.MiniGames
 			}
 		}
 
-		public void OnSmasherItemHitFLoor(int itemValue = 0)
+		public void OnSmasherItemHitFloor(int itemValue = 0)
 		{
 			totalSmashed++;
 			smashedValue += itemValue;
@@ -228,7 +228,7 @@ namespace CatHotel.MiniGames
 					cachedTarget.Animation.Smash(targets[i]);
 					itemDropping = true;
 
-					// Blocks until OnSmasherItemHitFLoor clears the flag; if the item never
+					// Blocks until OnSmasherItemHitFloor clears the flag; if the item never
 					// reports a floor hit, the sequence never reaches Finished.
 					while (itemDropping)
 						yield return null;
@@ -267,7 +267,7 @@ namespace CatHotel.MiniGames
 
 			// Starts with no flags set and ORs in every owned item type, so only owned types can
 			// be spawned.
-			SmasherItemType possibleTypes = (SmasherItemType)0;
+			SmasherItemType possibleTypes = SmasherItemType.None;
 			for (int i = 0; i < ownedItems.Count; i++)
 				possibleTypes |= ((SmasherItem)ownedItems[i]).ItemType;
 
@@ -397,20 +397,20 @@ namespace CatHotel.MiniGames
 					MonoBehaviourSingleton<MenuManager>.Instance.DeactivateMenu(
 						"MiniGamePlaySmasher", (Menu m) =>
 						{
-							var localizedTargetTypeText = Localizer.Get(dialogTitle.LocaID);
-							localizedTargetTypeText = localizedTargetTypeText.Substitute("{MINIGAMETYPE}", MiniGameManager.GetLocalizedTargetTypeName(MiniGameType));
+							var dialogMessageTitle = Localizer.Get(dialogTitle.LocaID);
+							dialogMessageTitle = dialogMessageTitle.Substitute("{MINIGAMETYPE}", MiniGameManager.GetLocalizedTargetTypeName(MiniGameType));
 
 							// Any single smash counts as a finish; zero smashes shows the failed
 							// message.
 							var localizedMessageIdentifier = totalSmashed > 0 ? dialogFinishMessage.LocaID : dialogFailedMessage.LocaID;
-							var localizedMessageType = Localizer.Get(localizedMessageIdentifier);
-							localizedMessageType = localizedMessageType.Substitute(new System.Collections.Generic.Dictionary<string, string> { { "{AMOUNT}", totalSmashed.ToString() }, { "{TARGETAMOUNT}", itemsToSmash.ToString() } });
+							var localizedMessage = Localizer.Get(localizedMessageIdentifier);
+							localizedMessage = localizedMessage.Substitute(new System.Collections.Generic.Dictionary<string, string> { { "{AMOUNT}", totalSmashed.ToString() }, { "{TARGETAMOUNT}", itemsToSmash.ToString() } });
 
 							ParentMiniGame.PlaySubMiniGameFinishedSound(totalSmashed > 0);
 
 							MonoBehaviourSingleton<UIMessageBox>.Instance.Show(
-								localizedTargetTypeText,
-								localizedMessageType,
+								dialogMessageTitle,
+								localizedMessage,
 								false,
 								false,
 								() =>
@@ -418,8 +418,8 @@ namespace CatHotel.MiniGames
 									// Fun scales with the share smashed: 2 of 3 smashed with a
 									// base Fun of 30 gives 30 * 0.667 = 20 after truncation.
 									// Clamp01 keeps the share within 0 to 1.
-									var funValue = valueChanges.GetValue(CatPropertyType.Fun) * Mathf.Clamp01((float)totalSmashed / (float)itemsToSmash);
-									var scaledChanges = valueChanges.Clone<MiniGameCatPropertiesChange>();
+									var funValue = valueChanges.GetValue(CatPropertyType.Fun) * Mathf.Clamp01((float)totalSmashed / itemsToSmash);
+									var scaledChanges = valueChanges.Clone();
 									scaledChanges.SetValue(CatPropertyType.Fun, (int)funValue);
 
 									MiniGameCatPropertiesChange.ApplyValuesToCat(cachedTarget.Record, scaledChanges, true, FavoriteToyUsed, () =>
@@ -427,7 +427,7 @@ namespace CatHotel.MiniGames
 										// Quest progress is only counted when every item in the
 										// round was smashed.
 										if (totalSmashed == itemsToSmash)
-											MonoBehaviourSingleton<GlobalQuestManager>.Instance.ProcessValueChange(GlobalQuestTargetType.PlayMinigame, 1, 4, MiniGameType.PlaySmasher.ToString());
+											MonoBehaviourSingleton<GlobalQuestManager>.Instance.ProcessValueChange(GlobalQuestTargetType.PlayMinigame, 1, (int)MiniGameType.PlaySmasher, MiniGameType.PlaySmasher.ToString());
 
 										Complete((IMiniGame miniGame) =>
 										{
