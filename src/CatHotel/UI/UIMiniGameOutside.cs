@@ -59,10 +59,10 @@ namespace CatHotel.UI
 			}
 			if ((bool)navigationButton)
 			{
-				UIEventListener uIEventListener = UIEventListener.Get(navigationButton.gameObject);
+				UIEventListener listener = UIEventListener.Get(navigationButton.gameObject);
 				// Delegate.Combine keeps any onClick already attached to the navigation button,
 				// whereas the activity buttons above have their listener replaced outright.
-				uIEventListener.onClick = (UIEventListener.VoidDelegate)Delegate.Combine(uIEventListener.onClick, new UIEventListener.VoidDelegate(HandleNavigationButtonClickEvent));
+				listener.onClick = (UIEventListener.VoidDelegate)Delegate.Combine(listener.onClick, new UIEventListener.VoidDelegate(HandleNavigationButtonClickEvent));
 			}
 		}
 
@@ -79,26 +79,26 @@ namespace CatHotel.UI
 				{
 					int missionId = currentTarget.Record.MissionRecord.missionId;
 					Mission mission = MonoBehaviourSingleton<MissionManager>.Instance.GetMission(missionId);
-					bool flag = mission.IsMiniGameAllowed(MissionMiniGames.Care);
+					bool careAllowed = mission.IsMiniGameAllowed(MissionMiniGames.Care);
 					// Medical needs both mission permission and a treatment being available on the
 					// cat's record.
-					bool flag2 = mission.IsMiniGameAllowed(MissionMiniGames.Medical) && currentTarget.Record.MedicalTreatmentAvailable;
-					bool flag3 = mission.IsMiniGameAllowed(MissionMiniGames.Play);
+					bool medicalAllowed = mission.IsMiniGameAllowed(MissionMiniGames.Medical) && currentTarget.Record.MedicalTreatmentAvailable;
+					bool playAllowed = mission.IsMiniGameAllowed(MissionMiniGames.Play);
 					// The carrier activity is not gated by the mission, so it is always clickable
 					// whenever a cat is targeted.
-					bool flag4 = true;
+					bool catBoxAllowed = true;
 					// Handlers are reassigned with plain assignment every refresh, so a disallowed
 					// activity gets a null onClick and cannot be tapped even if its sub-button
 					// still looks active. The navigation handler is not touched here because Awake
 					// combined it instead of assigning it.
-					UIEventListener.Get(careButton).onClick = ((!flag) ? null : new UIEventListener.VoidDelegate(HandleCareButtonClickEvent));
-					UIEventListener.Get(medicalButton).onClick = ((!flag2) ? null : new UIEventListener.VoidDelegate(HandleMedicalButtonClickEvent));
-					UIEventListener.Get(playButton).onClick = ((!flag3) ? null : new UIEventListener.VoidDelegate(HandlePlayButtonClickEvent));
-					UIEventListener.Get(catBoxButton).onClick = ((!flag4) ? null : new UIEventListener.VoidDelegate(HandleCatBoxButtonClickEvent));
-					careButton.GetComponent<UINavigationSubButton>().IsEnabled = flag;
-					medicalButton.GetComponent<UINavigationSubButton>().IsEnabled = flag2;
-					playButton.GetComponent<UINavigationSubButton>().IsEnabled = flag3;
-					catBoxButton.GetComponent<UINavigationSubButton>().IsEnabled = flag4;
+					UIEventListener.Get(careButton).onClick = ((!careAllowed) ? null : new UIEventListener.VoidDelegate(HandleCareButtonClickEvent));
+					UIEventListener.Get(medicalButton).onClick = ((!medicalAllowed) ? null : new UIEventListener.VoidDelegate(HandleMedicalButtonClickEvent));
+					UIEventListener.Get(playButton).onClick = ((!playAllowed) ? null : new UIEventListener.VoidDelegate(HandlePlayButtonClickEvent));
+					UIEventListener.Get(catBoxButton).onClick = ((!catBoxAllowed) ? null : new UIEventListener.VoidDelegate(HandleCatBoxButtonClickEvent));
+					careButton.GetComponent<UINavigationSubButton>().IsEnabled = careAllowed;
+					medicalButton.GetComponent<UINavigationSubButton>().IsEnabled = medicalAllowed;
+					playButton.GetComponent<UINavigationSubButton>().IsEnabled = playAllowed;
+					catBoxButton.GetComponent<UINavigationSubButton>().IsEnabled = catBoxAllowed;
 				}
 			}
 		}
