@@ -600,7 +600,7 @@ namespace CatHotel.UI
 
 					ShowHeader(true);
 
-					int missionId = (int)cat.Record.MissionRecord.missionId;
+					int missionId = cat.Record.MissionRecord.missionId;
 					Mission mission = MonoBehaviourSingleton<MissionManager>.Instance.GetMission(missionId);
 
 					bool isInsideCatBox = cat.CurrentCatState == CatState.CatBox || cat.CurrentCatState == CatState.MiniGameCatBox;

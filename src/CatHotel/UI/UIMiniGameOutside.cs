@@ -33,31 +33,30 @@ namespace CatHotel.UI
 				// These steps are the tutorial steps that drive this menu.
 				// HandleTutorialStepChangedEvent and HandleNavigationButtonClickEvent act on these
 				// same steps.
-				bool result = currentTutorialStep == TutorialStep.ChoresThree || currentTutorialStep == TutorialStep.CareGame || currentTutorialStep == TutorialStep.DailyTreatment || currentTutorialStep == TutorialStep.EndSecondDay;
-				return result;
+				return currentTutorialStep == TutorialStep.ChoresThree || currentTutorialStep == TutorialStep.CareGame || currentTutorialStep == TutorialStep.DailyTreatment || currentTutorialStep == TutorialStep.EndSecondDay;
 			}
 		}
 
 		protected override void Awake()
 		{
 			base.Awake();
-			if ((bool)careButton)
+			if (careButton)
 			{
 				UIEventListener.Get(careButton).onClick = HandleCareButtonClickEvent;
 			}
-			if ((bool)medicalButton)
+			if (medicalButton)
 			{
 				UIEventListener.Get(medicalButton).onClick = HandleMedicalButtonClickEvent;
 			}
-			if ((bool)playButton)
+			if (playButton)
 			{
 				UIEventListener.Get(playButton).onClick = HandlePlayButtonClickEvent;
 			}
-			if ((bool)catBoxButton)
+			if (catBoxButton)
 			{
 				UIEventListener.Get(catBoxButton).onClick = HandleCatBoxButtonClickEvent;
 			}
-			if ((bool)navigationButton)
+			if (navigationButton)
 			{
 				UIEventListener listener = UIEventListener.Get(navigationButton.gameObject);
 				// Delegate.Combine keeps any onClick already attached to the navigation button,
@@ -70,12 +69,12 @@ namespace CatHotel.UI
 		{
 			base.UpdateData();
 			CatAgent currentTarget = MiniGameManager.GetCurrentTarget<CatAgent>();
-			if ((bool)currentTarget)
+			if (currentTarget)
 			{
 				catNameLabel.text = currentTarget.Record.GetLocalizedName();
 				energyBar.fillAmount = GameConfiguration.GetNormalizedCatPropertyValue(currentTarget.Record.Energy);
 				conditionBar.fillAmount = GameConfiguration.GetNormalizedCatPropertyValue(currentTarget.Record.MissionProgress);
-				if ((bool)currentTarget)
+				if (currentTarget)
 				{
 					int missionId = currentTarget.Record.MissionRecord.missionId;
 					Mission mission = MonoBehaviourSingleton<MissionManager>.Instance.GetMission(missionId);
@@ -178,7 +177,7 @@ namespace CatHotel.UI
 			CatAgent currentTarget = MiniGameManager.GetCurrentTarget<CatAgent>();
 			// Care is the only activity that also starts from the Wander state. The others require
 			// the cat to be in MiniGameOutside.
-			if ((bool)currentTarget && (currentTarget.CurrentCatState == CatState.Wander || currentTarget.CurrentCatState == CatState.MiniGameOutside))
+			if (currentTarget && (currentTarget.CurrentCatState == CatState.Wander || currentTarget.CurrentCatState == CatState.MiniGameOutside))
 			{
 				MiniGameStartError miniGameStartError = MonoBehaviourSingleton<CatHotel.MiniGames.MiniGameManager>.Instance.StartMiniGame(MiniGameManager.GetMiniGame<MiniGameCare>(), currentTarget, null);
 				// The start result is a flag set. Only the ToTired bit is acted on, by showing a
@@ -195,7 +194,7 @@ namespace CatHotel.UI
 			MonoBehaviourSingleton<TutorialManager>.Instance.HideIndicator(go);
 			TutorialManager.CancelTutorialAnimations();
 			CatAgent currentTarget = MiniGameManager.GetCurrentTarget<CatAgent>();
-			if ((bool)currentTarget && currentTarget.CurrentCatState == CatState.MiniGameOutside)
+			if (currentTarget && currentTarget.CurrentCatState == CatState.MiniGameOutside)
 			{
 				// The shared medical mini game is switched to Treatment before it starts, because
 				// this menu only offers daily treatment.
@@ -213,7 +212,7 @@ namespace CatHotel.UI
 			MonoBehaviourSingleton<TutorialManager>.Instance.HideIndicator(go);
 			TutorialManager.CancelTutorialAnimations();
 			CatAgent currentTarget = MiniGameManager.GetCurrentTarget<CatAgent>();
-			if ((bool)currentTarget && currentTarget.CurrentCatState == CatState.MiniGameOutside)
+			if (currentTarget && currentTarget.CurrentCatState == CatState.MiniGameOutside)
 			{
 				MiniGameStartError miniGameStartError = MonoBehaviourSingleton<CatHotel.MiniGames.MiniGameManager>.Instance.StartMiniGame(MiniGameManager.GetMiniGame<MiniGamePlay>(), currentTarget, null);
 				if ((miniGameStartError & MiniGameStartError.ToTired) == MiniGameStartError.ToTired)
@@ -228,7 +227,7 @@ namespace CatHotel.UI
 			MonoBehaviourSingleton<TutorialManager>.Instance.HideIndicator(go);
 			TutorialManager.CancelTutorialAnimations();
 			CatAgent currentTarget = MiniGameManager.GetCurrentTarget<CatAgent>();
-			if ((bool)currentTarget && currentTarget.CurrentCatState == CatState.MiniGameOutside)
+			if (currentTarget && currentTarget.CurrentCatState == CatState.MiniGameOutside)
 			{
 				// The carrier game targets the cat's box rather than the cat itself, and its start
 				// result is ignored.
@@ -307,7 +306,7 @@ namespace CatHotel.UI
 
 		public override void Deactivate(Action<Menu> onComplete)
 		{
-			if ((bool)UIDragAndDropItemExtended.Current)
+			if (UIDragAndDropItemExtended.Current)
 			{
 				UIDragAndDropItemExtended.Current.Cancel();
 			}
