@@ -156,20 +156,20 @@ namespace CatHotel.UI
 			if (this.iapItem)
 			{
 				AbstractIAPItem[] items = IAPItemManager.Instance.Items;
-				int num = 0;
-				int num2 = items.Length;
-				while (num < num2)
+				int i = 0;
+				int count = items.Length;
+				while (i < count)
 				{
-					AbstractIAPItem abstractIAPItem = items[num];
-					if (abstractIAPItem.IsAvailable)
+					AbstractIAPItem item = items[i];
+					if (item.IsAvailable)
 					{
-						GameObject gameObject = GameObjectPool.Instantiate(this.iapItem, this.grid.transform, null, null, null);
-						NGUITools.SetActive(gameObject, true);
-						UIIAPShopItem component = gameObject.GetComponent<UIIAPShopItem>();
-						component.UpdateData(abstractIAPItem);
-						component.OnClicked += this.HandleIAPItemClickEvent;
+						GameObject itemObject = GameObjectPool.Instantiate(this.iapItem, this.grid.transform, null, null, null);
+						NGUITools.SetActive(itemObject, true);
+						UIIAPShopItem shopItem = itemObject.GetComponent<UIIAPShopItem>();
+						shopItem.UpdateData(item);
+						shopItem.OnClicked += this.HandleIAPItemClickEvent;
 					}
-					num++;
+					i++;
 				}
 			}
 			else
@@ -214,13 +214,13 @@ namespace CatHotel.UI
 		private void HandleUpdateIAPItemsEvent(UpdateIAPItemsEvent ev)
 		{
 			UIIAPShopItem[] componentsInChildren = base.GetComponentsInChildren<UIIAPShopItem>();
-			int num = 0;
-			int num2 = componentsInChildren.Length;
-			while (num < num2)
+			int i = 0;
+			int count = componentsInChildren.Length;
+			while (i < count)
 			{
-				UIIAPShopItem uiiapshopItem = componentsInChildren[num];
-				uiiapshopItem.UpdateData(uiiapshopItem.CurrentItem);
-				num++;
+				UIIAPShopItem shopItem = componentsInChildren[i];
+				shopItem.UpdateData(shopItem.CurrentItem);
+				i++;
 			}
 		}
 
@@ -316,18 +316,18 @@ namespace CatHotel.UI
 		private UIIAPShopItem GetItemBySku(string sku)
 		{
 			UIIAPShopItem[] componentsInChildren = base.GetComponentsInChildren<UIIAPShopItem>();
-			int num = 0;
-			int num2 = componentsInChildren.Length;
-			while (num < num2)
+			int i = 0;
+			int count = componentsInChildren.Length;
+			while (i < count)
 			{
-				UIIAPShopItem uiiapshopItem = componentsInChildren[num];
+				UIIAPShopItem shopItem = componentsInChildren[i];
 				// Rows without an item or SKU are skipped. The first match wins, so duplicate SKUs
 				// resolve to the earliest row.
-				if (uiiapshopItem.CurrentItem && !string.IsNullOrEmpty(uiiapshopItem.CurrentItem.SKU) && uiiapshopItem.CurrentItem.SKU.Equals(sku))
+				if (shopItem.CurrentItem && !string.IsNullOrEmpty(shopItem.CurrentItem.SKU) && shopItem.CurrentItem.SKU.Equals(sku))
 				{
-					return uiiapshopItem;
+					return shopItem;
 				}
-				num++;
+				i++;
 			}
 			return null;
 		}
@@ -335,12 +335,12 @@ namespace CatHotel.UI
 		private void Clear()
 		{
 			UIIAPShopItem[] componentsInChildren = base.GetComponentsInChildren<UIIAPShopItem>();
-			int num = 0;
-			int num2 = componentsInChildren.Length;
-			while (num < num2)
+			int i = 0;
+			int count = componentsInChildren.Length;
+			while (i < count)
 			{
-				GameObjectPool.ReturnToPool(componentsInChildren[num].gameObject);
-				num++;
+				GameObjectPool.ReturnToPool(componentsInChildren[i].gameObject);
+				i++;
 			}
 		}
 		
