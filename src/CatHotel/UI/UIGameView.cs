@@ -415,10 +415,10 @@ namespace CatHotel.UI
 
         private void SetButtonColor(GameObject button, Color color)
         {
-            var wdgts = button.GetComponentsInChildren<UIWidget> (true);
-            for (int i = 0, m = wdgts.Length; i < m; i++)
+            var widgets = button.GetComponentsInChildren<UIWidget> (true);
+            for (int i = 0, m = widgets.Length; i < m; i++)
             {
-                wdgts [i].color = color;
+                widgets [i].color = color;
             }
         }
 

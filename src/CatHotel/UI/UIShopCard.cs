@@ -115,8 +115,8 @@ namespace CatHotel.UI {
             // Disabled at the moment
 			NGUITools.SetActive(moduleSkin, false);
             
-            bool m8 = false;    // wellbeing boost of 8 or more
-            bool m12 = false;   // wellbeing boost of 12 or more
+            bool isBoosted = false;    // wellbeing boost of 8 or more
+            bool isDoubleBoosted = false;   // wellbeing boost of 12 or more
             // Only WellBeing targets are summed for decorations. For example, 5 and 4 make 9,
             // which shows the single boost; 12 or more shows only the double boost. The two flags
             // are never both set.
@@ -130,15 +130,15 @@ namespace CatHotel.UI {
 
                 // The thresholds are 8 and 12. Below 8 neither boost module is shown.
                 if(wellbeingPercentage >= 8) {
-                    m8 = true;
+                    isBoosted = true;
                     if(wellbeingPercentage >= 12) {
-                        m8 = false;
-                        m12 = true;
+                        isBoosted = false;
+                        isDoubleBoosted = true;
                     }
                 }
             }
-            NGUITools.SetActive(moduleBoost, (decoItem.HasBonusEffect && m8));
-            NGUITools.SetActive(moduleDoubleBoost, (decoItem.HasBonusEffect && m12));
+            NGUITools.SetActive(moduleBoost, (decoItem.HasBonusEffect && isBoosted));
+            NGUITools.SetActive(moduleDoubleBoost, (decoItem.HasBonusEffect && isDoubleBoosted));
 
 		}
 
@@ -209,8 +209,8 @@ namespace CatHotel.UI {
             NGUITools.SetActive(moduleCount, false);
             NGUITools.SetActive(moduleSkin, miniGameItem.HasVisualEffect);
 
-            bool m8 = false;    // wellbeing boost of 8 or more
-            bool m12 = false;   // wellbeing boost of 12 or more
+            bool isBoosted = false;    // wellbeing boost of 8 or more
+            bool isDoubleBoosted = false;   // wellbeing boost of 12 or more
             if (miniGameItem.HasBonusEffect)
             {
                 int amount = miniGameItem.BonusValues.data.Length;
@@ -228,16 +228,16 @@ namespace CatHotel.UI {
 
                 if (wellbeingPercentage >= 8)
                 {
-                    m8 = true;
+                    isBoosted = true;
                     if (wellbeingPercentage >= 12)
                     {
-                        m8 = false;
-                        m12 = true;
+                        isBoosted = false;
+                        isDoubleBoosted = true;
                     }
                 }
             }
-            NGUITools.SetActive(moduleBoost, (miniGameItem.HasBonusEffect && m8));
-            NGUITools.SetActive(moduleDoubleBoost, (miniGameItem.HasBonusEffect && m12));
+            NGUITools.SetActive(moduleBoost, (miniGameItem.HasBonusEffect && isBoosted));
+            NGUITools.SetActive(moduleDoubleBoost, (miniGameItem.HasBonusEffect && isDoubleBoosted));
         }
         
         /// <summary>

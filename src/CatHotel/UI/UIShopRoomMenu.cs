@@ -476,9 +476,9 @@ namespace CatHotel.UI
             for (int i = 0; i < categoryItems.Count; i++)
             {
                 var item = categoryItems[i];
-                var temp = GameObjectPool.Instantiate(shopCard, shopGrid.transform);
-                NGUITools.SetActive(temp, true);
-                var card = temp.GetComponent<UIShopCard>();
+                var cardObject = GameObjectPool.Instantiate(shopCard, shopGrid.transform);
+                NGUITools.SetActive(cardObject, true);
+                var card = cardObject.GetComponent<UIShopCard>();
                 card.SetItemType(item);
                 card.EnableButtons();
 
@@ -508,9 +508,9 @@ namespace CatHotel.UI
             for (int i = 0; i < miniGameItems.Count; i++)
             {
                 var item = miniGameItems[i];
-                var temp = GameObjectPool.Instantiate(shopCard, shopGrid.transform);
-                NGUITools.SetActive(temp, true);
-                var card = temp.GetComponent<UIShopCard>();
+                var cardObject = GameObjectPool.Instantiate(shopCard, shopGrid.transform);
+                NGUITools.SetActive(cardObject, true);
+                var card = cardObject.GetComponent<UIShopCard>();
                 card.SetItemType(item);
                 card.EnableButtons();
 
@@ -523,9 +523,9 @@ namespace CatHotel.UI
         /// </summary>
         int SortShopCards(Transform x, Transform y)
         {
-            UIShopCard testX = x.GetComponent<UIShopCard>();
-            UIShopCard testY = y.GetComponent<UIShopCard>();
-            return testX.SortingOrder.CompareTo(testY.SortingOrder);
+            UIShopCard cardX = x.GetComponent<UIShopCard>();
+            UIShopCard cardY = y.GetComponent<UIShopCard>();
+            return cardX.SortingOrder.CompareTo(cardY.SortingOrder);
         }
 
         /// <summary>
