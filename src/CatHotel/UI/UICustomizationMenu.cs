@@ -220,8 +220,6 @@ namespace CatHotel.UI
 			MonoBehaviourSingleton<TutorialManager>.Instance.HideIndicators(previousItemCategoryButton, nextItemCategoryButton);
 			SetActiveControls(false, true);
 
-			// Captured for the lambda, which runs later when the mentor box starts its message.
-			var _this = this;
 			var mentorMessageBox = MonoBehaviourSingleton<UIMentorMessageBox>.Instance;
 			Action onTutorialStarting = () =>
 			{
@@ -235,7 +233,7 @@ namespace CatHotel.UI
 					if (uiItem && uiItem.CurrentItem.ItemType == ItemType.CatBoxCarpet)
 					{
 						TutorialManager.ShowTutorialTap(uiItem.transform.position);
-						UIEventListener.Get(uiItem.gameObject).onClick += _this.HandleDecorateTutorialClicked;
+						UIEventListener.Get(uiItem.gameObject).onClick += HandleDecorateTutorialClicked;
 						break;
 					}
 				}
@@ -520,8 +518,7 @@ namespace CatHotel.UI
 
 			for (int i = 0; i < itemTypes.Count; i++)
 			{
-				var temp = MonoBehaviourSingleton<ItemSystem>.Instance.GetItems(itemTypes[i], category, LocalPlayer.Instance.Record.HotelStars);
-				categoryItems.AddRange(temp);
+				categoryItems.AddRange(MonoBehaviourSingleton<ItemSystem>.Instance.GetItems(itemTypes[i], category, LocalPlayer.Instance.Record.HotelStars));
 			}
 			// Sorted by Id so the grid order does not depend on the order of item types.
 			categoryItems = categoryItems.OrderBy(i => i.Id).ToList();
