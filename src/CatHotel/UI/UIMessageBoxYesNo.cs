@@ -1,4 +1,3 @@
-using System.Runtime.InteropServices;
 using UnityEngine;
 
 namespace CatHotel.UI
@@ -37,7 +36,7 @@ namespace CatHotel.UI
 		/// Both texts are localization keys, resolved in UpdateData. The state is stored before
 		/// base.Show, which is expected to lead to UpdateData and the display.
 		/// </summary>
-		public void Show(string headlineLocaId, string locaId, [Optional, DefaultParameterValue(MessageBoxButtons.Yes)] MessageBoxButtons buttons, System.Action accept = null, System.Action decline = null, bool hideMenu = true, System.Action onHide = null, System.Action onCompleted = null)
+		public void Show(string headlineLocaId, string locaId, MessageBoxButtons buttons = MessageBoxButtons.Yes, System.Action accept = null, System.Action decline = null, bool hideMenu = true, System.Action onHide = null, System.Action onCompleted = null)
 		{
 			this.hideMenu = hideMenu;
 

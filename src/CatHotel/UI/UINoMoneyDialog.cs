@@ -1,4 +1,3 @@
-using System.Runtime.InteropServices;
 using UnityEngine;
 
 namespace CatHotel.UI
@@ -44,7 +43,7 @@ namespace CatHotel.UI
 			if (declineButton) UIEventListener.Get(declineButton).onClick = HandleDeclineButtonClickEvent;
 		}
 
-		public void Show(string headlineLocaId, string locaId, [Optional, DefaultParameterValue(MessageBoxButtons.Yes)] MessageBoxButtons buttons, System.Action accept = null, System.Action decline = null, bool hideMenu = true, System.Action onHide = null, System.Action onCompleted = null)
+		public void Show(string headlineLocaId, string locaId, MessageBoxButtons buttons = MessageBoxButtons.Yes, System.Action accept = null, System.Action decline = null, bool hideMenu = true, System.Action onHide = null, System.Action onCompleted = null)
 		{
 			this.hideMenu = hideMenu;
 			currentLocaId = locaId;
