@@ -323,10 +323,10 @@ namespace CatHotel.UI
             this.genderIcon.ApplySerializedSprite(MonoBehaviourSingleton<UIResourceManager>.Instance.GetGenderIcon(this.currentCat.gender), false, true);
 
             //Cat image.
-            CatVariation variaton = this.currentCat.Variation;
-            if (variaton)
+            CatVariation variation = this.currentCat.Variation;
+            if (variation)
             {
-                this.image.ApplySerializedSprite(variaton.image, false, true);
+                this.image.ApplySerializedSprite(variation.image, false, true);
             }
 
             CatPropertyType missionTarget = this.currentCat.MissionRecord.missionTarget;

@@ -370,22 +370,22 @@ namespace CatHotel.UI
 		/// </summary>
 		public bool SelectNextCatBox()
 		{
-			var cb = ((CatBox)currentTarget).Next;
-			if (cb && cb.IsUnlocked)
+			var catBox = ((CatBox)currentTarget).Next;
+			if (catBox && catBox.IsUnlocked)
 			{
 				((CatBox)currentTarget).ExitDecoMode();
-				cb.DecorateObject();
+				catBox.DecorateObject();
 			}
 			return false;
 		}
 
 		public bool SelectPreviousCatBox()
 		{
-			var cb = ((CatBox)currentTarget).Previous;
-			if (cb && cb.IsUnlocked)
+			var catBox = ((CatBox)currentTarget).Previous;
+			if (catBox && catBox.IsUnlocked)
 			{
 				((CatBox)currentTarget).ExitDecoMode();
-				cb.DecorateObject();
+				catBox.DecorateObject();
 			}
 			return false;
 		}

@@ -273,12 +273,12 @@ namespace CatHotel.UI
 			this.ClearTargets();
 
 			// 取得したGlobalクエスト記録の数だけ繰り返します。
-			for (int i = this.currentRecord.targetRecords.Count, j = 0; j < i; j++)
+			for (int count = this.currentRecord.targetRecords.Count, i = 0; i < count; i++)
 			{
 				GameObject currentGameObject = GameObjectPool.Instantiate(this.targetContainer, this.grid, null);
 				NGUITools.SetActive(currentGameObject, true);
 				UIGlobalQuestTargetContainer viewModel = currentGameObject.GetComponent<UIGlobalQuestTargetContainer>();
-				GlobalQuestTargetRecord currentTargetRecord = this.currentRecord.targetRecords[j];
+				GlobalQuestTargetRecord currentTargetRecord = this.currentRecord.targetRecords[i];
 
 				// 取得したGlobalクエスト記録からローカライズ文字列を取得します。
 				string targetName = currentTargetRecord.GetLocalizedString();
