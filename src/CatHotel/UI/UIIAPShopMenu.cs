@@ -231,7 +231,7 @@ namespace CatHotel.UI
 			{
 				// The loading effect is created only once while progress is shown, even if the
 				// show event fires again.
-				this.loadingEffectInstance = GameObjectPool.Instantiate(this.loadingEffect, this.loadingEffectPosition, new Vector3?(loadingEffectPosition.position), null, null);
+				this.loadingEffectInstance = GameObjectPool.Instantiate(this.loadingEffect, this.loadingEffectPosition, loadingEffectPosition.position, null, null);
 			}
 		}
 
