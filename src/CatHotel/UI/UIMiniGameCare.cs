@@ -268,11 +268,10 @@ namespace CatHotel.UI
 
 		public void PlayGoodieEffect()
 		{
-			// This local cachedTransform hides the field; the goodie effect attaches to the cat's
-			// "tongue_tip" child rather than to this menu.
-			Transform cachedTransform = MiniGameManager.GetCurrentTarget<CatAgent>().cachedGameObject.FindChildWithName("tongue_tip", StringComparison.CurrentCultureIgnoreCase).transform;
+			// The goodie effect attaches to the cat's "tongue_tip" child rather than to this menu.
+			Transform tongueTip = MiniGameManager.GetCurrentTarget<CatAgent>().cachedGameObject.FindChildWithName("tongue_tip", StringComparison.CurrentCultureIgnoreCase).transform;
 			if (goodieEffect)
-				effectInstances.Add(GameObjectPool.Instantiate(goodieEffect, cachedTransform, cachedTransform.position));
+				effectInstances.Add(GameObjectPool.Instantiate(goodieEffect, tongueTip, tongueTip.position));
 		}
 
 		#endregion
