@@ -399,12 +399,12 @@ namespace CatHotel.UI {
                     
                     // The second half rotates by a further -90°, back to the starting angle, now
                     // showing the new face.
-                    GoTweenConfig cardTweenConfig2 = new GoTweenConfig().localRotation(Quaternion.Euler(new Vector3(0.0f, -90.0f, 0.0f)), true).setEaseType(easeTypeFinish);
-                    cardTweenConfig2.onComplete(delegate(AbstractGoTween q) {
+                    GoTweenConfig finishTweenConfig = new GoTweenConfig().localRotation(Quaternion.Euler(new Vector3(0.0f, -90.0f, 0.0f)), true).setEaseType(easeTypeFinish);
+                    finishTweenConfig.onComplete(delegate(AbstractGoTween q) {
                         turnCardTween = null;
                     });
                     
-                    Go.to(cachedTransform, tweenTime, cardTweenConfig2);
+                    Go.to(cachedTransform, tweenTime, finishTweenConfig);
                 });
                 
                 turnCardTween = Go.to(cachedTransform, tweenTime, cardTweenConfig);
