@@ -35,7 +35,7 @@ namespace CatHotel.UI
 		private float displayTime = 3f;
 		#endregion＞＞＞
 
-		#region Constant Values＜＜＜
+		#region Fields＜＜＜
 		private Player currentPlayer;
 		private Coroutine waitCoroutine;
 		private GameObject effectInstance;
@@ -125,9 +125,9 @@ namespace CatHotel.UI
 		/// </summary>
 		public override void UpdateData()
 		{
-			for (int i = this.levelLabel.Length, j = 0; j < i; j++)
+			for (int count = this.levelLabel.Length, i = 0; i < count; i++)
 			{
-				this.levelLabel[j].text = this.currentPlayer.Record.Level.ToString();
+				this.levelLabel[i].text = this.currentPlayer.Record.Level.ToString();
 			}
 		}
 
