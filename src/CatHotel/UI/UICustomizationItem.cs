@@ -111,9 +111,6 @@ namespace CatHotel.UI
             CurrentTarget = target;
             base.collider.enabled = true;
 
-            string country = Localizer.Get("CultureInfo");
-            HotelStars playerStars = LocalPlayer.Instance.Record.HotelStars;
-
             this.isDecorated = target.IsDecorated(this.CurrentItem);
             this.isAvailable = LocalPlayer.Instance.OwnsItem(this.CurrentItem);
 

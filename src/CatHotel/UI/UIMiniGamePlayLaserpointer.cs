@@ -114,7 +114,7 @@ namespace CatHotel.UI
             Vector3 worldPosition = UICamera.FindCameraForLayer(cachedGameObject.layer).camera.
                                     ScreenToWorldPoint(new Vector3(screenPosition.x, screenPosition.y,
                                                                    (UICamera.FindCameraForLayer(cachedGameObject.layer).camera.transform.position - cachedTransform.position).magnitude));
-            GameObject go = GameObjectPool.Instantiate(finishEffect, cachedTransform, worldPosition);
+            GameObjectPool.Instantiate(finishEffect, cachedTransform, worldPosition);
         }
 
         private void HandleMiniGameTimeUpdate()
