@@ -224,8 +224,8 @@ namespace CatHotel.UI
 			Action onTutorialStarting = () =>
 			{
 				var items = itemGrid.GetChildList();
-				var l = items.Count;
-				for (int i = 0; i < l; i++)
+				var count = items.Count;
+				for (int i = 0; i < count; i++)
 				{
 					var uiItem = items[i].GetComponent<UICustomizationItem>();
 					// Points at the first cat box carpet found in the grid and listens for its
@@ -442,8 +442,8 @@ namespace CatHotel.UI
 				return itemCategory;
 
 			// Do not loop over the first element - wrap to last instead.
-			var c = itemCategoryInstances.Count;
-			for (int i = 1; i < c; i++)
+			var count = itemCategoryInstances.Count;
+			for (int i = 1; i < count; i++)
 			{
 				if (itemCategoryInstances[i].CurrentItemCategory == itemCategory)
 				{
@@ -461,8 +461,8 @@ namespace CatHotel.UI
 				return itemCategory;
 
 			// Do not loop over the last element - wrap to first instead.
-			var c = itemCategoryInstances.Count;
-			for (int i = 0; i < c - 1; i++)
+			var count = itemCategoryInstances.Count;
+			for (int i = 0; i < count - 1; i++)
 			{
 				if (itemCategoryInstances[i].CurrentItemCategory == itemCategory)
 				{
@@ -476,8 +476,8 @@ namespace CatHotel.UI
 
 		UICustomizationItemTypeSelector GetItemCategorySelector(ItemCategory itemCategory)
 		{
-			var c = itemCategoryInstances.Count;
-			for (int i = 0; i < c; i++)
+			var count = itemCategoryInstances.Count;
+			for (int i = 0; i < count; i++)
 			{
 				if (itemCategoryInstances[i].CurrentItemCategory == itemCategory)
 					return itemCategoryInstances[i];
@@ -522,8 +522,8 @@ namespace CatHotel.UI
 			}
 			// Sorted by Id so the grid order does not depend on the order of item types.
 			categoryItems = categoryItems.OrderBy(i => i.Id).ToList();
-			var l = categoryItems.Count;
-			for (int i = 0; i < l; i++)
+			var count = categoryItems.Count;
+			for (int i = 0; i < count; i++)
 			{
 				SerializableItem item = categoryItems[i];
 				// Only items the player owns are listed; unowned items are skipped.
@@ -572,14 +572,14 @@ namespace CatHotel.UI
 
 			var itemCategories = new List<ItemCategory>();
 			var categoryValues = Enum.GetValues(typeof(ItemCategory));
-			var l = categoryValues.Length;
-			for (int i = 0; i < l; i++)
+			var count = categoryValues.Length;
+			for (int i = 0; i < count; i++)
 			{
 				var category = (ItemCategory)categoryValues.GetValue(i);
 				itemCategories.Add(category);
 			}
-			l = itemCategories.Count;
-			for (int i = 0; i < l; i++)
+			count = itemCategories.Count;
+			for (int i = 0; i < count; i++)
 			{
 				var go = GameObjectPool.Instantiate(itemCategorySelector, itemCategoryGrid.transform);
 				go.SetActive(true);
@@ -604,8 +604,8 @@ namespace CatHotel.UI
 		void ClearItems()
 		{
 			var items = GetComponentsInChildren<UICustomizationItem>(true);
-			var c = items.Length;
-			for (int i = 0; i < c; i++)
+			var count = items.Length;
+			for (int i = 0; i < count; i++)
 			{
 				var item = items[i];
 				// The template is also a child of this menu and must never be pooled.
@@ -622,8 +622,8 @@ namespace CatHotel.UI
 		void ClearItemCategories()
 		{
 			var categories = GetComponentsInChildren<UICustomizationItemTypeSelector>(true);
-			var c = categories.Length;
-			for (int i = 0; i < c; i++)
+			var count = categories.Length;
+			for (int i = 0; i < count; i++)
 			{
 				if (categories[i].gameObject != itemCategorySelector)
 				{
