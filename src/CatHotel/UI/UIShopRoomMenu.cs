@@ -164,7 +164,7 @@ namespace CatHotel.UI
             // each enable starts a fresh load.
             if (shopCardInstances == null ||shopCardInstances.Count == 0) {
                 updateCardsRoutine = Coroutine.Create(UpdateShopCards(), true);
-                updateCardsRoutine.OnJobComplete += delegate(bool obj) {
+                updateCardsRoutine.OnJobComplete += delegate(bool wasKilled) {
                     updateCardsRoutine = null;
                 };
             }
@@ -335,7 +335,7 @@ namespace CatHotel.UI
                 // starts it next time because the list was emptied in OnDisable.
                 if (isActiveAndEnabled) {
                     updateCardsRoutine = Coroutine.Create(UpdateShopCards(), true);
-                    updateCardsRoutine.OnJobComplete += delegate(bool obj) {
+                    updateCardsRoutine.OnJobComplete += delegate(bool wasKilled) {
                         updateCardsRoutine = null;
                     };
                 }
