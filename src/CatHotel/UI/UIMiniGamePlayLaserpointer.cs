@@ -16,10 +16,9 @@ namespace CatHotel.UI
         [Header("Sound"), SerializeField]
         private AudioObject swipeSound;
         /// <summary>
-        /// Hides any inherited member of the same name; this class only ever plays, pauses or
-        /// resumes this one instance.
+        /// This class only ever plays, pauses or resumes this one instance.
         /// </summary>
-        private new AudioObjectComponent swipeSoundInstance;
+        private AudioObjectComponent swipeSoundInstance;
 
         [SerializeField, Header("Stats")]
         private UILabel timeLeftLabel;
