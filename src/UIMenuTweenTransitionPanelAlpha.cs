@@ -60,19 +60,19 @@ public class UIMenuTweenTransitionPanelAlpha : AbstractMenuTransition
 
 	protected override void TweenOutInternal(Action<AbstractTransition> onStart = null, Action<AbstractTransition> onComplete = null)
 	{
-		float a = startAlpha;
+		float targetAlpha = startAlpha;
 
 		// Without the In flag, fade out targets endAlpha, or startAlpha when inverted.
 		if ((type & TransitionType.In) != TransitionType.In)
 		{
-			a = invert ? startAlpha : endAlpha;
+			targetAlpha = invert ? startAlpha : endAlpha;
 		}
 		if (currentTween != null)
 		{
 			currentTween.destroy();
 			currentTween = null;
 		}
-		currentTween = Go.to(Panel, time, CreateConfig(TransitionType.Out, onStart, onComplete).floatProp("alpha", a));
+		currentTween = Go.to(Panel, time, CreateConfig(TransitionType.Out, onStart, onComplete).floatProp("alpha", targetAlpha));
 
 		Coroutine.Create(WaitForTweenCompletionOrDestruction(currentTween, onComplete), true);
 	}
