@@ -220,14 +220,12 @@ namespace CatHotel.UI
 			MonoBehaviourSingleton<TutorialManager>.Instance.HideIndicators(previousItemCategoryButton, nextItemCategoryButton);
 			SetActiveControls(false, true);
 
-			// Captured for the lambda, which runs later when the mentor box starts its message.
-			var _this = this;
 			var mentorMessageBox = MonoBehaviourSingleton<UIMentorMessageBox>.Instance;
 			Action onTutorialStarting = () =>
 			{
 				var items = itemGrid.GetChildList();
-				var l = items.Count;
-				for (int i = 0; i < l; i++)
+				var count = items.Count;
+				for (int i = 0; i < count; i++)
 				{
 					var uiItem = items[i].GetComponent<UICustomizationItem>();
 					// Points at the first cat box carpet found in the grid and listens for its
@@ -235,7 +233,7 @@ namespace CatHotel.UI
 					if (uiItem && uiItem.CurrentItem.ItemType == ItemType.CatBoxCarpet)
 					{
 						TutorialManager.ShowTutorialTap(uiItem.transform.position);
-						UIEventListener.Get(uiItem.gameObject).onClick += _this.HandleDecorateTutorialClicked;
+						UIEventListener.Get(uiItem.gameObject).onClick += HandleDecorateTutorialClicked;
 						break;
 					}
 				}
@@ -372,22 +370,22 @@ namespace CatHotel.UI
 		/// </summary>
 		public bool SelectNextCatBox()
 		{
-			var cb = ((CatBox)currentTarget).Next;
-			if (cb && cb.IsUnlocked)
+			var catBox = ((CatBox)currentTarget).Next;
+			if (catBox && catBox.IsUnlocked)
 			{
 				((CatBox)currentTarget).ExitDecoMode();
-				cb.DecorateObject();
+				catBox.DecorateObject();
 			}
 			return false;
 		}
 
 		public bool SelectPreviousCatBox()
 		{
-			var cb = ((CatBox)currentTarget).Previous;
-			if (cb && cb.IsUnlocked)
+			var catBox = ((CatBox)currentTarget).Previous;
+			if (catBox && catBox.IsUnlocked)
 			{
 				((CatBox)currentTarget).ExitDecoMode();
-				cb.DecorateObject();
+				catBox.DecorateObject();
 			}
 			return false;
 		}
@@ -444,8 +442,8 @@ namespace CatHotel.UI
 				return itemCategory;
 
 			// Do not loop over the first element - wrap to last instead.
-			var c = itemCategoryInstances.Count;
-			for (int i = 1; i < c; i++)
+			var count = itemCategoryInstances.Count;
+			for (int i = 1; i < count; i++)
 			{
 				if (itemCategoryInstances[i].CurrentItemCategory == itemCategory)
 				{
@@ -463,8 +461,8 @@ namespace CatHotel.UI
 				return itemCategory;
 
 			// Do not loop over the last element - wrap to first instead.
-			var c = itemCategoryInstances.Count;
-			for (int i = 0; i < c - 1; i++)
+			var count = itemCategoryInstances.Count;
+			for (int i = 0; i < count - 1; i++)
 			{
 				if (itemCategoryInstances[i].CurrentItemCategory == itemCategory)
 				{
@@ -478,8 +476,8 @@ namespace CatHotel.UI
 
 		UICustomizationItemTypeSelector GetItemCategorySelector(ItemCategory itemCategory)
 		{
-			var c = itemCategoryInstances.Count;
-			for (int i = 0; i < c; i++)
+			var count = itemCategoryInstances.Count;
+			for (int i = 0; i < count; i++)
 			{
 				if (itemCategoryInstances[i].CurrentItemCategory == itemCategory)
 					return itemCategoryInstances[i];
@@ -520,13 +518,12 @@ namespace CatHotel.UI
 
 			for (int i = 0; i < itemTypes.Count; i++)
 			{
-				var temp = MonoBehaviourSingleton<ItemSystem>.Instance.GetItems(itemTypes[i], category, LocalPlayer.Instance.Record.HotelStars);
-				categoryItems.AddRange(temp);
+				categoryItems.AddRange(MonoBehaviourSingleton<ItemSystem>.Instance.GetItems(itemTypes[i], category, LocalPlayer.Instance.Record.HotelStars));
 			}
 			// Sorted by Id so the grid order does not depend on the order of item types.
 			categoryItems = categoryItems.OrderBy(i => i.Id).ToList();
-			var l = categoryItems.Count;
-			for (int i = 0; i < l; i++)
+			var count = categoryItems.Count;
+			for (int i = 0; i < count; i++)
 			{
 				SerializableItem item = categoryItems[i];
 				// Only items the player owns are listed; unowned items are skipped.
@@ -575,14 +572,14 @@ namespace CatHotel.UI
 
 			var itemCategories = new List<ItemCategory>();
 			var categoryValues = Enum.GetValues(typeof(ItemCategory));
-			var l = categoryValues.Length;
-			for (int i = 0; i < l; i++)
+			var count = categoryValues.Length;
+			for (int i = 0; i < count; i++)
 			{
 				var category = (ItemCategory)categoryValues.GetValue(i);
 				itemCategories.Add(category);
 			}
-			l = itemCategories.Count;
-			for (int i = 0; i < l; i++)
+			count = itemCategories.Count;
+			for (int i = 0; i < count; i++)
 			{
 				var go = GameObjectPool.Instantiate(itemCategorySelector, itemCategoryGrid.transform);
 				go.SetActive(true);
@@ -607,8 +604,8 @@ namespace CatHotel.UI
 		void ClearItems()
 		{
 			var items = GetComponentsInChildren<UICustomizationItem>(true);
-			var c = items.Length;
-			for (int i = 0; i < c; i++)
+			var count = items.Length;
+			for (int i = 0; i < count; i++)
 			{
 				var item = items[i];
 				// The template is also a child of this menu and must never be pooled.
@@ -625,8 +622,8 @@ namespace CatHotel.UI
 		void ClearItemCategories()
 		{
 			var categories = GetComponentsInChildren<UICustomizationItemTypeSelector>(true);
-			var c = categories.Length;
-			for (int i = 0; i < c; i++)
+			var count = categories.Length;
+			for (int i = 0; i < count; i++)
 			{
 				if (categories[i].gameObject != itemCategorySelector)
 				{

@@ -16,10 +16,9 @@ namespace CatHotel.UI
         [Header("Sound"), SerializeField]
         private AudioObject swipeSound;
         /// <summary>
-        /// Hides any inherited member of the same name; this class only ever plays, pauses or
-        /// resumes this one instance.
+        /// This class only ever plays, pauses or resumes this one instance.
         /// </summary>
-        private new AudioObjectComponent swipeSoundInstance;
+        private AudioObjectComponent swipeSoundInstance;
 
         [SerializeField, Header("Stats")]
         private UILabel timeLeftLabel;
@@ -114,7 +113,7 @@ namespace CatHotel.UI
             Vector3 worldPosition = UICamera.FindCameraForLayer(cachedGameObject.layer).camera.
                                     ScreenToWorldPoint(new Vector3(screenPosition.x, screenPosition.y,
                                                                    (UICamera.FindCameraForLayer(cachedGameObject.layer).camera.transform.position - cachedTransform.position).magnitude));
-            GameObject go = GameObjectPool.Instantiate(finishEffect, cachedTransform, worldPosition);
+            GameObjectPool.Instantiate(finishEffect, cachedTransform, worldPosition);
         }
 
         private void HandleMiniGameTimeUpdate()
